@@ -1,0 +1,67 @@
+using UnityEngine;
+using UnityEngine.AI;
+
+namespace RG.Lanterix.Common
+{
+    /// <summary>
+    /// Singleton class.
+    /// </summary>
+    public class Singleton<T> : MonoBehaviourExtended where T : MonoBehaviourExtended
+    {
+
+        #region Instance
+
+        /// <summary>
+        /// Each closed type T has its own instance field.
+        /// </summary>
+        private static T _instance;
+
+        #endregion
+
+        #region Singleton Pattern
+
+        public static T Instance {
+            get
+            {
+                // Returns null when none exists; during play a warning is logged as well.
+                if (Singleton<T>._instance == null)
+                {
+	                if (Application.isPlaying)
+	                {
+		                Debug.LogWarning("There is no " + typeof(T) + " instantiated on scene. Instantiate object first.");
+	                }
+                }
+                return Singleton<T>._instance;
+            }
+        }
+
+        protected void Awake()
+        {
+            if (Singleton<T>._instance == null)
+            {
+                // The stored instance is the first T found in the scene, which may be a different
+                // object than this one.
+                Singleton<T>._instance = GameObject.FindObjectOfType<T>();
+                // This object survives scene loads whether or not it is the stored instance.
+                DontDestroyOnLoad(this.gameObject);
+            }
+            else if (Singleton<T>._instance != this)
+            {
+                GameObject.Destroy(this.gameObject);
+            }
+        }
+
+        protected virtual void OnDestroy()
+        {
+            // Only the stored instance clears the field, so destroying a duplicate leaves the real
+            // one in place.
+            if (Singleton<T>._instance == this)
+            {
+                Singleton<T>._instance = null;
+            }
+        }
+
+
+        #endregion
+    }
+}

@@ -1,0 +1,12 @@
+using RG.Lanterix.AtlasItems;
+using UnityEngine;
+
+namespace RG.Lanterix.EventEditor
+{
+	/// <summary>
+	/// Empty base type; nodes check the runtime subtype before reading a result.
+	/// </summary>
+	public class PlayerDecision
+	{
+	}
+}

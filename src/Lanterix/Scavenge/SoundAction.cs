@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace RG.Lanterix.Scavenge
+{
+  /// <summary>
+  /// Same behaviour as PlaySoundAction under another component name.
+  /// </summary>
+  public class SoundAction : PlaySoundAction
+  {
+  }
+}

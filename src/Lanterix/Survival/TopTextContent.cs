@@ -1,0 +1,6 @@
+namespace RG.Lanterix.Survival
+{
+    public class TopTextContent : TextContent
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace RG.Lanterix.Survival
+{
+    /// <summary>
+    /// Method type delegate of the changed window view status.
+    /// </summary>
+    public delegate void WindowViewStatusChanged();
+}
