@@ -10,6 +10,7 @@ using Moments.Encoder;
 using UnityToolbag;
 using System;
 using System.Diagnostics;
+using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// Records one scene frame per in-game day, saves the frames to disk with the game, reloads them on

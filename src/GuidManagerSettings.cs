@@ -72,11 +72,11 @@ public class GuidManagerSettings : ScriptableObject
     }
 
     /// <summary>
-    /// Returns null, so reading Settings members such as AllowAllCharacters throws
-    /// NullReferenceException.
+    /// Loads the settings asset from Resources; where none exists, settings with the defaults are created.
     /// </summary>
     public static GuidManagerSettings LoadOrCreate()
     {
-        return null;
+        GuidManagerSettings settings = Resources.Load<GuidManagerSettings>(nameof(GuidManagerSettings));
+        return settings != null ? settings : CreateInstance<GuidManagerSettings>();
     }
 }

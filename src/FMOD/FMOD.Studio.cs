@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using AOT;
 using FMODUnity;
 
 namespace FMOD

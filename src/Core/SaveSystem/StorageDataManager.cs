@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Security.Cryptography;
 using System.Text;
-using RG.Core.Base.Utilities;
 using Steamworks;
 using UnityEngine;
 

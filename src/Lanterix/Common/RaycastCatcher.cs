@@ -38,7 +38,7 @@ namespace RG.Lanterix.Common
         /// <summary>
         /// Turning catching off also drops the listener, so a later click-away only logs a warning.
         /// </summary>
-        public void SetCatchingRaycasts(bool catchingRaycasts, WindowView windowView)
+        public void SetCatchingRaycasts(bool catchingRaycasts, WindowView windowView = null)
         {
             Image.raycastTarget = catchingRaycasts;
 

@@ -5,7 +5,6 @@ using NodeEditorFramework;
 using RG.Lanterix.EndGameEditor;
 using RG.Lanterix.GoalEditor;
 using RG.Lanterix.NodeEditor;
-using RG.Lanterix.StarforgedHistory;
 using UnityEngine;
 
 namespace RG.Lanterix.EventEditor

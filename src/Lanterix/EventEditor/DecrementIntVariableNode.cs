@@ -2,7 +2,6 @@ using NodeEditorFramework;
 using NodeEditorFramework.Utilities;
 using RG.Lanterix.EndGameEditor;
 using RG.Lanterix.NodeEditor;
-using RG.Lanterix.UIHelpers.UiPopupSelector;
 using UnityEngine;
 
 namespace RG.Lanterix.EventEditor

@@ -1,4 +1,3 @@
-using RG.Lanterix.Survival.Notifications.Data;
 using UnityEngine;
 
 namespace RG.Lanterix.EventEditor

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using NodeEditorFramework;
 using RG.Lanterix.NodeEditor;
-using RG.Lanterix.DetailsView;
 using RG.Lanterix.Survival;
 
 namespace RG.Lanterix.EventEditor

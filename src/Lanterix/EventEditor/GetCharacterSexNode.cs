@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using NodeEditorFramework;
-using RG.Lanterix.DetailsView;
 using RG.Lanterix.NodeEditor;
 using RG.Lanterix.Survival;
 

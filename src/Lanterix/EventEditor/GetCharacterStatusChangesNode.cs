@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using NodeEditorFramework;
-using RG.Lanterix.Connections;
-using RG.Lanterix.DetailsView;
 using RG.Lanterix.NodeEditor;
 using RG.Lanterix.Survival;
 

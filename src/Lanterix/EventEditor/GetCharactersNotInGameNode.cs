@@ -3,7 +3,6 @@ using System.Linq;
 using UnityEngine;
 using NodeEditorFramework;
 using RG.Lanterix.NodeEditor;
-using RG.Lanterix.DetailsView;
 using RG.Lanterix.Survival;
 
 namespace RG.Lanterix.EventEditor

@@ -125,7 +125,7 @@ namespace RG.Lanterix.EventEditor
 
             if (craftOprs == null)
             {
-                return this.CastValue<T>(0);
+                return output < 3 ? this.CastValue<T>(0) : this.CastValue<T>(null);
             }
 
             switch (output)

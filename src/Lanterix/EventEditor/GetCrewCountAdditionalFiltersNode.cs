@@ -2,11 +2,8 @@ using System.Linq;
 using UnityEngine;
 using NodeEditorFramework;
 using RG.Lanterix.NodeEditor;
-using RG.Lanterix.Connections;
 using System;
 using RG.Lanterix.Survival;
-using RG.Lanterix.DetailsView;
-
 namespace RG.Lanterix.EventEditor
 {
     /// <summary>

@@ -1,9 +1,7 @@
 using System;
 using UnityEngine;
 using NodeEditorFramework;
-using RG.Lanterix.DetailsView;
 using RG.Lanterix.NodeEditor;
-using RG.Lanterix.Connections;
 using RG.Lanterix.Survival;
 
 namespace RG.Lanterix.EventEditor

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using NodeEditorFramework;
 using RG.Lanterix.NodeEditor;
-using RG.Lanterix.DetailsView;
-using RG.Lanterix.Connections;
 using RG.Lanterix.Survival;
 
 namespace RG.Lanterix.EventEditor

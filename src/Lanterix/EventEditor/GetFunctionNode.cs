@@ -1,6 +1,5 @@
 using NodeEditorFramework;
 using RG.Lanterix.NodeEditor;
-using RG.Lanterix.Utils;
 using System;
 using UnityEngine;
 

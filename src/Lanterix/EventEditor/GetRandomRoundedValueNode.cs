@@ -65,8 +65,7 @@ namespace RG.Lanterix.EventEditor
 			var node = CreateInstance<GetRandomRoundedValueNode>();
 			node.rect = new Rect(pos.x, pos.y, 250, 200);
 			node.name = NODE_NAME;
-			// This sets the flag on the instance Create is called on, not on the new node.
-			_isBeingDuplicated = false;
+			node._isBeingDuplicated = false;
 			node.CreateInput(INPUT_MIN_NAME, "Float");
 			node.CreateInput(INPUT_MAX_NAME, "Float");
 			node.CreateInput(INPUT_FLOOR_NAME, "Bool");

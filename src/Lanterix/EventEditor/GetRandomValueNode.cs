@@ -66,11 +66,9 @@ namespace RG.Lanterix.EventEditor
 			var node = CreateInstance<GetRandomValueNode>();
 			node.rect = new Rect(pos.x, pos.y, 150, 80);
 			node.name = NODE_NAME;
-			// These set the fields of the instance Create is called on, not of the new node, which
-			// keeps its field defaults.
-			_type = EValueType.INT;
-			_lastType = EValueType.INT;
-			_isBeingDuplicated = false;
+			node._type = EValueType.INT;
+			node._lastType = EValueType.INT;
+			node._isBeingDuplicated = false;
 			node.CreateInput(INPUT_MIN_NAME, "Int");
 			node.CreateInput(INPUT_MAX_NAME, "Int");
 			node.CreateOutput(OUTPUT_RANDOM_NAME, "Int");

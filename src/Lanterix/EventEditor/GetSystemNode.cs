@@ -1,5 +1,4 @@
 using NodeEditorFramework;
-using RG.Lanterix.Combat;
 using RG.Lanterix.EndGameEditor;
 using RG.Lanterix.GoalEditor;
 using RG.Lanterix.NodeEditor;

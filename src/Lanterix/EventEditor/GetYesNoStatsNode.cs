@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using NodeEditorFramework;
 using RG.Lanterix.Common;
+using RG.Lanterix.NodeEditor;
 using UnityEngine;
 
 namespace RG.Lanterix.EventEditor

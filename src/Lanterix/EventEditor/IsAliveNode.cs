@@ -1,7 +1,6 @@
 using NodeEditorFramework;
 using RG.Lanterix.NodeEditor;
 using RG.Lanterix.Survival;
-using RG.Lanterix.Utils;
 using System;
 using UnityEngine;
 using TMPro;

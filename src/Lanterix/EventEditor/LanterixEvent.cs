@@ -5,10 +5,8 @@ using UnityEngine;
 using NodeEditor = NodeEditorFramework.NodeEditor;
 using NodeEditorFramework;
 using RG.Core.SaveSystem;
-using RG.Lanterix.Common.Data;
 using RG.Lanterix.NodeEditor;
 using I2.Loc;
-using RG.DebugMenu.Source.Core;
 using RG.Lanterix.Survival;
 
 namespace RG.Lanterix.EventEditor

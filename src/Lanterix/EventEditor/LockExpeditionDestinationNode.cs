@@ -3,7 +3,6 @@ using NodeEditorFramework;
 using RG.Lanterix.Common;
 using RG.Lanterix.GoalEditor;
 using RG.Lanterix.NodeEditor;
-using RG.Lanterix.StarforgedHistory;
 using RG.Lanterix.Survival;
 using UnityEngine;
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using RG.Lanterix.Survival;
 
 namespace RG.Lanterix.EventEditor
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using NodeEditorFramework;
-using RG.Lanterix.RootClasses;
 using RG.Lanterix.NodeEditor;
 using RG.Lanterix.Survival;
 using UnityEngine;

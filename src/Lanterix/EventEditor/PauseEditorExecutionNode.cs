@@ -3,9 +3,6 @@ using UnityEngine;
 
 using NodeEditorFramework;
 using RG.Lanterix.NodeEditor;
-using RG.Lanterix.Tilemap.Events;
-using RG.Lanterix.EventManagement;
-
 namespace RG.Lanterix.EventEditor
 {
     /// <summary>

@@ -1,4 +1,3 @@
-using RG.Lanterix.AtlasItems;
 using UnityEngine;
 
 namespace RG.Lanterix.EventEditor
@@ -6,7 +5,7 @@ namespace RG.Lanterix.EventEditor
 	/// <summary>
 	/// Empty base type; nodes check the runtime subtype before reading a result.
 	/// </summary>
-	public class PlayerDecision
+	public partial class PlayerDecision
 	{
 	}
 }

@@ -5,7 +5,7 @@ namespace RG.Lanterix.EventEditor
     /// <summary>
     /// Holds the outcome of one player choice: whether it was taken and which number was picked.
     /// </summary>
-    public abstract class PlayerDecision
+    public abstract partial class PlayerDecision
     {
         #region Properties
         public bool WasChosen { get; set; }

@@ -1,4 +1,3 @@
-using RG.Lanterix.AtlasItems;
 using RG.Lanterix.Survival;
 using UnityEngine;
 

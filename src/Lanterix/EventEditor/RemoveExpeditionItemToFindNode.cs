@@ -3,8 +3,6 @@ using NodeEditorFramework;
 using RG.Lanterix.NodeEditor;
 using RG.Lanterix.Survival;
 using UnityEngine;
-using EventType = RG.Lanterix.Survival.EventType;
-
 namespace RG.Lanterix.EventEditor
     {
     /// <summary>

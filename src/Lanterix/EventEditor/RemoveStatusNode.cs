@@ -5,8 +5,6 @@ using NodeEditorFramework;
 
 using RG.Lanterix.Survival;
 using RG.Lanterix.NodeEditor;
-using RG.Lanterix.Tilemap.Events;
-
 namespace RG.Lanterix.EventEditor
 {
     /// <summary>

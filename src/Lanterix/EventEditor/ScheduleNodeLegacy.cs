@@ -1,6 +1,4 @@
 using NodeEditorFramework;
-using RG.Lanterix.Data;
-using RG.Lanterix.DataManagement.FileHandler;
 using RG.Lanterix.NodeEditor;
 using RG.Lanterix.Survival;
 using System.Collections.Generic;
@@ -44,9 +42,9 @@ namespace RG.Lanterix.EventEditor
             node.CreateInput("Max", Conditions.ConnectionType.Int);
             node.CreateOutput("Out", Conditions.ConnectionType.Flow);
 
-            _previousEvent = _event;
-            _charactersParameters = new List<CharacterParameter>();
-            _itemsParameters = new List<ItemParameter>();
+            node._previousEvent = node._event;
+            node._charactersParameters = new List<CharacterParameter>();
+            node._itemsParameters = new List<ItemParameter>();
 
             return node;
         }

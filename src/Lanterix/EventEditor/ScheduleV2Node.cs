@@ -1,5 +1,4 @@
 using NodeEditorFramework;
-using RG.Lanterix.DataManagement.FileHandler;
 using RG.Lanterix.GoalEditor;
 using RG.Lanterix.NodeEditor;
 using RG.Lanterix.Survival;
@@ -59,9 +58,9 @@ namespace RG.Lanterix.EventEditor
             node.CreateInput(MAX_INPUT_NAME, Conditions.ConnectionType.Int);
             node.CreateOutput(OUTPUT_FLOW_NAME, Conditions.ConnectionType.Flow);
 
-            _previousEvent = _event;
-            _charactersParameters = new List<CharacterParameter>();
-            _itemsParameters = new List<ItemParameter>();
+            node._previousEvent = node._event;
+            node._charactersParameters = new List<CharacterParameter>();
+            node._itemsParameters = new List<ItemParameter>();
 
             return node;
         }

@@ -3,7 +3,6 @@ using UnityEngine;
 using NodeEditorFramework;
 using RG.Lanterix.NodeEditor;
 using RG.Lanterix.Survival;
-using RG.Lanterix.Tilemap.Events;
 using RG.Lanterix.EndGameEditor;
 
 namespace RG.Lanterix.EventEditor

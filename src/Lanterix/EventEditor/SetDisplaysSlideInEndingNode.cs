@@ -4,7 +4,6 @@ using UnityEngine;
 using NodeEditorFramework;
 using RG.Lanterix.NodeEditor;
 using RG.Lanterix.Survival;
-using RG.Lanterix.Tilemap.Events;
 using RG.Lanterix.GoalEditor;
 
 namespace RG.Lanterix.EventEditor

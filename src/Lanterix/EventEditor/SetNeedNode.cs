@@ -4,8 +4,6 @@ using UnityEngine;
 using NodeEditorFramework;
 using RG.Lanterix.NodeEditor;
 using RG.Lanterix.Survival;
-using RG.Lanterix.Tilemap.Events;
-
 namespace RG.Lanterix.EventEditor
 {
     /// <summary>

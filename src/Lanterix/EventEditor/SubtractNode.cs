@@ -6,7 +6,6 @@ using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using NodeEditorFramework.Standard;
 using RG.Lanterix.EndGameEditor;
 
 namespace RG.Lanterix.EventEditor

@@ -3,8 +3,6 @@ using NodeEditorFramework;
 using System;
 using UnityEngine;
 using RG.Lanterix.NodeEditor;
-using RG.Lanterix.Combat;
-
 namespace RG.Lanterix.EventEditor
 {
     /// <summary>

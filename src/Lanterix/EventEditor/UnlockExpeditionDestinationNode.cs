@@ -3,11 +3,8 @@ using NodeEditorFramework;
 using RG.Lanterix.Common;
 using RG.Lanterix.GoalEditor;
 using RG.Lanterix.NodeEditor;
-using RG.Lanterix.StarforgedHistory;
 using RG.Lanterix.Survival;
 using UnityEngine;
-using EventType = RG.Lanterix.Survival.EventType;
-
 namespace RG.Lanterix.EventEditor
     {
     /// <summary>

@@ -51,9 +51,7 @@ namespace RG.Lanterix.GoalEditor
             node.CreateInput(INPUT_FILTER_STATUS_TEXT, "Bool");
             node.CreateOutput(OUTPUT_FILTER_LIST_TEXT, ListConnection.ID);
 
-            // This sets the field on the instance Create is called on, not on the new node, so a
-            // new node starts with its serialized default.
-            _filterForStatusGained = true;
+            node._filterForStatusGained = true;
 
             return node;
         }

@@ -1,7 +1,6 @@
 using NodeEditorFramework;
 using RG.Lanterix.Common;
 using RG.Lanterix.EventEditor;
-using RG.Lanterix.GoalEditor.NodeGraph.Nodes;
 using RG.Lanterix.NodeEditor;
 using UnityEngine;
 

@@ -171,7 +171,7 @@ public class MenuManager : MonoBehaviour
     public void SaveSettings() {
         StorageDataManager.TheInstance.Save("settings", () => {
             Debug.Log("done");
-        });
+        }, null);
     }
 
     public void ShowComputerScreen(int id) {

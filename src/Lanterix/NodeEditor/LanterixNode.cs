@@ -11,6 +11,8 @@ namespace RG.Lanterix.NodeEditor
     public abstract class LanterixNode : Node
     {
         private const string NODE_ALREADY_ON_CANVAS_WARNING_MESSAGE = "There can be only one instance of {0} on this canvas.";
+        protected const string FLOW_NODE_PATH = "Flow Nodes/", CONDITION_NODE_PATH = "Condition Nodes/";
+        protected const string FLOW_CONNECTION = "Flow", BOOL_CONNECTION = "Bool", INT_CONNECTION = "Int";
 
 
 

@@ -27,6 +27,9 @@ namespace RG.Lanterix.Scavenge
     public Character Character;
     protected virtual void Awake()
     {
+      Transform = transform;
+      GameObject = gameObject;
+      Name = gameObject.name;
     }
 
     protected virtual void Start()

@@ -77,7 +77,7 @@ public class CharacterAnimationController : MonoBehaviour {
 
         if (_speed > 0)
         {
-            _currentState = CharacterState.WALK;
+            _currentState = CharacterState.RUN;
         }
         else
         {

@@ -3,9 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using FMODUnity;
-using RG.Map.Data;
-using RG.Profile;
-using Rewired.ComponentControls.Effects;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -298,7 +295,7 @@ namespace RG.Lanterix.Scavenge
 		IEnumerator LoadTutorial()
 		{
 			ModuleLoader loader = new ModuleLoader(TutorialAddon.SceneName);
-			StartCoroutine(loader.Load(Pivot));
+			StartCoroutine(loader.Load(Pivot, null));
 
 			while (!loader.IsLoaded)
 			{
@@ -318,10 +315,10 @@ namespace RG.Lanterix.Scavenge
 			SceneField right = ShipModulesDatabase.Right.RandomElement(_RuntimeSeed.RightModuleSeed, out _runtimeRightModuleSeed);
 
 			ModuleLoader leftLoader = new ModuleLoader(left.SceneName);
-			StartCoroutine(leftLoader.Load(Pivot));
+			StartCoroutine(leftLoader.Load(Pivot, null));
 
 			ModuleLoader rightLoader = new ModuleLoader(right.SceneName);
-			StartCoroutine(rightLoader.Load(Pivot));
+			StartCoroutine(rightLoader.Load(Pivot, null));
 
 			while (!leftLoader.IsLoaded || !rightLoader.IsLoaded)
 			{

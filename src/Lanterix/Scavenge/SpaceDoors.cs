@@ -2,10 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using FMODUnity;
-using RG.Map.Data;
-using RG.Lanterix.EncounterScene.Missions;
-using RG.Profile;
-using Rewired.ComponentControls.Effects;
 using UnityEngine;
 
 namespace RG.Lanterix.Scavenge

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using RG.Core.SaveSystem;
 using RG.Lanterix.EventEditor;
-using RG.Lanterix.Utilities;
 using RG.Core.Base;
 
 namespace RG.Lanterix.Survival

@@ -1,7 +1,6 @@
 using I2.Loc;
 using RG.Core.Base;
 using RG.Core.SaveSystem;
-using RG.Lanterix.Gameplay;
 using System;
 using System.Collections.Generic;
 using System.Text;

@@ -1,6 +1,4 @@
 using RG.Lanterix.EventEditor;
-using RG.Lanterix.Inventory;
-using RG.Scripts.Survival;
 using Rewired;
 using UnityEngine;
 using UnityEngine.Serialization;

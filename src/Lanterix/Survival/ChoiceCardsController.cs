@@ -1,9 +1,6 @@
-using RG.Lanterix.Inventory;
 using RG.Lanterix.EventEditor;
 using Rewired;
-using RG.Scripts.Survival;
 using TMPro;
-using UI.SlotMachine;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using UI.Views;
 using UnityEngine;
 using UnityEngine.UI;
 #pragma warning disable 0649

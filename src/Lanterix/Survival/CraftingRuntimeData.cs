@@ -201,7 +201,7 @@ namespace RG.Lanterix.Survival
                     case EPlannedCraftingAction.RECYCLE:
                         if (PlannedCraftingActionData.Item != null)
                         {
-                            return PlannedCraftingActionData.Item.GetUpgradeCostForCurrentLevel();
+                            return PlannedCraftingActionData.Item.GetRecyclingCostForCurrentLevel();
                         }
                         break;
                     case EPlannedCraftingAction.REPAIR:

@@ -143,8 +143,8 @@ namespace RG.Lanterix.Survival
             _repairedExpeditionPanelController.SetAcceptButtonInteractable(destination != null);
             // The summary is shown only while a destination is chosen, and hidden on deselect.
             _animationController.SetSummaryState(destination == null
-                ? ExpeditionSummaryAnimationController.ESummaryState.Hide
-                : ExpeditionSummaryAnimationController.ESummaryState.Show);
+                ? ExpeditionSummaryAnimationController.ESummaryState.HIDDEN
+                : ExpeditionSummaryAnimationController.ESummaryState.DESTINATION);
         }
 
         public void RefreshInteractable()

@@ -132,7 +132,7 @@ namespace RG.Lanterix.Survival {
           EndOfDayManager.Instance.DayTitle = _theEndDayTitle;
         }
       } else if ( _checkCustomFunctionForEndgameCondition ) {
-        _functionCheckingEndgameCondition.Execute ();
+        _functionCheckingEndgameCondition.Execute ( null );
       }
     }
 

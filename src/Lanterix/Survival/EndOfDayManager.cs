@@ -1,6 +1,5 @@
 using RG.Core;
 using RG.Lanterix.Common;
-using RG.Lanterix.JobSystem;
 using RG.Lanterix.Survival;
 using RG.Core.Base;
 using RG.Lanterix.EventEditor;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Security.Policy;
 using I2.Loc;
 using NodeEditorFramework;
-using RG.Core.Base.Debugging;
 using RG.Lanterix.EventEditor;
 using RG.Lanterix.GoalEditor;
 using UnityEngine;

@@ -1,12 +1,7 @@
 using System.Collections.Generic;
-using RG.Lanterix.Inventory;
 using RG.Lanterix.EventEditor;
 using Rewired;
-using RG.Scripts.Data;
-using RG.Scripts.Survival;
-using RG.Scripts.UIView;
 using TMPro;
-using UI.SlotMachine;
 using UnityEngine;
 using UnityEngine.UI;
 

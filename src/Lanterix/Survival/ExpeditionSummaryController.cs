@@ -1,5 +1,3 @@
-using RG.Lanterix.Hexes;
-using RG.Lanterix.ScriptableObjects;
 using RG.Lanterix.Survival;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using RG.Lanterix.ScriptableObjects;
 using UnityEngine;
 
 namespace RG.Lanterix.Survival

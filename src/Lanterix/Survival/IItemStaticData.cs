@@ -3,7 +3,6 @@ using RG.Core;
 using RG.Core.Base;
 using RG.Core.SaveSystem;
 using RG.Lanterix.Common;
-using RG.Lanterix.Economy;
 using RG.Lanterix.EventEditor;
 using System.Collections.Generic;
 using UnityEngine;

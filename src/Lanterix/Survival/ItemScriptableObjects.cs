@@ -1,5 +1,4 @@
 using RG.Lanterix.Common;
-using RG.Lanterix.Economy;
 using System.Collections.Generic;
 using UnityEngine;
 

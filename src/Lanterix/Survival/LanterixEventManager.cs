@@ -1,16 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using DataQuest;
-using Events;
 using I2.Loc;
 using NodeEditorFramework;
 using RG.Core;
 using RG.Core.SaveSystem;
 using RG.Lanterix.EventEditor;
 using RG.Lanterix.Survival;
-using RG.Survival;
-
 using UnityEngine;
 using UnityEngine.Serialization;
 using Random = UnityEngine.Random;
@@ -111,9 +107,9 @@ namespace RG.Lanterix.Survival
             _reportPanelController.ClearContents();
             _reportPanelController.SetDataAfterLoad();
             // Replay goes through AddContentToView with REPORT, which increments
-            // _reportLastDayCounter once per item. A loaded counter of 3 therefore ends at 6 after
-            // this call.
+            // _reportLastDayCounter once per item, so the loaded count is set again after it.
             CreateStarlogPage(_survivalData.CurrentDay);
+            _reportLastDayCounter = w.ReportCount;
         }
 
         public void Register()
@@ -174,7 +170,7 @@ namespace RG.Lanterix.Survival
             // the list is not already long enough.
             _endOfDayListenerList.RegisterOnEndOfDay(OnEndOfDay,"Reset", RESET_LISTENER_LIST_PRIORITY,this);
 
-            _endOfDayListenerList.RegisterOnDayStarted(_starlogView.OnDayStarted,"ChangeFinished");
+            _endOfDayListenerList.RegisterOnDayStarted(_starlogView.OnDayStarted,"ChangeFinished",0);
             _endOfDayListenerList.RegisterOnDayStarted(_starlogView.UpdateStatsAndGoalsLaye,"ChangeFinished",10);
 
             Register();

@@ -1,8 +1,5 @@
 using System;
 using I2.Loc;
-using RG.Lanterix.ColorScheme;
-using RG.Lanterix.Hexes;
-using RG.Lanterix.ScriptableObjects;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;

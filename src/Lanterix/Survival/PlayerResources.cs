@@ -3,8 +3,6 @@ using UnityEngine;
 using RG.Core;
 using RG.Core.Base;
 using RG.Core.SaveSystem;
-using RG.DebugUtil;
-
 namespace RG.Lanterix.Survival
 {
     /// <summary>
@@ -108,7 +106,7 @@ namespace RG.Lanterix.Survival
         {
             var craftingSystem = CraftingManager.GetCraftingSystem();
             var playerResource = GetGameResourceById(resource.ID);
-            if (craftingSystem.RuntimeData.PlannedCraftingActionData.PlannedCraftingAction != EPlannedCraftingAction.UNDEFINED
+            if (craftingSystem.RuntimeData.PlannedCraftingActionData.PlannedCraftingAction != EPlannedCraftingAction.NONE
                 && craftingSystem.RuntimeData.PlannedCraftingActionData.PlannedCraftingAction != EPlannedCraftingAction.RECYCLE)
             {
                 var craftingItemAction = craftingSystem.RuntimeData.GetCurrentCraftingOperation();
@@ -273,7 +271,7 @@ namespace RG.Lanterix.Survival
             var playerResource = GetGameResourceById(resource.Resource.ID);
             if (craftingSystem.RuntimeData.PlannedCraftingActionData.Item != null)
             {
-                if (craftingSystem.RuntimeData.PlannedCraftingActionData.PlannedCraftingAction != EPlannedCraftingAction.UNDEFINED
+                if (craftingSystem.RuntimeData.PlannedCraftingActionData.PlannedCraftingAction != EPlannedCraftingAction.NONE
                     && craftingSystem.RuntimeData.PlannedCraftingActionData.PlannedCraftingAction != EPlannedCraftingAction.RECYCLE)
                 {
                     var craftingItemAction = craftingSystem.RuntimeData.GetCurrentCraftingOperation();

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using RG.Core.Base;
 using RG.Lanterix.Common;
-using RG.Lanterix.Localization;
 using UnityEngine;
 using RG.Lanterix.EventEditor;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using RG.Lanterix.Common;
-using RG.Lanterix.Crew;
 using I2.Loc;
 
 namespace RG.Lanterix.Survival

@@ -128,14 +128,13 @@ namespace RG.Core.Flow.Specialisations
 
         #region Static
         /// <summary>
-        /// Reads timers "GameTime" and "PlayTime"; the sessions register "GameTimer" and
-        /// "PlayTimer", so these ids differ from the ones added.
+        /// Reads timers "GameTimer" and "PlayTimer", the ids the sessions register.
         /// </summary>
         private static string GenerateTimestamp()
         {
             TimeManager tmm = TimeManager.TheInstance;
             
-            return string.Format(TIMESTAMP_FORMAT, tmm.GetTime("GameTime"), tmm.GetTime("PlayTime"));
+            return string.Format(TIMESTAMP_FORMAT, tmm.GetTime("GameTimer"), tmm.GetTime("PlayTimer"));
         }
 
         /// <summary>

@@ -1,0 +1,48 @@
+// Stand-in for TextMesh Pro (TMPro): text components keep their text, font, material, style, colours and alignment; nothing is drawn.
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace TMPro
+{
+    [Flags]
+    public enum FontStyles { Normal = 0, Bold = 1, Italic = 2, Underline = 4, LowerCase = 8, UpperCase = 16, SmallCaps = 32, Strikethrough = 64 }
+
+    [Flags]
+    public enum _HorizontalAlignmentOptions { Left = 0x1, Center = 0x2, Right = 0x4, Justified = 0x8 }
+
+    [Flags]
+    public enum _VerticalAlignmentOptions { Top = 0x100, Middle = 0x200, Bottom = 0x400 }
+
+    /// <summary>A horizontal option combined with a vertical one.</summary>
+    public enum TextAlignmentOptions
+    {
+        TopLeft = 0x101, Top = 0x102, TopRight = 0x104,
+        Left = 0x201, Center = 0x202, Right = 0x204,
+        BottomLeft = 0x401, Bottom = 0x402, BottomRight = 0x404,
+    }
+
+    public class TMP_FontAsset : ScriptableObject { }
+
+    public abstract class TMP_Text : MaskableGraphic
+    {
+        [SerializeField] string m_text = string.Empty;
+
+        public string text { get => m_text; set => m_text = value ?? string.Empty; }
+        public void SetText(string sourceText) => text = sourceText;
+
+        public TMP_FontAsset font;
+        public Material fontMaterial;
+        public FontStyles fontStyle;
+        public Color32 faceColor = new Color32(255, 255, 255, 255);
+        public TextAlignmentOptions alignment = TextAlignmentOptions.TopLeft;
+    }
+
+    public class TextMeshProUGUI : TMP_Text { }
+    public class TextMeshPro : TMP_Text { }
+
+    public class TMP_InputField : Selectable
+    {
+        public string text = string.Empty;
+    }
+}

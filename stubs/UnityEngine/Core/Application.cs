@@ -1,0 +1,108 @@
+// Stand-in for UnityEngine's Application, Debug and Random, with the enums they use.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17, PS4 = 25, XboxOne = 27, Switch = 32 }
+    public enum SystemLanguage
+    {
+        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish,
+        French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian,
+        Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese,
+        ChineseSimplified, ChineseTraditional, Unknown
+    }
+    public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
+    public enum LogType { Error, Assert, Warning, Log, Exception }
+
+    public static class Application
+    {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        /// <summary>The addresses passed to OpenURL, in order.</summary>
+        public static readonly List<string> OpenedURLs = new List<string>();
+        public static bool isPlaying => true;
+        public static bool isEditor => false;
+        public static RuntimePlatform platform => RuntimePlatform.WindowsPlayer;
+        public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.Normal;
+
+        /// <summary>Folder from the LANTERIX_DATA_PATH environment variable, else "Lanterix" under the temp folder.</summary>
+        public static string persistentDataPath
+        {
+            get
+            {
+                var p = Environment.GetEnvironmentVariable("LANTERIX_DATA_PATH");
+                if (string.IsNullOrEmpty(p)) p = Path.Combine(Path.GetTempPath(), "Lanterix");
+                Directory.CreateDirectory(p);
+                return p;
+            }
+        }
+        public static string dataPath => Path.Combine(AppContext.BaseDirectory, "Lanterix_Data");
+        public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
+
+        public static void Quit() => EngineLoop.QuitRequested = true;
+        public static void Quit(int exitCode) => Quit();
+        public static void OpenURL(string url) => OpenedURLs.Add(url);
+
+        internal static void Reset() { OpenedURLs.Clear(); backgroundLoadingPriority = ThreadPriority.Normal; }
+    }
+
+    /// <summary>Writes to the console with a level prefix and raises EngineLoop.Logged.</summary>
+    public static class Debug
+    {
+        public static bool isDebugBuild => false;
+
+        static void Write(LogType type, object message, Object context)
+        {
+            string text = message?.ToString() ?? "Null";
+            (type == LogType.Log ? Console.Out : Console.Error).WriteLine($"[{type}] {text}");
+            EngineLoop.RaiseLogged(text, Environment.StackTrace, type);
+        }
+        public static void Log(object message) => Write(LogType.Log, message, null);
+        public static void Log(object message, Object context) => Write(LogType.Log, message, context);
+        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args), null);
+        public static void LogFormat(Object context, string format, params object[] args) => Write(LogType.Log, string.Format(format, args), context);
+        public static void LogWarning(object message) => Write(LogType.Warning, message, null);
+        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message, context);
+        public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args), null);
+        public static void LogWarningFormat(Object context, string format, params object[] args) => Write(LogType.Warning, string.Format(format, args), context);
+        public static void LogError(object message) => Write(LogType.Error, message, null);
+        public static void LogError(object message, Object context) => Write(LogType.Error, message, context);
+        public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args), null);
+        public static void LogErrorFormat(Object context, string format, params object[] args) => Write(LogType.Error, string.Format(format, args), context);
+        public static void LogException(Exception exception) => Write(LogType.Exception, exception, null);
+        public static void LogException(Exception exception, Object context) => Write(LogType.Exception, exception, context);
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f, bool depthTest = true) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f, bool depthTest = true) { }
+    }
+
+    /// <summary>Seeded xorshift128 generator: Range (float inclusive, int with exclusive max), value, InitState.</summary>
+    public static class Random
+    {
+        static uint s0, s1, s2, s3;
+        static Random() => InitState(Environment.TickCount);
+
+        public static void InitState(int seed)
+        {
+            s0 = (uint)seed;
+            s1 = s0 * 1812433253u + 1u; s2 = s1 * 1812433253u + 1u; s3 = s2 * 1812433253u + 1u;
+        }
+        static uint Next()
+        {
+            uint t = s0 ^ (s0 << 11);
+            s0 = s1; s1 = s2; s2 = s3;
+            return s3 = s3 ^ (s3 >> 19) ^ t ^ (t >> 8);
+        }
+        public static float value => (Next() & 0x7FFFFF) / 8388607f;
+        public static float Range(float min, float max) => min + (max - min) * value;
+        public static int Range(int min, int max)
+        {
+            if (min == max) return min;
+            return min < max ? min + (int)(Next() % (uint)(max - min)) : min - (int)(Next() % (uint)(min - max));
+        }
+        public static Vector2 insideUnitCircle { get { float a = value * 2f * Mathf.PI, r = Mathf.Sqrt(value); return new Vector2(Mathf.Cos(a) * r, Mathf.Sin(a) * r); } }
+        public static Vector3 onUnitSphere { get { float z = Range(-1f, 1f), a = value * 2f * Mathf.PI, r = Mathf.Sqrt(1f - z * z); return new Vector3(r * Mathf.Cos(a), r * Mathf.Sin(a), z); } }
+        public static Vector3 insideUnitSphere => onUnitSphere * Mathf.Pow(value, 1f / 3f);
+    }
+}

@@ -1,0 +1,25 @@
+// Stand-in for small UnityEngine core types: UnityException, ISerializationCallbackReceiver (called around
+// Instantiate copies and JsonUtility) and AOT.MonoPInvokeCallbackAttribute (inert).
+using System;
+
+namespace UnityEngine
+{
+    public class UnityException : Exception
+    {
+        public UnityException() : base("A Unity Runtime error occurred!") { }
+        public UnityException(string message) : base(message) { }
+        public UnityException(string message, Exception innerException) : base(message, innerException) { }
+    }
+
+    public interface ISerializationCallbackReceiver
+    {
+        void OnBeforeSerialize();
+        void OnAfterDeserialize();
+    }
+}
+
+namespace AOT
+{
+    [AttributeUsage(AttributeTargets.Method)]
+    public class MonoPInvokeCallbackAttribute : Attribute { public MonoPInvokeCallbackAttribute(Type type) { } }
+}

@@ -1,0 +1,44 @@
+// Stand-in for UnityEngine's Input and KeyCode: no device gives input; a test sets keys, buttons, axes and the mouse
+// through SetKey / SetAxis / mousePosition, and "down"/"up" answers hold for the one frame after the change.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum KeyCode
+    {
+        None = 0, Backspace = 8, Tab = 9, Clear = 12, Return = 13, Pause = 19, Escape = 27, Space = 32,
+        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, Delete = 127,
+        Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9, KeypadEnter = 271,
+        UpArrow = 273, DownArrow, RightArrow, LeftArrow, Insert, Home, End, PageUp, PageDown,
+        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12, F13, F14, F15,
+        Numlock = 300, CapsLock, ScrollLock, RightShift, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
+        Mouse0 = 323, Mouse1, Mouse2, Mouse3, Mouse4, Mouse5, Mouse6,
+        JoystickButton0 = 330, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4, JoystickButton5, JoystickButton6, JoystickButton7, JoystickButton8, JoystickButton9
+    }
+
+    public static class Input
+    {
+        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
+        static readonly Dictionary<KeyCode, int> downFrame = new Dictionary<KeyCode, int>(), upFrame = new Dictionary<KeyCode, int>();
+        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+
+        public static Vector3 mousePosition { get; set; }
+
+        /// <summary>Presses or releases a key or mouse button (Mouse0..Mouse6); like device input, the change shows from the next frame.</summary>
+        public static void SetKey(KeyCode key, bool down)
+        {
+            if (down ? held.Add(key) : held.Remove(key)) (down ? downFrame : upFrame)[key] = Time.frameCount + 1;
+        }
+
+        /// <summary>Sets the value GetAxis answers for the named axis.</summary>
+        public static void SetAxis(string axisName, float value) => axes[axisName] = value;
+
+        static bool Down(KeyCode key) => downFrame.TryGetValue(key, out var f) && f == Time.frameCount;
+        static bool Up(KeyCode key) => upFrame.TryGetValue(key, out var f) && f == Time.frameCount;
+        public static bool GetMouseButtonDown(int button) => Down(KeyCode.Mouse0 + button);
+        public static bool GetMouseButtonUp(int button) => Up(KeyCode.Mouse0 + button);
+        public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0f;
+        public static bool anyKeyDown { get { foreach (var f in downFrame.Values) if (f == Time.frameCount) return true; return false; } }
+    }
+}
