@@ -108,6 +108,7 @@ namespace RG.Lanterix.Survival
 
             if (FromSave || _scheduler.IsLoadedFromSave)
             {
+                FromSave = true;
                 _scheduler.ResumeSurvival();
             }
             else

@@ -1,5 +1,5 @@
-// Stand-in for small UnityEngine core types: UnityException, ISerializationCallbackReceiver (called around
-// Instantiate copies and JsonUtility) and AOT.MonoPInvokeCallbackAttribute (inert).
+// Stand-in for small UnityEngine core types: UnityException and ISerializationCallbackReceiver (called around
+// Instantiate copies and JsonUtility).
 using System;
 
 namespace UnityEngine
@@ -16,10 +16,4 @@ namespace UnityEngine
         void OnBeforeSerialize();
         void OnAfterDeserialize();
     }
-}
-
-namespace AOT
-{
-    [AttributeUsage(AttributeTargets.Method)]
-    public class MonoPInvokeCallbackAttribute : Attribute { public MonoPInvokeCallbackAttribute(Type type) { } }
 }

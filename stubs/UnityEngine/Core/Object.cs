@@ -204,6 +204,7 @@ namespace UnityEngine
                 foreach (var e in (System.Collections.IList)v) list.Add(CloneValue(e, map, shallow, depth + 1));
                 return list;
             }
+            if (v is Events.UnityEventBase) return Activator.CreateInstance(t, true); // a copy's events start with no runtime listeners
             if (shallow || !Supported(t, true)) return v;
             var copy = t.IsValueType ? RuntimeHelpers.GetObjectValue(v) : t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
                 ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);

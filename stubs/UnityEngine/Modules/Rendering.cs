@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's rendering module: Camera, renderers, Material, textures and Sprite.
+// Stand-in for UnityEngine's rendering module: Camera, renderers, Material, textures, Graphics.Blit and Sprite.
 // Nothing is drawn: members hold their values, cameras project points with their real formulas, textures keep blank pixels.
 using System;
 using System.Collections.Generic;
@@ -13,6 +13,10 @@ namespace UnityEngine
     {
         public float fieldOfView = 60f, orthographicSize = 5f;
         public bool orthographic;
+        public RenderTexture targetTexture;
+
+        /// <summary>Nothing is drawn: the target keeps its pixels.</summary>
+        public void Render() { }
 
         /// <summary>The first enabled camera tagged MainCamera, as the engine answers it.</summary>
         public static Camera main { get { foreach (var c in FindObjectsOfType<Camera>()) if (c.CompareTag("MainCamera")) return c; return null; } }
@@ -112,6 +116,8 @@ namespace UnityEngine
 
         void Resize(int w, int h) { width = w; height = h; pixels = new Color32[Math.Max(0, w * h)]; }
 
+        internal Color32 Pixel(int x, int y) => x >= 0 && y >= 0 && x < width && y < height ? pixels[y * width + x] : default;
+
         public void Apply() { }
 
         /// <summary>Copies the given rectangle of RenderTexture.active into this texture at (destX, destY).</summary>
@@ -182,6 +188,23 @@ namespace UnityEngine
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; pixels = new Color32[width * height]; }
 
         internal Color32 Pixel(int x, int y) => pixels != null && x >= 0 && y >= 0 && x < width && y < height ? pixels[y * width + x] : default;
+
+        internal void SetPixel(int x, int y, Color32 c) { if (pixels != null && x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
+    }
+
+    public static class Graphics
+    {
+        /// <summary>Copies the source's pixels into dest, scaled to its size (nearest pixel).</summary>
+        public static void Blit(Texture source, RenderTexture dest)
+        {
+            if (source == null || dest == null || source.width <= 0 || source.height <= 0) return;
+            for (int y = 0; y < dest.height; y++)
+                for (int x = 0; x < dest.width; x++)
+                {
+                    int sx = x * source.width / dest.width, sy = y * source.height / dest.height;
+                    dest.SetPixel(x, y, source is Texture2D t ? t.Pixel(sx, sy) : source is RenderTexture r ? r.Pixel(sx, sy) : default);
+                }
+        }
     }
 
     public class Sprite : Object
