@@ -37,7 +37,7 @@ namespace RG.Lanterix.GoalEditor
         private LocalizedString _description = string.Empty;
 
         [SerializeField]
-        [Tooltip("Goals with a higher priority are checked first.")]
+        [Tooltip("GoalManager queues the active goals by priority and checks those with a lower priority first.")]
         private int _priority;
 
         [SerializeField]

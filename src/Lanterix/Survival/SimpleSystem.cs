@@ -18,8 +18,8 @@ namespace RG.Lanterix.Survival
         [SerializeField] private SaveEvent _saveEvent;
         private const string PREFIX = "system";
 
-        [SerializeField] private StaticSimpleData _staticData;
-        [SerializeField] private RuntimeSimpleData _runtimeData;
+        [SerializeField] protected StaticSimpleData _staticData;
+        [SerializeField] protected RuntimeSimpleData _runtimeData;
 
         /// <summary>
         /// Registration happens on OnEnable, so a loaded asset joins the save event with no scene
