@@ -105,6 +105,7 @@ namespace Steamworks
         public static bool StoreStats()
         {
             RequestCurrentStats();
+            Directory.CreateDirectory(SteamAPI.Folder);
             var lines = new List<string>();
             foreach (var s in ints) lines.Add("i\t" + s.Key + "\t" + s.Value.ToString(CultureInfo.InvariantCulture));
             foreach (var s in floats) lines.Add("f\t" + s.Key + "\t" + s.Value.ToString("R", CultureInfo.InvariantCulture));
