@@ -95,9 +95,11 @@ public class GamepadPanel : MonoBehaviour {
             _interactable = value;
             for (int i = 0; i < _refreshInteractables.Count; i++) {
                 var refresh = _refreshInteractables[i];
+                refresh.RefreshInteractable();
             }
             for (int i = 0; i < _buttons.Count; i++) {
                 GamepadButton button = _buttons[i];
+                button.RefreshInteractable(value);
             }
             if (value && HandCursor.Instance.isGamepadMode && !HandCursor.Instance.isGamepadPointerMode
                     && !HandCursor.Instance.IsGamepadInputBlocked) {

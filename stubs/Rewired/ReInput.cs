@@ -67,10 +67,11 @@ namespace Rewired
 
             internal int MapCategoryId(string name) => mapCategories.TryGetValue(name ?? "", out int id) ? id : -1;
 
+            /// <summary>Layout names match in any case, as the game names them ("default", "azerty").</summary>
             internal int LayoutId(ControllerType type, string name)
             {
                 foreach (var (field, value) in Consts("Layout+" + (type == ControllerType.Custom ? "CustomController" : type.ToString())))
-                    if (field.Name == name) return (int)value;
+                    if (string.Equals(field.Name, name, StringComparison.OrdinalIgnoreCase)) return (int)value;
                 return -1;
             }
         }

@@ -64,7 +64,8 @@ namespace UnityEngine.EventSystems
         public static EventFunction<ISubmitHandler> submitHandler { get; } = (h, d) => h.OnSubmit(d);
         public static EventFunction<IMoveHandler> moveHandler { get; } = (h, d) => h.OnMove((AxisEventData)d);
 
-        /// <summary>Calls the handler on every active and enabled component of target that has it; true if any did.</summary>
+        /// <summary>Calls the handler on every active and enabled component of target that has it (a handler's exception is logged,
+        /// as the engine does); true if any did.</summary>
         public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
         {
             if (target == null) return false;
@@ -72,7 +73,8 @@ namespace UnityEngine.EventSystems
             foreach (var handler in target.GetComponents<T>())
             {
                 if (handler is Behaviour b && !b.isActiveAndEnabled) continue;
-                functor(handler, eventData);
+                try { functor(handler, eventData); }
+                catch (System.Exception e) { Debug.LogException(e); }
                 handled = true;
             }
             return handled;

@@ -51,7 +51,8 @@ namespace UnityEngine
     /// <summary>Writes to the console with a level prefix and raises EngineLoop.Logged.</summary>
     public static class Debug
     {
-        public static bool isDebugBuild => false;
+        /// <summary>A development build when the environment variable LANTERIX_DEBUG_BUILD is "1"; else a release build.</summary>
+        public static bool isDebugBuild => Environment.GetEnvironmentVariable("LANTERIX_DEBUG_BUILD") == "1";
 
         static void Write(LogType type, object message, Object context)
         {

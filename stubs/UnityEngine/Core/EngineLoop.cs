@@ -9,9 +9,9 @@ namespace UnityEngine
 {
     /// <summary>
     /// Runs the engine's frames: Start before the first Update, FixedUpdate, Update, coroutines, Invoke timers,
-    /// LateUpdate, end-of-frame coroutines, then end-of-frame destroys. Awake/OnEnable run on AddComponent and
-    /// activation, as the engine does. Scenes are filled by <see cref="SceneBuilders"/>; Resources returns the
-    /// assets of <see cref="Assets"/> (or blank art placeholders).
+    /// LateUpdate, OnGUI for each key pressed (Event.current a KeyDown), end-of-frame coroutines, then end-of-frame
+    /// destroys. Awake/OnEnable run on AddComponent and activation, as the engine does. Scenes are filled by
+    /// <see cref="SceneBuilders"/>; Resources returns the assets of <see cref="Assets"/> (or blank art placeholders).
     /// </summary>
     public static class EngineLoop
     {
@@ -59,6 +59,11 @@ namespace UnityEngine
             RunInvokes();
             Resume(Coroutine.Wait.Frame);
             foreach (var b in Live()) Messages.Call(b, "LateUpdate");
+            foreach (KeyCode key in Input.KeysDown().ToArray())
+            {
+                Event.current = new Event { type = EventType.KeyDown, keyCode = key };
+                foreach (var b in Live()) Messages.Call(b, "OnGUI");
+            }
             Resume(Coroutine.Wait.EndOfFrame);
             foreach (var d in delayedDestroys.Where(d => d.time <= Time.time).ToArray()) { delayedDestroys.Remove(d); Object.Destroy(d.obj); }
             FlushDestroys();
@@ -82,6 +87,16 @@ namespace UnityEngine
             SceneManager.buildingHandle = SceneManager.AssetHandle;
             try { var go = new GameObject(name); build?.Invoke(go); return go; }
             finally { SceneManager.buildingHandle = saved; }
+        }
+
+        /// <summary>Makes a ScriptableObject asset as the engine loads one: fill sets its serialized fields, then Awake and
+        /// OnEnable run.</summary>
+        public static T CreateAsset<T>(Action<T> fill = null) where T : ScriptableObject
+        {
+            var asset = (T)Activator.CreateInstance(typeof(T), true);
+            fill?.Invoke(asset);
+            asset.Created();
+            return asset;
         }
 
         /// <summary>Sends OnApplicationFocus(focused) to the live scripts, as when the window gains or loses focus.</summary>

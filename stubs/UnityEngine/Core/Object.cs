@@ -236,7 +236,7 @@ namespace UnityEngine
 
         internal void Created()
         {
-            if (!EngineLoop.scriptableObjects.Contains(this)) EngineLoop.scriptableObjects.Add(this);
+            if (!EngineLoop.scriptableObjects.Exists(o => ReferenceEquals(o, this))) EngineLoop.scriptableObjects.Add(this); // by reference: assets may override Equals
             Messages.Call(this, "Awake");
             Messages.Call(this, "OnEnable");
         }
@@ -247,7 +247,7 @@ namespace UnityEngine
             Messages.Call(this, "OnDisable");
             Messages.Call(this, "OnDestroy");
             destroyed = true;
-            EngineLoop.scriptableObjects.Remove(this);
+            EngineLoop.scriptableObjects.RemoveAll(o => ReferenceEquals(o, this));
         }
     }
 }

@@ -39,6 +39,8 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => Down(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => Up(KeyCode.Mouse0 + button);
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0f;
+        /// <summary>The keyboard keys pressed this frame (no mouse buttons), for the engine's key events.</summary>
+        internal static IEnumerable<KeyCode> KeysDown() { foreach (var d in downFrame) if (d.Value == Time.frameCount && d.Key < KeyCode.Mouse0) yield return d.Key; }
         public static bool anyKeyDown { get { foreach (var f in downFrame.Values) if (f == Time.frameCount) return true; return false; } }
     }
 }

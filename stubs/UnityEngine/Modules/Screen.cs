@@ -9,6 +9,8 @@ namespace UnityEngine
     public struct Resolution
     {
         public int width, height, refreshRate;
+
+        public override string ToString() => width + " x " + height + " @ " + refreshRate + "Hz";
     }
 
     public static class Screen
