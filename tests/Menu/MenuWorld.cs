@@ -31,9 +31,10 @@ namespace Lanterix.Tests.Menu
             EngineLoop.Logged += (text, stack, type) => (type == LogType.Log ? Logs : Errors).Add(text);
             // The content manager's atlas lists and sprite cache are static, and a new program starts with them empty.
             foreach (FieldInfo f in typeof(RG.Lanterix.Common.ContentManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+            {
                 (f.GetValue(null) as System.Collections.IDictionary)?.Clear();
-            foreach (FieldInfo f in typeof(RG.Lanterix.Common.ContentManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
                 (f.GetValue(null) as System.Collections.IList)?.Clear();
+            }
         }
 
         public void Dispose()
