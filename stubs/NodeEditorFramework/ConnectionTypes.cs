@@ -35,7 +35,8 @@ namespace NodeEditorFramework
 
         /// <summary>
         /// An output fits an input of the same id, or of a declared type its declared type can be assigned to
-        /// (a Bool into an Object input); flow (void) fits flow only.
+        /// (a Bool into an Object input); an Object knob (declared as object) fits any value knob either way, the reader
+        /// casting the value; flow (void) fits flow only.
         /// </summary>
         public static bool Fits(string outputTypeID, string inputTypeID)
         {
@@ -44,7 +45,11 @@ namespace NodeEditorFramework
                 return true;
             }
             Type output = GetTypeData(outputTypeID)?.Type, input = GetTypeData(inputTypeID)?.Type;
-            return output != null && input != null && output != typeof(void) && input != typeof(void) && input.IsAssignableFrom(output);
+            if (output == typeof(void) || input == typeof(void))
+            {
+                return false;
+            }
+            return output == typeof(object) || input == typeof(object) || output != null && input != null && input.IsAssignableFrom(output);
         }
 
         private static void Register()

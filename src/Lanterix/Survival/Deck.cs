@@ -292,17 +292,16 @@ namespace RG.Lanterix.Survival
         }
 
         /// <summary>
-        /// Registering happens before the piles are built. RegisterDeckInListenerList may call
-        /// Recalculate, but InitializeDeck rebuilds the piles afterwards and drops that tag
-        /// filtering.
+        /// The piles are built before registering, so the tag filtering that
+        /// RegisterDeckInListenerList may apply through Recalculate is kept.
         /// </summary>
         public virtual void SetActive(bool activate)
         {
             if (activate && CurrentState != DeckState.ACTIVATED)
             {
                 CurrentState = DeckState.ACTIVATED;
-                EventManager.RegisterDeckInListenerList(this);
                 InitializeDeck();
+                EventManager.RegisterDeckInListenerList(this);
             }
             else if(!activate && CurrentState != DeckState.DEACTIVATED)
             {
