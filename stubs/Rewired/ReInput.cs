@@ -15,18 +15,25 @@ namespace Rewired
 
         static ReInput()
         {
+            Start();
+            UnityEngine.EngineLoop.Resetting += Start;
+            isReady = true;
+        }
+
+        /// <summary>A new start: players, maps, controllers and the user data store as the input data makes them.</summary>
+        static void Start()
+        {
             mapping = new MappingHelper();
             controllers = new ControllerHelper();
             players = new PlayerHelper();
             userDataStore = new UserDataStore();
-            isReady = true;
         }
 
         public static bool isReady { get; }
-        public static MappingHelper mapping { get; }
-        public static ControllerHelper controllers { get; }
-        public static PlayerHelper players { get; }
-        public static UserDataStore userDataStore { get; }
+        public static MappingHelper mapping { get; private set; }
+        public static ControllerHelper controllers { get; private set; }
+        public static PlayerHelper players { get; private set; }
+        public static UserDataStore userDataStore { get; private set; }
 
         /// <summary>The public constants of RewiredConsts.{typeName}, with their values.</summary>
         internal static IEnumerable<(FieldInfo field, object value)> Consts(string typeName)

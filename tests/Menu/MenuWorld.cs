@@ -41,9 +41,6 @@ namespace Lanterix.Tests.Menu
         {
             EngineLoop.Reset();
             I2.Loc.LocalizationManager.CurrentLanguage = "English";
-            // Rewired keeps action values across engine resets (whose frame count restarts): release the ones the tests press.
-            foreach (int action in new[] { RewiredConsts.Action.PauseMenu, RewiredConsts.Action.UICancel, RewiredConsts.Action.UIVertical })
-                Rewired.ReInput.players.GetPlayer(0).SetAxis(action, 0f);
             if (Directory.Exists(_folder)) Directory.Delete(_folder, true);
         }
 

@@ -127,7 +127,12 @@ namespace UnityEngine
             Random.InitState(Environment.TickCount);
             SceneManager.Reset();
             AssetBundle.Reset();
+            Input.Reset();
+            Resetting?.Invoke();
         }
+
+        /// <summary>Raised at the end of Reset, so the outside libraries' stand-ins start clean with the engine.</summary>
+        public static event Action Resetting;
 
         static IEnumerable<Behaviour> Live() => behaviours.ToArray().Where(b => b.live && b.started && Object.Alive(b));
 

@@ -25,6 +25,8 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; set; }
 
+        internal static void Reset() { held.Clear(); downFrame.Clear(); upFrame.Clear(); axes.Clear(); mousePosition = Vector3.zero; }
+
         /// <summary>Presses or releases a key or mouse button (Mouse0..Mouse6); like device input, the change shows from the next frame.</summary>
         public static void SetKey(KeyCode key, bool down)
         {
