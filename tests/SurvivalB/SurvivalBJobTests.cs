@@ -1,0 +1,157 @@
+using System.Linq;
+using NodeEditorFramework;
+using RG.Lanterix.Common;
+using RG.Lanterix.EventEditor;
+using RG.Lanterix.Survival;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using TMPro;
+using Xunit;
+using Content = RG.Lanterix.Survival.EventContentData.EEventContentType;
+
+namespace Lanterix.Tests.SurvivalB
+{
+    /// <summary>The jobs 6-9 of the survival phase (issue 5), one test each.</summary>
+    public class SurvivalBJobTests : SurvivalBWorld
+    {
+        [Fact]
+        public void DecksDrawAllowedEventsAndTheAcceptedChoiceReachesTheActionConditions()
+        {
+            BuildEventScene();
+            var blocked = Data<EventTag>();
+            Tags.AddTag(blocked);
+            SurvivalEvent calm = Event("Calm"), storm = Event("Storm", blocked), never = Event("Never");
+            Deck deck = Deck<Deck>(1f, Entry(storm, 0.9f), Entry(never, 0f), Entry(calm, 0.1f));
+            deck.SetActive(true);
+            Assert.Contains(deck, EventManager.ActiveDecks);
+            for (int i = 0; i < 20; i++) Assert.Same(calm, deck.GetRandomEvent());
+
+            LanterixEventManager.DisplayTextContent(ELanterixEventPhase.ACTION, new EventContentData(Content.TEXT, "A probe drifts by."));
+            LanterixEventManager.DisplayTextContent(ELanterixEventPhase.REPORT, new EventContentData(Content.TEXT, "Day one logged."));
+            Assert.Equal("A probe drifts by.", EventHolder.GetComponentInChildren<TextContent>().CurrentText);
+            Assert.Equal("Day one logged.", ReportHolder.GetComponentsInChildren<TextContent>().Last().CurrentText);
+            var probe = new Sprite();
+            LanterixEventManager.DisplaySprite(ELanterixEventPhase.ACTION, new EventContentData(Content.SPRITE, probe, EventContentData.ESpriteAlign.RIGHT));
+            Assert.Same(probe, EventHolder.GetComponentInChildren<SpriteContent>().GetComponent<Image>().sprite);
+
+            BaseActionCondition take = Data<BaseActionCondition>(), leave = Data<BaseActionCondition>();
+            LanterixEventManager.DisplayChoiceContent(take, leave);
+            Assert.Equal(new[] { false, false, true, true }, Card.Select(c => c.Enabled));
+            EventView.OnAcceptButtonPressed();
+            Assert.False(Day.DailyEventResolved);
+            Cards.SetCurrentChoice(Card[2]);
+            EventView.OnAcceptButtonPressed();
+            Assert.True(Day.DailyEventResolved && GreenLight.activeSelf && EventPaper.activeSelf);
+
+            EndOfDay();
+            Assert.Same(leave, EventManager.GetPlayerChoice().ActionCondition);
+            Assert.False(Day.DailyEventResolved || Card[2].Enabled || EventPaper.activeSelf);
+            Assert.Empty(Errors);
+        }
+
+        [Fact]
+        public void StarlogKeepsADayPagePerDayAndTheKnobSwitchesPanels()
+        {
+            BuildEventScene();
+            LanterixEventManager.DisplayTextContent(ELanterixEventPhase.REPORT, new EventContentData(Content.TEXT, "Hull breach sealed."));
+            LanterixEventManager.DisplayChoiceContent();
+            Cards.SetCurrentChoice(Card[3]);
+            EventView.OnAcceptButtonPressed();
+            EndOfDay();
+            EngineLoop.Step();
+            Assert.Equal(0, ReportHolder.childCount);
+            LanterixEventManager.DisplayTextContent(ELanterixEventPhase.REPORT, new EventContentData(Content.TEXT, "Quiet day."));
+
+            DayInfo.OnDayBackwardButtonPressed();
+            Transform day1 = ReportHolder.Find("Day 1"), day2 = ReportHolder.Find("Day 2");
+            Assert.True(day1.gameObject.activeSelf && !day2.gameObject.activeSelf);
+            Assert.Equal("Hull breach sealed.", day1.GetComponentsInChildren<TextContent>().Last().CurrentText);
+            Image[] summary = day1.GetComponentInChildren<ChoiceSummaryEventContent>().GetComponentsInChildren<Image>(true);
+            Assert.Equal(new[] { false, false, true, true }, summary.Select(image => image.gameObject.activeSelf));
+            Assert.True(summary[3].color.a > summary[2].color.a);
+            Assert.Equal("Day 1", DayInfo.transform.Find("DayText").GetComponent<TMPro.TextMeshProUGUI>().text);
+            DayInfo.OnDayForwardButtonPressed();
+            Assert.True(day2.gameObject.activeSelf && !day1.gameObject.activeSelf);
+
+            Knob.OnStarlogKnobPressed();
+            Assert.True(Panels[1].gameObject.activeSelf && !Panels[0].gameObject.activeSelf);
+            DayInfo.RefreshInteractable();
+            Assert.False(Starlog.transform.Find("DayInfo/Back").GetComponent<Button>().interactable);
+            EndOfDay();
+            Assert.True(Panels[0].gameObject.activeSelf && !Panels[1].gameObject.activeSelf);
+            Assert.Empty(Errors);
+        }
+
+        [Fact]
+        public void AnEndNodeInTheCustomCheckWinsTheGameAndTheEndingRunsItsSlidesThenReturnsToTheMenu()
+        {
+            BuildEndGame(manager =>
+            {
+                var check = Data<NodeFunction>();
+                var start = Node.Create<StartNode>(Vector2.zero, check);
+                var end = Set(Node.Create<EndGameNode>(Vector2.zero, check), "_result", true);
+                start.Outputs[0].ApplyConnection(end.Inputs[0]);
+                end.Outputs[0].ApplyConnection(Node.Create<EndFlowNode>(Vector2.zero, check).Inputs[0]);
+                Set(Set(Set(manager, "_checkCaptainStatusForEndgameCondition", false), "_checkCustomFunctionForEndgameCondition", true), "_functionCheckingEndgameCondition", check);
+            });
+            EndData.RuntimeData.MainQuestSummary = NewSlide("Quest");
+            Set(Captain.StaticData, "_captainEpilogue", NewSlide("Captain"));
+            EndData.RuntimeData.SessionSummary = NewSlide("Session");
+            EndOfDay();
+            Assert.True(EndData.RuntimeData.ShouldEndGame && EndData.RuntimeData.IsGameWon);
+            Assert.Equal("The end", EndOfDayManager.Instance.DayTitle.mTerm);
+
+            FMOD.Studio.EventInstance theme = FMODUnity.RuntimeManager.CreateInstance("event:/Music/Theme"), hum = FMODUnity.RuntimeManager.CreateInstance("event:/Ambience/Hum");
+            theme.start(); hum.start();
+            EndGame.LoadEndGameScene();
+            EngineLoop.Run(5);
+            Assert.True(SceneManager.GetSceneByName("EndOfGame").isLoaded);
+            theme.getPlaybackState(out FMOD.Studio.PLAYBACK_STATE music);
+            hum.getPlaybackState(out FMOD.Studio.PLAYBACK_STATE ambience);
+            Assert.Equal((FMOD.Studio.PLAYBACK_STATE.STOPPED, FMOD.Studio.PLAYBACK_STATE.PLAYING), (music, ambience));
+            var view = EndOfGameViewManager.Instance;
+            string Text(string name) => GameObject.Find(name).GetComponent<TextMeshProUGUI>().text;
+            Assert.Equal(new[] { "Quest", "8", "Rats caught", "3" }, new[] { Text("SlideText"), Text("Days"), Text("StatName"), Text("StatValue") });
+            view.OnNextButtonClick();
+            EngineLoop.Run(3);
+            view.OnNextButtonClick();
+            EngineLoop.Run(3);
+            Assert.Equal("Session", Text("SlideText"));
+            Assert.False(NextButton.activeSelf);
+            view.OnHideEndingButtonClick();
+            EngineLoop.Run(3);
+            Assert.True(WinPanel.activeSelf && !LostPanel.activeSelf && ExitButton.activeSelf);
+
+            view.OnReturnToMenuButtonClick();
+            Assert.Equal("Menu", GameManager.Instance.LoadingManager.SceneBeingLoaded);
+            Assert.Empty(Errors);
+        }
+
+        [Fact]
+        public void TheCraftingStationItsLampsTheFoodShelfAndTheItemsFollowTheShipAtTheEndOfTheDay()
+        {
+            BuildShip();
+            bool[] Active(GameObject[] all) => all.Select(go => go.activeSelf).ToArray();
+            Assert.Equal(new[] { false, false, true }, Active(StationLamps));
+            Assert.Equal(new[] { true, false, false }, Active(StationLevels));
+            Assert.Equal(4, Active(Rations).Count(on => on));
+            Assert.True(OpenRation.activeSelf);
+            Assert.Equal(new[] { false, true, false }, Active(WrenchNormal));
+
+            ShipSystem station = Station;
+            station.IsAvailable = true;
+            station.Upgrade();
+            Food.RuntimeData.Amount = 0;
+            Wrench.RuntimeData.IsDamaged = true;
+            EndOfDay();
+            Assert.Equal(new[] { false, true, false }, Active(StationLamps));
+            Assert.Equal(new[] { true, true, false }, Active(StationLevels));
+            Assert.DoesNotContain(true, Active(Rations));
+            Assert.Equal(new[] { true, true, true }, Active(ShelfDoors).Take(3));
+            Assert.Equal(new[] { false, true, false }, Active(WrenchDamaged));
+            Assert.DoesNotContain(true, Active(WrenchNormal));
+            Assert.Empty(Errors);
+        }
+    }
+}
