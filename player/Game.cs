@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-namespace Lanterix.Player
+namespace LanterixPlayer
 {
     /// <summary>
     /// The engine's part of the game: the build's scenes, the code that fills the scenes on the start's path, and the

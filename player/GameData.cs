@@ -7,9 +7,9 @@ using RG.Lanterix.Menu;
 using RG.Lanterix.Survival;
 using UnityEngine;
 using UnityEngine.U2D;
-using static Lanterix.Player.Serialized;
+using static LanterixPlayer.Serialized;
 
-namespace Lanterix.Player
+namespace LanterixPlayer
 {
     /// <summary>
     /// The project's assets that the scenes on the start's path refer to, as the engine loads them (each wakes with its

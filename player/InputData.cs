@@ -2,7 +2,7 @@ using Rewired;
 using UnityEngine;
 using Action = RewiredConsts.Action;
 
-namespace Lanterix.Player
+namespace LanterixPlayer
 {
     /// <summary>
     /// What the Rewired input manager's editor data holds beyond RewiredConsts: the action types with their pole

@@ -4,9 +4,9 @@ using RG.Lanterix.Survival;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using static Lanterix.Player.Serialized;
+using static LanterixPlayer.Serialized;
 
-namespace Lanterix.Player
+namespace LanterixPlayer
 {
     /// <summary>
     /// The Menu scene: MenuManager with its settings asset (through the options), save events and variables, the

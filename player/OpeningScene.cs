@@ -2,9 +2,9 @@ using RG.Lanterix.Opening;
 using UnityEngine;
 using UnityEngine.U2D;
 using UnityEngine.UI;
-using static Lanterix.Player.Serialized;
+using static LanterixPlayer.Serialized;
 
-namespace Lanterix.Player
+namespace LanterixPlayer
 {
     /// <summary>
     /// The Opening scene (the loading scene on the way to the menu): the SplashManager with its splash and loading

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-namespace Lanterix.Player
+namespace LanterixPlayer
 {
     /// <summary>Starts the game and runs frames (60 a second) until it quits or the frame limit given as the first
     /// argument (default 1200, twenty seconds of game time) is reached.</summary>

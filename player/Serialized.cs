@@ -5,7 +5,7 @@ using RG.Core.Base;
 using UnityEngine;
 using UnityEngine.Events;
 
-namespace Lanterix.Player
+namespace LanterixPlayer
 {
     /// <summary>
     /// The engine's loader: objects get the serialized values a scene or asset file would hold. As the engine does,

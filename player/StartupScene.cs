@@ -7,9 +7,9 @@ using RG.Lanterix.Survival;
 using Rewired.Components;
 using UnityEngine;
 using UnityEngine.UI;
-using static Lanterix.Player.Serialized;
+using static LanterixPlayer.Serialized;
 
-namespace Lanterix.Player
+namespace LanterixPlayer
 {
     /// <summary>
     /// The Startup scene (the first in the build): the ManagerSpawners with its three prefabs, the Rewired input

@@ -226,7 +226,7 @@ namespace Lanterix.Tests.Menu
             pause.restartBtn = new GameObject("Restart");
             pause.currentGameState = BasePauseMenu.EGameState.GamePlay;
             pause.gameObject.SetActive(true);
-            Rewired.Player player = ReInput.players.GetPlayer(0);
+            Player player = ReInput.players.GetPlayer(0);
             EngineLoop.Step();
 
             player.SetButton(RGActions.GameActions.IngameMenu, true);
@@ -291,7 +291,7 @@ namespace Lanterix.Tests.Menu
             dialog.gameObject.SetActive(true);
             Assert.Same(dialog, GamepadPanel.CurrentPanel);
             Assert.False(main.Interactable);
-            Rewired.Player player = ReInput.players.GetPlayer(0);
+            Player player = ReInput.players.GetPlayer(0);
             EngineLoop.Step();
             player.SetButton((int)XboxButtons.B, true);
             EngineLoop.Step();

@@ -1,5 +1,5 @@
 using FMOD.Studio;
-using Lanterix.Player;
+using LanterixPlayer;
 using RG.Lanterix.Common;
 using RG.Lanterix.Menu;
 using RG.Lanterix.Opening;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Lanterix.Player;
+using LanterixPlayer;
 using RG.Lanterix.Common;
 using RG.Lanterix.Menu;
 using UnityEngine;
