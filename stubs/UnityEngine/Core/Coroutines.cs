@@ -60,7 +60,7 @@ namespace UnityEngine
         internal readonly IEnumerator root;
         internal readonly string methodName;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        internal bool done;
+        internal bool done, finished;
         internal Wait wait;
         float until;
         int frame;
@@ -89,7 +89,8 @@ namespace UnityEngine
             {
                 case Wait.Frame: return phase == Wait.Frame && Time.frameCount > frame;
                 case Wait.Seconds: return phase == Wait.Frame && Time.frameCount > frame && Time.time >= until;
-                case Wait.Routine: return phase == Wait.Frame && waitRoutine.done;
+                // A routine waited on resumes its waiter only when it runs to its end; one that is stopped leaves it waiting.
+                case Wait.Routine: return phase == Wait.Frame && waitRoutine.finished;
                 case Wait.Operation: return phase == Wait.Frame && waitOperation.isDone;
                 default: return phase == wait;
             }
@@ -107,7 +108,7 @@ namespace UnityEngine
                 if (!moved)
                 {
                     stack.Pop();
-                    if (stack.Count == 0) { Stop(); return; }
+                    if (stack.Count == 0) { finished = true; Stop(); return; }
                     continue;
                 }
                 object y = top.Current;
