@@ -20,6 +20,8 @@ namespace Lanterix.Tests.Survival
             Person("dead").RuntimeData.AddStatus(Status("status_dead", dead: true));
             Character first = Person("anna"), second = Person("ben");
             second.RuntimeData.IsCaptain = true;
+            int visuals = 0;
+            EndOfDay.RegisterOnEndOfDay(() => visuals++, EndOfDayListenerList.VISUALS_LAYER, 100, mission);
 
             OpenSurvival(() => MissionManager.SetActualMission(mission));
 
@@ -31,6 +33,7 @@ namespace Lanterix.Tests.Survival
             Assert.True(first.RuntimeData.IsCaptain);
             Assert.False(second.RuntimeData.IsCaptain);
             Assert.Same(mission, MissionManager.GetCurrentMission());
+            Assert.Equal(1, visuals);
         }
 
         [Fact]

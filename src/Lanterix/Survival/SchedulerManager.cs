@@ -100,7 +100,8 @@ namespace RG.Lanterix.Survival
 
         /// <summary>
         /// Waits one frame, so every manager has started (the captain is chosen, the decks can
-        /// register) and the loading manager has set FromSave.
+        /// register) and the loading manager has set FromSave, then starts the day and updates the
+        /// Visuals layer.
         /// </summary>
         private IEnumerator StartFirstDay()
         {
@@ -115,6 +116,9 @@ namespace RG.Lanterix.Survival
             {
                 _scheduler.BeginSurvival();
             }
+
+            // The first day's visuals (lamps, rations, the day's first recorded frame) show as after an end of day.
+            _endOfDayListenerList.UpdateVisualLayer();
         }
 
         #endregion
