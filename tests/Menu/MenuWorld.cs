@@ -62,15 +62,7 @@ namespace Lanterix.Tests.Menu
         }
 
         /// <summary>Serialized fields that JSON cannot carry (references), set as the engine's loader does.</summary>
-        protected static void SetField(object target, string field, object value)
-        {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-                if (f != null) { f.SetValue(target, value); return; }
-            }
-            throw new MissingFieldException(target.GetType().Name, field);
-        }
+        protected static void SetField(object target, string field, object value) => LanterixPlayer.Serialized.Set(target, field, value);
 
         protected static SaveEvent SaveEvent(string tag) => Data<SaveEvent>("{\"_dataTag\":\"" + tag + "\"}");
 

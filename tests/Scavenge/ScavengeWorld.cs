@@ -77,15 +77,7 @@ namespace Lanterix.Tests.Scavenge
         }
 
         /// <summary>The serialized fields a scene or asset holds and code cannot reach, set as the engine's loader does.</summary>
-        protected static void Set(object target, string field, object value)
-        {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-                if (f != null) { f.SetValue(target, value); return; }
-            }
-            throw new MissingFieldException(target.GetType().Name, field);
-        }
+        protected static void Set(object target, string field, object value) => LanterixPlayer.Serialized.Set(target, field, value);
 
         protected static T Child<T>(Component parent, string name) where T : Component
         {

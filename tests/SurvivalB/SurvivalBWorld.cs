@@ -62,15 +62,7 @@ namespace Lanterix.Tests.SurvivalB
         }
 
         /// <summary>The serialized fields a scene or asset holds, set as the engine's loader does.</summary>
-        protected static T Set<T>(T target, string field, object value)
-        {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-                if (f != null) { f.SetValue(target, value); return target; }
-            }
-            throw new MissingFieldException(target.GetType().Name, field);
-        }
+        protected static T Set<T>(T target, string field, object value) => LanterixPlayer.Serialized.Set(target, field, value);
 
         protected static T Add<T>(string name, Transform parent = null) where T : Component
         {
