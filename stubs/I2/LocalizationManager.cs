@@ -115,8 +115,6 @@ namespace I2.Loc
             return false;
         }
 
-        /// <summary>The translation, or null when the term has none.</summary>
-        public static string GetTranslation(string term) => TryGetTranslation(term, out string translation) ? translation : null;
 
         public static void ApplyLocalizationParams(ref string translation)
         {

@@ -50,7 +50,6 @@ namespace UnityEngine
             .Where(p => (path == "" || p.Key == path || p.Key.StartsWith(path.TrimEnd('/') + "/")) && Object.Alive(p.Value) && type.IsInstanceOfType(p.Value)).Select(p => p.Value).ToArray();
         public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
         public static ResourceRequest LoadAsync(string path, Type type) { var r = new ResourceRequest { loaded = Load(path, type) }; r.Finish(); return r; }
-        public static void UnloadAsset(Object assetToUnload) { }
         public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Finish(); return op; }
     }
 
@@ -68,7 +67,6 @@ namespace UnityEngine
             return bundle;
         }
         public static AssetBundleCreateRequest LoadFromFileAsync(string path) { var r = new AssetBundleCreateRequest { bundle = LoadFromFile(path) }; r.Finish(); return r; }
-        public static IEnumerable<AssetBundle> GetAllLoadedAssetBundles() => loaded.ToArray();
 
         string Key(string asset) => EngineLoop.Assets.ContainsKey(name + "/" + asset) ? name + "/" + asset : asset;
         public T LoadAsset<T>(string assetName) where T : Object => (T)LoadAsset(assetName, typeof(T));

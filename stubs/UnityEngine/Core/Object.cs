@@ -20,7 +20,6 @@ namespace UnityEngine
 
         public virtual string name { get => objName; set => objName = value ?? ""; }
         public HideFlags hideFlags { get; set; }
-        public int GetInstanceID() => instanceId;
 
         /// <summary>True when the object exists and was not destroyed (the engine's null rule).</summary>
         internal static bool Alive(Object o) => o is not null && !o.destroyed;

@@ -52,10 +52,8 @@ namespace UnityEngine.SceneManagement
         public int handle => h;
         public string name => data?.name;
         public string path => data == null ? null : "Assets/Scenes/" + data.name + ".unity";
-        public int buildIndex => data == null ? -1 : EngineLoop.BuildScenes.IndexOf(data.name);
         public bool isLoaded => data != null && data.isLoaded;
         public bool IsValid() => data != null;
-        public int rootCount => GetRootGameObjects().Length;
         public GameObject[] GetRootGameObjects() { int me = h; return EngineLoop.gameObjects.Where(g => g.transform.parent == null && g.sceneHandle == me).ToArray(); }
         public void GetRootGameObjects(List<GameObject> roots) { roots.Clear(); roots.AddRange(GetRootGameObjects()); }
         public static bool operator ==(Scene a, Scene b) => a.h == b.h;
@@ -83,8 +81,6 @@ namespace UnityEngine.SceneManagement
         /// <summary>The scene new objects go to: the one being built, else the active one.</summary>
         internal static int CreationHandle => buildingHandle != 0 ? buildingHandle : activeHandle;
 
-        public static int sceneCount => scenes.Count;
-        public static int sceneCountInBuildSettings => EngineLoop.BuildScenes.Count;
         public static Scene GetActiveScene() => new Scene(activeHandle);
         public static bool SetActiveScene(Scene scene)
         {
@@ -94,7 +90,6 @@ namespace UnityEngine.SceneManagement
             if (old != scene) activeSceneChanged?.Invoke(old, scene);
             return true;
         }
-        public static Scene GetSceneAt(int index) => new Scene(scenes[index].handle);
         public static Scene GetSceneByName(string name) => new Scene(scenes.FirstOrDefault(s => s.name == name || s.name == System.IO.Path.GetFileNameWithoutExtension(name))?.handle ?? 0);
         public static Scene GetSceneByBuildIndex(int index) => index >= 0 && index < EngineLoop.BuildScenes.Count ? GetSceneByName(EngineLoop.BuildScenes[index]) : default;
 

@@ -47,7 +47,6 @@ namespace UnityEngine
             parentValue = p;
             p?.children.Add(this);
         }
-        public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null, true); }
         public Transform Find(string n)
         {
             var t = this;
@@ -60,22 +59,18 @@ namespace UnityEngine
             }
             return t;
         }
-        public int GetSiblingIndex() => parentValue != null ? parentValue.children.IndexOf(this) : RootList().IndexOf(this);
         public void SetSiblingIndex(int index)
         {
             if (parentValue == null) return;
             var l = parentValue.children; l.Remove(this); l.Insert(Mathf.Clamp(index, 0, l.Count), this);
         }
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        List<Transform> RootList() { var l = new List<Transform>(); foreach (var g in EngineLoop.gameObjects) if (g.transform.parentValue == null) l.Add(g.transform); return l; }
         #endregion
 
         #region Placement
         public Vector3 localPosition { get => localPos; set => localPos = value; }
         public Quaternion localRotation { get => localRot; set => localRot = value.normalized; }
         public Vector3 localScale { get => localScl; set => localScl = value; }
-        public Vector3 localEulerAngles { get => localRot.eulerAngles; set => localRot = Quaternion.Euler(value); }
         public Vector3 position
         {
             get => parentValue == null ? localPos : parentValue.TransformPoint(localPos);
@@ -105,7 +100,6 @@ namespace UnityEngine
             return Div(Quaternion.Inverse(localRot) * (p - localPos), localScl);
         }
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
         public Matrix4x4 worldToLocalMatrix => Matrix4x4.Scale(Div(Vector3.one, localScl)) * Matrix4x4.Rotate(Quaternion.Inverse(localRot)) * Matrix4x4.Translate(-localPos) * (parentValue == null ? Matrix4x4.identity : parentValue.worldToLocalMatrix);
 
         public void Translate(Vector3 t) => Translate(t, Space.Self);
@@ -219,7 +213,6 @@ namespace UnityEngine
             m.m00 = x.x; m.m10 = x.y; m.m20 = x.z; m.m01 = y.x; m.m11 = y.y; m.m21 = y.z; m.m02 = z.x; m.m12 = z.y; m.m22 = z.z;
             return m;
         }
-        public static Matrix4x4 TRS(Vector3 p, Quaternion q, Vector3 s) => Translate(p) * Rotate(q) * Scale(s);
         public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
         {
             var m = new Matrix4x4();

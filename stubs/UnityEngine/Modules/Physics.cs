@@ -111,17 +111,6 @@ namespace UnityEngine
         public virtual bool OverlapPoint(Vector2 point) => false;
     }
 
-    public class BoxCollider2D : Collider2D
-    {
-        public Vector2 size = Vector2.one;
-
-        public override bool OverlapPoint(Vector2 point)
-        {
-            var p = (Vector2)transform.InverseTransformPoint(point) - offset;
-            return Mathf.Abs(p.x) <= size.x * 0.5f && Mathf.Abs(p.y) <= size.y * 0.5f;
-        }
-    }
-
     public static class Physics2D
     {
         public static Collider2D OverlapPoint(Vector2 point, int layerMask = -1)
