@@ -17,7 +17,6 @@ namespace UnityEngine.Events
         [NonSerialized] internal List<Delegate> listeners = new List<Delegate>();
         internal List<Delegate> Listeners => listeners ??= new List<Delegate>();
         protected void Add(Delegate d) { if (d != null) Listeners.Add(d); }
-        protected void Remove(Delegate d) { int i = Listeners.LastIndexOf(d); if (i >= 0) listeners.RemoveAt(i); }
         protected Delegate[] Snapshot() => Listeners.ToArray();
     }
 
