@@ -140,6 +140,25 @@ namespace Lanterix.Tests.EventGraphs
         }
     
         [Fact]
+        public void AGlobalCharacterVariableIsSavedByItsCharactersIdAndFoundAgainInTheReferenceList()
+        {
+            Character hero = Hero(), other = Hero();
+            var references = Set(Data<SurvivalObjectsReferenceList>(), "_references", new List<Object> { other, hero });
+            var save = Set(Data<RG.Core.SaveSystem.SaveEvent>(), "_objectsReferenceList", references);
+            var mate = Data<GlobalCharacterVariable>();
+            mate.SaveEvent = save;
+            mate.Register();
+            mate.SetValue(hero);
+            string saved = save.CollectData();
+            save.ResetGame();
+            Assert.Null(mate.Value);
+
+            save.SetLoadedData(saved);
+            save.SendData();
+            Assert.Same(hero, mate.Value);
+        }
+
+        [Fact]
         public void CrewAndDestinationNodesReachTheCharacterAndExpeditionManagers()
         {
             Survival();

@@ -127,6 +127,23 @@ namespace Lanterix.Tests.Survival
         }
 
         [Fact]
+        public void TheRunsStatsEntriesAreSavedAtTheEndOfDayAndReadBackIntoTheNextStatsManager()
+        {
+            Person("anna");
+            OpenSurvival();
+            Stats.AddRationingStatsEntry(new RG.Lanterix.Common.RationingStatsEntry { ItemId = "item_water", CharacterId = "anna" });
+            EndTheDay();
+            LeaveSurvival();
+            Save.ResetGame();
+
+            Storage.Load("survival", () => { });
+            OpenSurvival();
+
+            var entry = Assert.Single(Stats.RationingStatsEntries);
+            Assert.Equal(("item_water", "anna", 1), (entry.ItemId, entry.CharacterId, entry.Day));
+        }
+
+        [Fact]
         public void TheReferenceListRefusesUnknownAndDuplicateIds()
         {
             Character anna = Person("anna");

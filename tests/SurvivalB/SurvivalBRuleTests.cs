@@ -69,6 +69,19 @@ namespace Lanterix.Tests.SurvivalB
         }
 
         [Fact]
+        public void ASaveRoundTripReplaysTodaysReportOnceAndKeepsItsCounter()
+        {
+            BuildEventScene();
+            LanterixEventManager.DisplayTextContent(ELanterixEventPhase.REPORT, new EventContentData(EventContentData.EEventContentType.TEXT, "Fuel low."));
+            string saved = Events.Serialize();
+            Events.Deserialize(saved);
+            EngineLoop.Step();
+            Assert.Single(ReportHolder.GetComponentsInChildren<TextContent>(), text => text.CurrentText == "Fuel low.");
+            Assert.Equal(saved, Events.Serialize());
+            Assert.Empty(Errors);
+        }
+
+        [Fact]
         public void TheCaptainsEndGameStatusLosesTheGameOnceAndOnlyAWonChallengeLoadsItsConclusion()
         {
             var challenge = Data<GlobalBoolVariable>("{\"Value\":true}");
