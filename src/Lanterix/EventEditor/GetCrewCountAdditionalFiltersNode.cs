@@ -4,6 +4,7 @@ using NodeEditorFramework;
 using RG.Lanterix.NodeEditor;
 using System;
 using RG.Lanterix.Survival;
+
 namespace RG.Lanterix.EventEditor
 {
     /// <summary>

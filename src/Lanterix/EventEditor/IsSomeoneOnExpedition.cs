@@ -5,6 +5,7 @@ using NodeEditorFramework;
 
 using RG.Lanterix.Survival;
 using RG.Lanterix.NodeEditor;
+
 namespace RG.Lanterix.EventEditor
 {
     /// <summary>

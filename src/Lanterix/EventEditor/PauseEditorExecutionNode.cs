@@ -3,6 +3,7 @@ using UnityEngine;
 
 using NodeEditorFramework;
 using RG.Lanterix.NodeEditor;
+
 namespace RG.Lanterix.EventEditor
 {
     /// <summary>

@@ -3,6 +3,7 @@ using NodeEditorFramework;
 using RG.Lanterix.NodeEditor;
 using RG.Lanterix.Survival;
 using UnityEngine;
+
 namespace RG.Lanterix.EventEditor
     {
     /// <summary>

@@ -4,6 +4,7 @@ using UnityEngine;
 using NodeEditorFramework;
 using RG.Lanterix.NodeEditor;
 using RG.Lanterix.Survival;
+
 namespace RG.Lanterix.EventEditor
 {
     /// <summary>

@@ -3,6 +3,7 @@ using NodeEditorFramework;
 using System;
 using UnityEngine;
 using RG.Lanterix.NodeEditor;
+
 namespace RG.Lanterix.EventEditor
 {
     /// <summary>

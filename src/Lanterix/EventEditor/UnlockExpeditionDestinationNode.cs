@@ -5,6 +5,7 @@ using RG.Lanterix.GoalEditor;
 using RG.Lanterix.NodeEditor;
 using RG.Lanterix.Survival;
 using UnityEngine;
+
 namespace RG.Lanterix.EventEditor
     {
     /// <summary>

@@ -7,6 +7,7 @@ using RG.Core;
 using RG.Core.SaveSystem;
 using RG.Lanterix.EventEditor;
 using RG.Lanterix.Survival;
+
 using UnityEngine;
 using UnityEngine.Serialization;
 using Random = UnityEngine.Random;

@@ -3,6 +3,7 @@ using UnityEngine;
 using RG.Core;
 using RG.Core.Base;
 using RG.Core.SaveSystem;
+
 namespace RG.Lanterix.Survival
 {
     /// <summary>
