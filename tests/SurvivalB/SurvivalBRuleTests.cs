@@ -118,18 +118,27 @@ namespace Lanterix.Tests.SurvivalB
                 Set(part.AddComponent<CharacterBodyPartInitializer>(), "_data", Set(Set(new CharacterBodyPart(), "_bodyPartType", type), "_requiredStatuses", required));
                 return part;
             }
-            GameObject plain = null, hurt = null, corpse = null, face = null, bandage = null;
+            GameObject plain = null, hurt = null, corpse = null, face = null, bandage = null, leftLid = null, rightLid = null;
             LoadScene("Survival", () =>
             {
                 body = Add<CharacterBody>("Body");
-                Set(Set(Set(Set(body, "_character", mate), "_baseBodyPartType", baseType), "_blinkingBodyPartType", Data<BodyPartType>("{\"_id\":\"eyes\"}")), "_supportedBodyPartTypes", new[] { head });
+                BodyPartType lids = Data<BodyPartType>("{\"_id\":\"eyes\",\"_multipleActiveAllowed\":true}");
+                Set(Set(Set(Set(body, "_character", mate), "_baseBodyPartType", baseType), "_blinkingBodyPartType", lids), "_supportedBodyPartTypes", new[] { head });
+                foreach (string timing in new[] { "_minBlinkDuration", "_maxBlinkDuration", "_minBlinkingInterval", "_maxBlinkingInterval" }) Set(body, timing, 1f);
                 plain = Part("Plain", body.transform, baseType);
+                leftLid = Part("LeftLid", plain.transform, lids);
+                rightLid = Part("RightLid", plain.transform, lids);
                 hurt = Part("Hurt", body.transform, baseType, injured);
                 corpse = Part("Corpse", body.transform, baseType, dead);
                 face = Part("Face", hurt.transform, head);
                 bandage = Part("Bandage", hurt.transform, head, injured);
             });
             Assert.True(plain.activeSelf && !hurt.activeSelf && !corpse.activeSelf);
+            // A blink shows every eyelid of a type that allows several, and the next hides them all.
+            for (int i = 0; i < 150; i++) EngineLoop.Step(1f / 60f);
+            Assert.True(leftLid.activeSelf && rightLid.activeSelf);
+            for (int i = 0; i < 60; i++) EngineLoop.Step(1f / 60f);
+            Assert.False(leftLid.activeSelf || rightLid.activeSelf);
 
             mate.RuntimeData.CurrentStatuses.Add(injured);
             body.UpdateDisplayedCharacter();

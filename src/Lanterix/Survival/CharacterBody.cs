@@ -93,9 +93,8 @@ namespace RG.Lanterix.Survival {
 
         private void HideAllBlinkingBodyparts() {
             _areEyelidsVisible = false;
-            // HideBodyPart removes from _activeParts while this loop walks forward. After a
-            // removal the next element shifts into the current index and gets skipped.
-            for (int i = 0; i < _activeParts.Count; ++i) {
+            // HideBodyPart removes from _activeParts, so the loop walks backwards.
+            for (int i = _activeParts.Count - 1; i >= 0; --i) {
                 if (_activeParts[i].BodyPartType == _blinkingBodyPartType) {
                     HideBodyPart(_activeParts[i]);
                 }
