@@ -107,8 +107,6 @@ namespace RG.Lanterix.Survival
             
             _reportPanelController.ClearContents();
             _reportPanelController.SetDataAfterLoad();
-            // Replay goes through AddContentToView with REPORT, which increments
-            // _reportLastDayCounter once per item, so the loaded count is set again after it.
             CreateStarlogPage(_survivalData.CurrentDay);
             _reportLastDayCounter = w.ReportCount;
         }
@@ -165,7 +163,9 @@ namespace RG.Lanterix.Survival
             _endOfDayListenerList.RegisterOnEndOfDay(_eventView.PrepareEventView, "PreEventSystems",2,this);
             _endOfDayListenerList.RegisterOnEndOfDay(_eventView.SetPlayerChoice,"PreEventSystems",1,this);
             _endOfDayListenerList.RegisterOnEndOfDay(_starlogView.PrepareStarlogView,"PreEventSystems",3,this);
-            _endOfDayListenerList.RegisterOnEndOfDay(_starlogView.UpdateDayCounter,"PrepareSystem",3,this);
+            // The starlog turns to the new day before the report events, so the night's report
+            // lands on the new day's page, where CreateStarlogPage replays it.
+            _endOfDayListenerList.RegisterOnEndOfDay(_starlogView.UpdateDayCounter,"PreEventSystems",0,this);
             _endOfDayListenerList.RegisterOnEndOfDay(_starlogView.SetNewDayTexts,"PrepareSystem",4,this);
             // Runs in the "Reset" group. It appends an empty slot for the current day only when
             // the list is not already long enough.
@@ -188,7 +188,7 @@ namespace RG.Lanterix.Survival
             
             _endOfDayListenerList.UnregisterOnDayStarted(_starlogView.OnDayStarted,"ChangeFinished");
             _endOfDayListenerList.UnregisterOnDayStarted(_starlogView.UpdateStatsAndGoalsLaye,"ChangeFinished");
-            _endOfDayListenerList.UnregisterOnEndOfDay(_starlogView.UpdateDayCounter,"PrepareSystem");
+            _endOfDayListenerList.UnregisterOnEndOfDay(_starlogView.UpdateDayCounter,"PreEventSystems");
             Unregister();
         }
 
@@ -293,7 +293,7 @@ namespace RG.Lanterix.Survival
         {
             TextContent instance = CreateTextContent(data);
 
-            AddContentToView(eventPhase, instance);
+            AddContentToView(eventPhase, instance, recreate);
 
             if (!recreate)
             {
@@ -305,7 +305,7 @@ namespace RG.Lanterix.Survival
         {
             TopTextContent instance = CreateTopTextContent(data);
                     
-            AddContentToView(eventPhase, instance);
+            AddContentToView(eventPhase, instance, recreate);
 
             if (!recreate)
             {
@@ -317,7 +317,7 @@ namespace RG.Lanterix.Survival
         {
             SpriteContent instance = CreateSpriteContent(data);
                     
-            AddContentToView(eventPhase, instance);
+            AddContentToView(eventPhase, instance, recreate);
 
             if (!recreate)
             {
@@ -391,7 +391,7 @@ namespace RG.Lanterix.Survival
         {
             TextIconContent instance = CreateTextIconContent(type,amount,item);
             
-            AddContentToView(eventPhase,instance);
+            AddContentToView(eventPhase,instance,recreate);
             
             if (!recreate)
             {
@@ -405,7 +405,7 @@ namespace RG.Lanterix.Survival
         {
             TextIconContent instance = CreateTextIconContent(damaged, item);
             
-            AddContentToView(eventPhase,instance);
+            AddContentToView(eventPhase,instance,recreate);
             
             if (!recreate)
             {
@@ -419,7 +419,7 @@ namespace RG.Lanterix.Survival
         {
             TextIconContent instance = CreateTextIconContent(type,amount,resource);
             
-            AddContentToView(eventPhase,instance);
+            AddContentToView(eventPhase,instance,recreate);
             
             if (!recreate)
             {
@@ -459,10 +459,10 @@ namespace RG.Lanterix.Survival
         #region CHOICE_LOGIC
 
         /// <summary>
-        /// Only REPORT content counts toward _reportLastDayCounter. In the FINISHED phase the
-        /// instance is not parented to any view.
+        /// Only REPORT content that is not a replay counts toward _reportLastDayCounter. In the
+        /// FINISHED phase the instance is not parented to any view.
         /// </summary>
-        private static void AddContentToView(ELanterixEventPhase eventPhase, EventContent content)
+        private static void AddContentToView(ELanterixEventPhase eventPhase, EventContent content, bool recreate = false)
         {
             switch (eventPhase)
             {
@@ -470,7 +470,7 @@ namespace RG.Lanterix.Survival
                     _instance._eventView.AddContent(content);
                     break;
                 case ELanterixEventPhase.REPORT:
-                    _instance._reportLastDayCounter++;
+                    if (!recreate) _instance._reportLastDayCounter++;
                     _instance._reportPanelController.AddContent(content);
                     break;
                 case ELanterixEventPhase.FINISHED:
@@ -530,7 +530,8 @@ namespace RG.Lanterix.Survival
         {
             _instance._eventView.SetChoiceContent(choice1, choice2, choice3, choice4);
             
-            AddEventContentDataToDay(_instance._survivalData.CurrentDay, new EventContentData(EventContentData.EEventContentType.CHOICE, new List<Sprite>{ choice1 ? choice1.Sprite : null, choice2 ? choice2.Sprite : null, choice3 ? choice3.Sprite : null, choice4 ? choice4.Sprite : null}));
+            // The cards take the choices from the last slot backwards, so choice1 is in slot 4.
+            AddEventContentDataToDay(_instance._survivalData.CurrentDay, new EventContentData(EventContentData.EEventContentType.CHOICE, new List<Sprite>{ choice4 ? choice4.Sprite : null, choice3 ? choice3.Sprite : null, choice2 ? choice2.Sprite : null, choice1 ? choice1.Sprite : null}));
         }
 
         /// <summary>
@@ -602,7 +603,7 @@ namespace RG.Lanterix.Survival
         {
             ChoiceSummaryEventContent instance = CreateChoiceSummaryContent(choiceSprites,choice);
             
-            AddContentToView(ELanterixEventPhase.REPORT,instance);
+            AddContentToView(ELanterixEventPhase.REPORT,instance,true);
         }
 
         private static ChoiceSummaryEventContent CreateChoiceSummaryContent(Sprite[] choiceSprites, int choice)
