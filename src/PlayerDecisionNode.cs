@@ -25,6 +25,21 @@ public abstract class PlayerDecisionNode : RG.Lanterix.EventEditor.EventNode
 
     protected PlayerDecisionNode() { }
 
+    #region Methods
+    /// <summary>
+    /// Completes a choice node's decision from the card the player picked, null when none was:
+    /// WasChosen, and ChoosenNumber as the place of the picked option among the node's options (0
+    /// for the first), or -1 when nothing was picked.
+    /// </summary>
+    protected static T SetPlayerChoice<T>(T decision, RG.Lanterix.Survival.ChoiceCardController card, object picked, params object[] options)
+        where T : RG.Lanterix.EventEditor.PlayerDecision
+    {
+        decision.WasChosen = card != null;
+        decision.ChoosenNumber = card != null ? System.Array.IndexOf(options, picked) : -1;
+        return decision;
+    }
+    #endregion
+
     #region Properties
     protected override GUIStyle HeaderBox
     {

@@ -8,7 +8,6 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using TMPro;
 using Xunit;
-using Content = RG.Lanterix.Survival.EventContentData.EEventContentType;
 
 namespace Lanterix.Tests.SurvivalB
 {
@@ -16,7 +15,7 @@ namespace Lanterix.Tests.SurvivalB
     public class SurvivalBJobTests : SurvivalBWorld
     {
         [Fact]
-        public void DecksDrawAllowedEventsAndTheAcceptedChoiceReachesTheActionConditions()
+        public void ADrawnEventShowsItsTextPictureAndCardsAndItsReportBranchesOnTheAcceptedCard()
         {
             BuildEventScene();
             var blocked = Data<EventTag>();
@@ -27,52 +26,69 @@ namespace Lanterix.Tests.SurvivalB
             Assert.Contains(deck, EventManager.ActiveDecks);
             for (int i = 0; i < 20; i++) Assert.Same(calm, deck.GetRandomEvent());
 
-            LanterixEventManager.DisplayTextContent(ELanterixEventPhase.ACTION, new EventContentData(Content.TEXT, "A probe drifts by."));
-            LanterixEventManager.DisplayTextContent(ELanterixEventPhase.REPORT, new EventContentData(Content.TEXT, "Day one logged."));
-            Assert.Equal("A probe drifts by.", EventHolder.GetComponentInChildren<TextContent>().CurrentText);
-            Assert.Equal("Day one logged.", ReportHolder.GetComponentsInChildren<TextContent>().Last().CurrentText);
             var probe = new Sprite();
-            LanterixEventManager.DisplaySprite(ELanterixEventPhase.ACTION, new EventContentData(Content.SPRITE, probe, EventContentData.ESpriteAlign.RIGHT));
-            Assert.Same(probe, EventHolder.GetComponentInChildren<SpriteContent>().GetComponent<Image>().sprite);
+            Item wrench = NewItem();
+            BaseActionCondition[] options = Enumerable.Range(0, 4).Select(i => Set(Data<BaseActionCondition>(), "_sprite", new Sprite())).ToArray();
+            var choice = N<SpriteChoiceNode>(calm, "_choice1", options[0], "_choice2", options[1], "_choice3", options[2], "_choice4", options[3]);
+            var result = N<GetSpriteResultNode>(calm);
+            choice.Outputs[1].ApplyConnection(result.Inputs[1]);
+            Flow(N<OnPrepareNode>(calm));
+            Flow(N<OnActionNode>(calm), Text(calm, "A probe drifts by."), N<DisplaySpriteNode>(calm, "_sprite", probe, "_spriteAlign", EventContentData.ESpriteAlign.RIGHT), choice);
+            Flow(N<OnReportNode>(calm), N<DisplayTopTextNode>(calm, "_text", new I2.Loc.LocalizedString("Night watch")), N<DisplayTextIconNode>(calm, "_amount", 2f, "_item", wrench), result);
+            for (int i = 1; i < 5; i++) result.Outputs[i].ApplyConnection(Flow(Text(calm, "Branch " + i)).Inputs[0]);
 
-            BaseActionCondition take = Data<BaseActionCondition>(), leave = Data<BaseActionCondition>();
-            LanterixEventManager.DisplayChoiceContent(take, leave);
-            Assert.Equal(new[] { false, false, true, true }, Card.Select(c => c.Enabled));
+            EngineLoop.Step();
+            Assert.Equal("A probe drifts by.", EventHolder.GetComponentInChildren<TextContent>().CurrentText);
+            Assert.Same(probe, EventHolder.GetComponentInChildren<SpriteContent>().GetComponent<Image>().sprite);
+            Assert.True(Card.All(card => card.Enabled));
             EventView.OnAcceptButtonPressed();
             Assert.False(Day.DailyEventResolved);
-            Cards.SetCurrentChoice(Card[2]);
+            Cards.SetCurrentChoice(Card[1]);
             EventView.OnAcceptButtonPressed();
             Assert.True(Day.DailyEventResolved && GreenLight.activeSelf && EventPaper.activeSelf);
 
             EndOfDay();
-            Assert.Same(leave, EventManager.GetPlayerChoice().ActionCondition);
-            Assert.False(Day.DailyEventResolved || Card[2].Enabled || EventPaper.activeSelf);
+            Assert.Same(options[2], EventManager.GetPlayerChoice().ActionCondition);
+            Transform night = ReportHolder.Find("Day 2");
+            Assert.Equal(new[] { "Night watch", "Branch 2" }, night.GetComponentsInChildren<TextContent>().Select(text => text.CurrentText));
+            Assert.Equal((2f, (IItem)wrench), (night.GetComponentInChildren<TextIconContent>().Amount, night.GetComponentInChildren<TextIconContent>().Item));
+            Assert.False(Day.DailyEventResolved || Card[1].Enabled || EventPaper.activeSelf);
+            DayInfo.OnDayBackwardButtonPressed();
+            Image[] summary = ReportHolder.Find("Day 1").GetComponentInChildren<ChoiceSummaryEventContent>().GetComponentsInChildren<Image>(true);
+            Assert.Same(options[2].Sprite, summary.Single(image => image.color.a == 1f).sprite);
             Assert.Empty(Errors);
         }
 
         [Fact]
-        public void StarlogKeepsADayPagePerDayAndTheKnobSwitchesPanels()
+        public void StarlogKeepsADayPagePerDayPagesOverDaysWithAndWithoutAReportAndTheKnobSwitchesPanels()
         {
             BuildEventScene();
-            LanterixEventManager.DisplayTextContent(ELanterixEventPhase.REPORT, new EventContentData(Content.TEXT, "Hull breach sealed."));
-            LanterixEventManager.DisplayChoiceContent();
+            SurvivalEvent breach = Event("Breach");
+            Flow(N<OnPrepareNode>(breach));
+            Flow(N<OnActionNode>(breach), N<YesNoChoiceNode>(breach));
+            Flow(N<OnReportNode>(breach), Text(breach, "Hull breach sealed."));
+            Scheduler.ScheduleEvent(breach, 0, 0);
+            EngineLoop.Step();
             Cards.SetCurrentChoice(Card[3]);
             EventView.OnAcceptButtonPressed();
             EndOfDay();
+            EndOfDay();
             EngineLoop.Step();
             Assert.Equal(0, ReportHolder.childCount);
-            LanterixEventManager.DisplayTextContent(ELanterixEventPhase.REPORT, new EventContentData(Content.TEXT, "Quiet day."));
 
+            DayInfo.OnDayBackwardButtonPressed();
             DayInfo.OnDayBackwardButtonPressed();
             Transform day1 = ReportHolder.Find("Day 1"), day2 = ReportHolder.Find("Day 2");
             Assert.True(day1.gameObject.activeSelf && !day2.gameObject.activeSelf);
-            Assert.Equal("Hull breach sealed.", day1.GetComponentsInChildren<TextContent>().Last().CurrentText);
+            Assert.Equal("Hull breach sealed.", day2.GetComponentsInChildren<TextContent>(true).Last().CurrentText);
             Image[] summary = day1.GetComponentInChildren<ChoiceSummaryEventContent>().GetComponentsInChildren<Image>(true);
             Assert.Equal(new[] { false, false, true, true }, summary.Select(image => image.gameObject.activeSelf));
             Assert.True(summary[3].color.a > summary[2].color.a);
             Assert.Equal("Day 1", DayInfo.transform.Find("DayText").GetComponent<TMPro.TextMeshProUGUI>().text);
             DayInfo.OnDayForwardButtonPressed();
-            Assert.True(day2.gameObject.activeSelf && !day1.gameObject.activeSelf);
+            DayInfo.OnDayForwardButtonPressed();
+            Assert.False(day1.gameObject.activeSelf || day2.gameObject.activeSelf);
+            Assert.Equal("Day 3", DayInfo.transform.Find("DayText").GetComponent<TMPro.TextMeshProUGUI>().text);
 
             Knob.OnStarlogKnobPressed();
             Assert.True(Panels[1].gameObject.activeSelf && !Panels[0].gameObject.activeSelf);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using NodeEditorFramework;
 using RG.Lanterix.Common;
 using RG.Lanterix.EventEditor;
 using RG.Lanterix.Survival;
@@ -32,6 +33,7 @@ namespace Lanterix.Tests.SurvivalB
         protected ReportPanelController Report;
         protected DayInfoController DayInfo;
         protected LanterixEventManager Events;
+        protected Scheduler Scheduler;
         protected KnobController Knob;
         protected StarlogPanelController[] Panels;
         protected Transform EventHolder, ReportHolder;
@@ -91,7 +93,8 @@ namespace Lanterix.Tests.SurvivalB
 
         static T ContentPrefab<T>() where T : EventContent => EngineLoop.CreatePrefab(typeof(T).Name, go => { go.AddComponent<TextMeshProUGUI>(); go.AddComponent<T>(); }).GetComponent<T>();
 
-        /// <summary>The event view with its four cards, the starlog with its day pages, and the event manager, on day 1.</summary>
+        /// <summary>The event view with its four cards, the starlog with its day pages, the event manager, and the scheduler
+        /// that runs each day's event (its day starts at the next frame), on day 1.</summary>
         protected void BuildEventScene(Action more = null)
         {
             Day = Data<SurvivalData>("{\"CurrentDay\":1}");
@@ -99,9 +102,11 @@ namespace Lanterix.Tests.SurvivalB
             Tags = Set(Data<EventTagList>(), "_eventTags", new List<EventTag>());
             Decks = Set(Set(Data<ActiveDecksListenerList>(), "_activeDecks", new List<Deck>()), "_eventTagList", Tags);
             Expedition = Set(Data<ExpeditionData>(), "_runtimeData", new ExpeditionRuntimeData());
+            Scheduler = Set(Data<Scheduler>(), "_survivalData", Day);
             LoadScene("Survival", () =>
             {
                 Game();
+                Set(Set(Add<SchedulerManager>("Scheduler"), "_scheduler", Scheduler), "_endOfDayListenerList", Eod);
                 EventView = Add<EventView>("EventView");
                 Cards = Add<ChoiceCardsController>("Cards", EventView.transform);
                 Card = new ChoiceCardController[4];
@@ -153,6 +158,8 @@ namespace Lanterix.Tests.SurvivalB
                     Set(go.AddComponent<ChoiceSummaryEventContent>(), "_choices", images);
                 }).GetComponent<ChoiceSummaryEventContent>());
                 Set(Set(Events, "_saveEvent", Data<RG.Core.SaveSystem.SaveEvent>()), "_expeditionData", Expedition);
+                Set(Events, "_textIconContentPrefab", EngineLoop.CreatePrefab("Icon", go =>
+                    Set(Set(go.AddComponent<TextIconContent>(), "_iconImage", go.AddComponent<Image>()), "_textMeshPro", go.AddComponent<TextMeshProUGUI>())).GetComponent<TextIconContent>());
                 more?.Invoke();
             });
         }
@@ -171,6 +178,24 @@ namespace Lanterix.Tests.SurvivalB
             e.name = name;
             e.ResetData();
             return e;
+        }
+
+        /// <summary>A node of an event's graph, made by its own Create, with serialized fields given as name/value pairs.</summary>
+        protected static T N<T>(NodeCanvas graph, params object[] fields) where T : Node
+        {
+            T node = Node.Create<T>(Vector2.zero, graph);
+            for (int i = 0; i < fields.Length; i += 2) Set(node, (string)fields[i], fields[i + 1]);
+            return node;
+        }
+
+        protected static DisplayTextNode Text(NodeCanvas graph, string text) => N<DisplayTextNode>(graph, "_text", new I2.Loc.LocalizedString(text));
+
+        /// <summary>Chains flow nodes, each one's output 0 into the next one's input 0, and ends the flow.</summary>
+        protected static Node Flow(params Node[] nodes)
+        {
+            for (int i = 1; i < nodes.Length; i++) nodes[i - 1].Outputs[0].ApplyConnection(nodes[i].Inputs[0]);
+            nodes[^1].Outputs[0].ApplyConnection(Node.Create<EndFlowNode>(Vector2.zero, nodes[0].ParentCanvas).Inputs[0]);
+            return nodes[0];
         }
 
         protected static SurvivalEventDeckArrayElement Entry(SurvivalEvent e, float probability) =>
