@@ -263,12 +263,15 @@ namespace Lanterix.Tests.EventGraphs
         [Fact]
         public void TagNodesFillTheListThatKeepsTaggedEventsOutOfADeck()
         {
+            Survival();
             var loud = Data<EventTag>();
             var blocked = Set(Data<EventTagList>(), "_eventTags", new List<EventTag>());
             Events(blocked);
             var quiet = Canvas<SurvivalEvent>("Quiet");
             var noisy = Canvas<SurvivalEvent>("Noisy");
             noisy.Tags.Add(loud);
+            Chain(N<OnPrepareNode>(quiet), Log(quiet, "quiet"), End(quiet));
+            Chain(N<OnActionNode>(quiet), End(quiet));
             quiet.ResetData();
             noisy.ResetData();
             var deck = Deck(quiet, noisy);
@@ -276,14 +279,15 @@ namespace Lanterix.Tests.EventGraphs
             var isOn = N<IsEventTagOnListNode>(e, "_tag", loud, "_tagList", blocked);
             var check = N<IfNode>(e);
             Wire(isOn, 0, check, 1);
-            Chain(N<OnReportNode>(e), N<AddEventTagNode>(e, "_tag", loud, "_tagList", blocked), N<ActivateDeckNode>(e, "_deck", deck), check, Log(e, "tagged"), End(e));
+            Chain(N<OnReportNode>(e), N<ActivateDeckNode>(e, "_deck", deck), N<AddEventTagNode>(e, "_tag", loud, "_tagList", blocked), check, Log(e, "tagged"), End(e));
             Wire(check, 1, End(e));
 
             e.Run();
+            Set(Data<Scheduler>(), "_survivalData", Day).StartNewDay();
 
-            Assert.Contains("tagged", Logs);
+            Assert.Equal(new[] { "tagged", "quiet" }, Logs.FindAll(l => !l.Contains("Save")));
             Assert.Contains(deck, RG.Lanterix.Survival.EventManager.ActiveDecks);
-            for (int i = 0; i < 20; i++) Assert.Same(quiet, deck.GetRandomEvent());
+            Assert.Null(deck.GetRandomEvent());
         }
     
         [Fact]

@@ -229,7 +229,9 @@ namespace Lanterix.Tests.EventGraphs
             var count = N<CountNode>(e);
             var pick = N<GetListElementNode>(e, "_elementIndex", 1);
             var loop = N<ForeachNode>(e);
-            foreach (Node n in new Node[] { count, pick, loop }) Wire(words, 0, n, n == loop ? 1 : 0);
+            Scene<CharacterManager>("_characterList", Set(Data<CharacterList>(), "_characters", new List<Character> { Hero(), Hero() }));
+            Wire(N<GetCrewNode>(e), 0, count);
+            foreach (Node n in new Node[] { pick, loop }) Wire(words, 0, n, n == loop ? 1 : 0);
             var first = Log(e, "count {0}");
             Wire(count, 0, first, 2);
             var second = Log(e, "second {0}");
@@ -238,8 +240,6 @@ namespace Lanterix.Tests.EventGraphs
             Wire(loop, 1, item, 2);
             Chain(item, End(e));
             var chance = N<ChanceNode>(e, "_values", new List<int> { 0, 100 });
-            chance.CreateOutput("0%", "Flow");
-            chance.CreateOutput("100%", "Flow");
             Chain(chance, Log(e, "never"), End(e));
             var always = Log(e, "always");
             Wire(chance, 1, always);

@@ -68,7 +68,10 @@ namespace RG.Lanterix.EventEditor
 
         private void CreateOutputs()
         {
-
+            for (int i = 0; i < _values.Count; i++)
+            {
+                CreateOutput(OUTPUT_OUT_NAME + " " + (i + 1), "Flow");
+            }
         }
 
         private void UpdateOutputs()

@@ -17,6 +17,7 @@ namespace RG.Lanterix.Survival
 
         [SerializeField] private EventTagList _eventTagList;
         public List<Deck> ActiveDecks => _activeDecks;
+        public EventTagList EventTagList => _eventTagList;
         private void OnEnable()
         {
             Register();

@@ -62,6 +62,7 @@ namespace RG.Lanterix.Survival
         }
 
         public static List<Deck> ActiveDecks => eventManager._listenerList.ActiveDecks;
+        public static EventTagList EventTagList => eventManager._listenerList.EventTagList;
         public static EventManager Instance
         {
             get { return eventManager; }

@@ -453,13 +453,25 @@ namespace RG.Lanterix.Survival
 
         /// <summary>
         /// Draws from an active deck chosen by the decks' probabilities. An event from a character
-        /// deck gets that deck's character.
+        /// deck gets that deck's character. Tags blocked or freed since the last draw first reach
+        /// the active decks.
         /// </summary>
         private ScheduleEvent DrawSurvivalEvent()
         {
             if (EventManager.Instance == null)
             {
                 return null;
+            }
+
+            EventTagList tagList = EventManager.EventTagList;
+            if (tagList.IsDirty)
+            {
+                for (int i = 0; i < EventManager.ActiveDecks.Count; i++)
+                {
+                    EventManager.ActiveDecks[i].Recalculate(tagList.EventTags);
+                }
+
+                tagList.SetAsClean();
             }
 
             for (int attempt = 0; attempt < MAX_DRAW_ATTEMPTS; attempt++)
