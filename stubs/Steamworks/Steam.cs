@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 
 namespace Steamworks
@@ -114,16 +115,24 @@ namespace Steamworks
             return true;
         }
 
+        /// <summary>A stat it doesn't hold gives false and, as the platform does, writes nothing into pData.</summary>
         public static bool GetStat(string pchName, out int pData)
         {
             RequestCurrentStats();
-            return ints.TryGetValue(pchName ?? "", out pData);
+            Unsafe.SkipInit(out pData);
+            if (!ints.TryGetValue(pchName ?? "", out int held)) return false;
+            pData = held;
+            return true;
         }
 
+        /// <summary>A stat it doesn't hold gives false and, as the platform does, writes nothing into pData.</summary>
         public static bool GetStat(string pchName, out float pData)
         {
             RequestCurrentStats();
-            return floats.TryGetValue(pchName ?? "", out pData);
+            Unsafe.SkipInit(out pData);
+            if (!floats.TryGetValue(pchName ?? "", out float held)) return false;
+            pData = held;
+            return true;
         }
 
         public static bool SetStat(string pchName, int nData)

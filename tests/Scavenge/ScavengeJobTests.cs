@@ -292,21 +292,19 @@ namespace Lanterix.Tests.Scavenge
             var call = handlers.AddComponent<UnityEventAction>().With(a => { a.action = new UnityEvent(); a.action.AddListener(() => heard.Add("action")); });
             var burst = handlers.AddComponent<PoolableParticleBurstAction>().With(a => { a.PoolName = "Sparks"; a.EffectTarget = EffectTarget.Actor; });
             handlers.AddComponent<ActionOnScavengeItemEvent>().With(h => { h.ListenToAllActors = true; h.Event = ScavengeItemEvents.PickUpSuccess; h.Delay = 0.5f; h.Actions = new List<EventAction> { call, burst }; });
+            handlers.AddComponent<ActionOnActorEvent>().With(h => { h.ListenToAllActors = true; h.Event = ActorEvents.PickUpSuccess; h.Delay = 0f; h.Actions = new List<EventAction> { burst }; });
             handlers.SetActive(true);
-            GlobalEventHubResolver.I.GetEventHub<ActorBrain>().EventHub.Add((actor, e) => heard.Add(actor.Name + " " + e.Event));
             Steps(3);
 
             item.EventHub.Invoke(item, new EventHubArgument<ScavengeItemEvents>(ScavengeItemEvents.AboutToPickUp));
             item.EventHub.Invoke(item, new EventHubArgument<ScavengeItemEvents>(ScavengeItemEvents.PickUpSuccess));
             captain.EventHub.Invoke(captain, new ActorEventsArgs(ActorEvents.PickUpSuccess));
             Steps(5, 0.05f);
-            Assert.Equal(new[] { "Captain PickUpSuccess" }, heard);
+            Assert.Empty(heard);
+            Assert.Equal(captain.transform.position, Object.FindObjectsOfType<PoolableParticleSystem>().Single().transform.position);
             Steps(10, 0.05f);
-            Assert.Equal(new[] { "Captain PickUpSuccess", "action" }, heard);
-            Assert.Equal(item.transform.position, Object.FindObjectsOfType<PoolableParticleSystem>().Single().transform.position);
-
-            burst.Invoke(new EventActionArgs { Actor = captain });
-            Assert.Contains(Object.FindObjectsOfType<PoolableParticleSystem>(), fx => fx.transform.position == captain.transform.position);
+            Assert.Equal(new[] { "action" }, heard);
+            Assert.Contains(Object.FindObjectsOfType<PoolableParticleSystem>(), fx => fx.transform.position == item.transform.position);
         }
 
         [Fact]

@@ -22,7 +22,7 @@ namespace Lanterix.Tests.Scavenge
             Ship(0).StartCoroutine(Generator.GenerateShip());
             Steps(30);
             Assert.Contains("Can not generate ship for this seed. Seed 0 : Rooms Bathroom : SleepingQuaters : ScienceRoom : EngineeringRoom : CommandCentre : Cafeteria :  RoomTypes : 6", Errors);
-            Assert.Equal(new[] { "ModuleL", "ModuleR", "Untitled" }, Generator.GetScavangeScenes().Select(s => s.name));
+            Assert.Equal(new[] { "Untitled", "ModuleL", "ModuleR" }, Generator.GetScavangeScenes().Select(s => s.name));
 
             EngineLoop.Reset();
             Slots.Clear();
@@ -288,6 +288,26 @@ namespace Lanterix.Tests.Scavenge
             Steps(30);
             Assert.False(fade.IsTransparent);
             Assert.Equal(1f, renderer.material.GetColor("_Color").a);
+        }
+
+        [Fact]
+        public void ReplayLeavesTheScavengeSceneWithItsBundleSoTheScavengeLoadsAgain()
+        {
+            Object.Instantiate(LanterixPlayer.StartupScene.GameManagerPrefab(LanterixPlayer.GameData.Create()));
+            EngineLoop.SceneBuilders["Scavenge_start"] = () =>
+            {
+                new GameObject("Hubs").With(h => { h.AddComponent<GlobalEventHubResolver>(); h.AddComponent<GlobalActorEventsHub>(); h.AddComponent<GlobalScavengeItemEventsHub>(); h.AddComponent<GlobalScavengeManagerEventsHub>(); });
+                Ship(0);
+                Scavenge();
+            };
+            var loading = RG.Lanterix.Common.GameManager.Instance.LoadingManager;
+            RG.Lanterix.Common.GameManager.Instance.StartScavenge();
+            for (int i = 0; i < 600 && loading.CurrentlyLoading; i++) EngineLoop.Step(0.1f);
+
+            Manager.ScavengeSummaryScreen.AddComponent<ScavengeSummaryScreen>().OnRestart();
+            for (int i = 0; i < 600 && loading.CurrentlyLoading; i++) EngineLoop.Step(0.1f);
+            Assert.False(loading.CurrentlyLoading);
+            Assert.True(RG.Lanterix.Common.StorageManager.IsBundleLoaded("scavenge"));
         }
 
         [Fact]

@@ -106,6 +106,7 @@ namespace Lanterix.Tests.Start
                 s => s.Set("_scheduler", Data.Scheduler).Set("_endOfDayListenerList", Data.EndOfDay));
 
             MenuManager menu = ToMenu();
+            Assert.Equal(-1, Data.PreviousCaptain.Value);
             Assert.True(menu.continueIconManager.GetComponent<Button>().interactable);
             menu.continueIconManager.Click();
             Loading();

@@ -590,13 +590,13 @@ namespace RG.Lanterix.Scavenge
 
 		List<BottomCorridorWall> _bottomCorridorWalls = new List<BottomCorridorWall>();
 		/// <summary>
-		/// Returns a copy holding every loaded module and room scene plus the scene this generator
-		/// lives in.
+		/// Returns a copy holding the scene this generator lives in (first, as the scene being left)
+		/// and every loaded module and room scene.
 		/// </summary>
 		public List<Scene> GetScavangeScenes()
 		{
 			List<Scene> ret = new List<Scene>(Scenes);
-			ret.Add(gameObject.scene);
+			ret.Insert(0, gameObject.scene);
 			return ret;
 		}
 
