@@ -96,27 +96,28 @@ namespace Lanterix.Tests.Socials
         }
 
         [Fact]
-        public void ThePreviewShowsProgressThenLoopsTheRecordedFrames()
+        public void ThePreviewShowsTheRecordingsProgressThenLoopsItsFrames()
         {
-            var window = Add<GIFPreviewWindow>("Preview");
-            window.Canvas = window.gameObject.AddComponent<Canvas>();
-            window.Canvas.enabled = false;
-            window.Progress = Add<Slider>("Progress");
-            var image = new GameObject("Image");
-            image.AddComponent<RectTransform>();
-            window.RawImage = image.AddComponent<RawImage>();
-            var frames = Enumerable.Range(0, 3).Select(i => new GifFrame { Texture = new Texture2D(8, 4) }).ToList();
-            window.SetProgress(0.5f);
+            var days = ScriptableObject.CreateInstance<EndOfDayListenerList>();
+            var end = EndGame();
+            GrabRecorderAdder adder = DayRecorder(Data<SaveEvent>(), days, end);
+            GIFPreviewWindow window = Preview(adder.GrabRecorderDataSystem);
             EngineLoop.Step();
-            Assert.Equal(0.5f, window.Progress.value);
+            EndDay(days);
+            EndDay(days);
+            end.RuntimeData.ShouldEndGame = true;
+            days.NotifyDayStarted();
+            Assert.True(StepUntil(() => adder.GrabRecorderDataSystem.Ready));
+            EngineLoop.Step();
+            Assert.Equal(1f, window.Progress.value);
 
-            window.SetFrames(frames);
+            var frames = adder.GrabRecorderDataSystem.Frames;
             window.Show();
-            Assert.Equal(4f, window.RawImage.rectTransform.rect.height);
+            Assert.Equal(394f, window.RawImage.rectTransform.rect.height);
             Assert.False(window.Progress.gameObject.activeSelf);
             var shown = new List<Texture>();
-            for (int i = 0; i < 4; i++) { EngineLoop.Step(0.5f); shown.Add(window.RawImage.texture); }
-            Assert.Equal(new Texture[] { frames[1].Texture, frames[2].Texture, frames[0].Texture, frames[1].Texture }, shown);
+            for (int i = 0; i < 3; i++) { EngineLoop.Step(0.5f); shown.Add(window.RawImage.texture); }
+            Assert.Equal(new Texture[] { frames[1].Texture, frames[0].Texture, frames[1].Texture }, shown);
             window.Hide();
             Assert.Same(frames[0].Texture, window.RawImage.texture);
         }

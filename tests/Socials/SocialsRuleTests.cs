@@ -65,6 +65,19 @@ namespace Lanterix.Tests.Socials
         }
 
         [Fact]
+        public void APreviewThatWakesAfterTheGifIsReadyTakesItsFrames()
+        {
+            GrabRecorder recorder = Recorder();
+            recorder.Record();
+            var gif = ScriptableObject.CreateInstance<GrabRecorderDataSystem>();
+            gif.SetRecorder(recorder, null);
+            recorder.Save();
+            Assert.True(StepUntil(() => gif.Ready));
+
+            Assert.Same(gif.Frames[0].Texture, Preview(gif).RawImage.texture);
+        }
+
+        [Fact]
         public void ALoadedSaveWithAMissingRawFrameKeepsTheOthers()
         {
             string raw = Path.Combine(StandardPaths.gifsDataDirectory, "Raw");
@@ -83,9 +96,7 @@ namespace Lanterix.Tests.Socials
         [Fact]
         public void ThePreviewKeepsButtonStatesWhileHiddenAndAppliesThemOnRefresh()
         {
-            var window = Add<GIFPreviewWindow>("Preview");
-            window.Canvas = window.gameObject.AddComponent<Canvas>();
-            window.Canvas.enabled = false;
+            var window = Preview(ScriptableObject.CreateInstance<GrabRecorderDataSystem>());
             Button Button(string name) => Add<Button>(name);
             (window.FacebookButton, window.TwitterButton, window.SaveButton, window.ExitButton) = (Button("Facebook"), Button("Twitter"), Button("Save"), Button("Exit"));
             (window.TwitterPinMenuOk, window.TwitterPinMenuExit, window.TwitterTextMenuOk, window.TwitterTextMenuExit) = (Button("PinOk"), Button("PinExit"), Button("TextOk"), Button("TextExit"));

@@ -4,8 +4,10 @@ using System.IO;
 using System.Reflection;
 using I2.Loc;
 using RG.Core.SaveSystem;
+using RG.Lanterix.Socials;
 using RG.Lanterix.Survival;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Lanterix.Tests.Socials
 {
@@ -86,6 +88,19 @@ namespace Lanterix.Tests.Socials
             adder.GrabRecorderDataSystem = ScriptableObject.CreateInstance<GrabRecorderDataSystem>();
             go.SetActive(true);
             return adder;
+        }
+
+        /// <summary>The GIF preview window over the recording's data system, hidden, as the end screen holds it.</summary>
+        protected static GIFPreviewWindow Preview(GrabRecorderDataSystem gif)
+        {
+            var go = new GameObject("Preview");
+            go.SetActive(false);
+            var window = go.AddComponent<GIFPreviewWindow>();
+            (window.GrabRecorderDataSystem, window.Canvas, window.Progress) = (gif, go.AddComponent<Canvas>(), Add<Slider>("Progress"));
+            window.Canvas.enabled = false;
+            window.RawImage = new GameObject("Image", typeof(RectTransform)).AddComponent<RawImage>();
+            go.SetActive(true);
+            return window;
         }
 
         protected static EndGameData EndGame() => Data<EndGameData>("{\"_runtimeData\":{}}");

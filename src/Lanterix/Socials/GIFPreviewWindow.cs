@@ -33,6 +33,7 @@ namespace RG.Lanterix.Socials
         public Button TwitterTextMenuOk;
         public Button TwitterTextMenuExit;
         public GamepadPanelCloseable GamepadPanelCloseable;
+        public GrabRecorderDataSystem GrabRecorderDataSystem;
 
         [SerializeField]
         private bool _setPreviewWidth = false;
@@ -104,6 +105,28 @@ namespace RG.Lanterix.Socials
                 }
                 _saveButtonInteractable = value;
             }
+        }
+
+        /// <summary>
+        /// The window follows the recording's progress and takes its frames once it is encoded,
+        /// also when that happened before the window woke.
+        /// </summary>
+        void Awake()
+        {
+            GrabRecorderDataSystem.OnProgressChanged.Add(SetProgress);
+            GrabRecorderDataSystem.OnReady.Add(SetRecordedFrames);
+            if (GrabRecorderDataSystem.Ready) SetRecordedFrames();
+        }
+
+        void OnDestroy()
+        {
+            GrabRecorderDataSystem.OnProgressChanged.Remove(SetProgress);
+            GrabRecorderDataSystem.OnReady.Remove(SetRecordedFrames);
+        }
+
+        void SetRecordedFrames()
+        {
+            SetFrames(GrabRecorderDataSystem.Frames);
         }
 
         public void SetFrames(List<GifFrame> frames)
