@@ -108,7 +108,6 @@ namespace RG.Lanterix.Survival
             _reportPanelController.ClearContents();
             _reportPanelController.SetDataAfterLoad();
             CreateStarlogPage(_survivalData.CurrentDay);
-            _reportLastDayCounter = w.ReportCount;
         }
 
         public void Register()
