@@ -26,6 +26,7 @@ namespace LanterixPlayer
         public GlobalIntVariable PreviousCaptain;
         public EndOfDayListenerList EndOfDay;
         public Character[] Characters;
+        public GlobalBoolVariable[] CharactersAvailable;
         public CharacterSet AllCharacters;
         public CharacterList CharacterList;
         public Medal Medal;
@@ -54,6 +55,8 @@ namespace LanterixPlayer
 
             d.EndOfDay = Asset<EndOfDayListenerList>("EndOfDayListenerList");
             d.Characters = new[] { Cadet(d, "Ava", true), Cadet(d, "Bruno", false), Cadet(d, "Cleo", true) };
+            d.CharactersAvailable = new GlobalBoolVariable[d.Characters.Length];
+            for (int i = 0; i < d.Characters.Length; i++) d.CharactersAvailable[i] = Bool(d.Characters[i].name + "Available", d.GlobalData, true);
             d.AllCharacters = Asset<CharacterSet>("AllCharacters", s => s.Set("_characters", d.Characters));
             d.CharacterList = Asset<CharacterList>("CharacterList", l => l.Set("_saveEvent", d.GameSave).Set("_allCharacters", d.AllCharacters)
                 .Set("_endOfDayListenerList", d.EndOfDay));

@@ -6,7 +6,7 @@ namespace LanterixPlayer
 {
     /// <summary>
     /// What the Rewired input manager's editor data holds beyond RewiredConsts: the action types with their pole
-    /// names, and player 0's keyboard maps of the "movement" category, the "default" layout enabled and the "azerty"
+    /// names, the mouse actions not assignable by the user, and player 0's keyboard maps of the "movement" category, the "default" layout enabled and the "azerty"
     /// one not.
     /// </summary>
     public static class InputData
@@ -30,6 +30,8 @@ namespace LanterixPlayer
                 action.positiveDescriptiveName = positive;
                 action.negativeDescriptiveName = negative;
             }
+            foreach (int id in new[] { Action.MouseHorizontal, Action.MouseVertical, Action.MauseControllerStartPoint })
+                ReInput.mapping.GetAction(id).userAssignable = false;
 
             var maps = ReInput.players.GetPlayer(RewiredConsts.Player.Player0).controllers.maps;
             Keyboard(maps, RewiredConsts.Layout.Keyboard.Default, true, KeyCode.W, KeyCode.A);

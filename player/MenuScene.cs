@@ -10,8 +10,8 @@ namespace LanterixPlayer
 {
     /// <summary>
     /// The Menu scene: MenuManager with its settings asset (through the options), save events and variables, the
-    /// audio and mission managers, the Continue / New game / Survival buttons, the captain pick screen, the mission
-    /// screens (carousel, description, medal counter and mission list) and SetMenuState. Screens start closed.
+    /// audio and mission managers, the Continue / New game / Survival buttons, the captain pick screen with a cadet icon
+    /// for each character, the mission screens (carousel, description, medal counter and mission list) and SetMenuState. Screens start closed.
     /// </summary>
     public static class MenuScene
     {
@@ -42,6 +42,20 @@ namespace LanterixPlayer
                 p.onStartNewGame.AddListener(menu.StartNewGame);
                 p.onStartSurvival.AddListener(menu.StartSurvival);
             });
+            for (int i = 0; i < data.Characters.Length; i++)
+            {
+                GameObject cadet = Child("Cadet" + data.Characters[i].name, pickScreen.transform);
+                CadetIcon icon = Add<CadetIcon>(cadet, c =>
+                {
+                    c.image = Add<Image>(cadet);
+                    c.nameText = Add<TextMeshProUGUI>(Child("Name", cadet.transform));
+                    c.character = data.Characters[i];
+                    c.isCharAvailable = data.CharactersAvailable[i];
+                    c.allCharacters = data.CharacterList;
+                    c.Set("previousCaptain", data.PreviousCaptain);
+                });
+                Add<Button>(cadet).onClick.AddListener(icon.SetCaptain);
+            }
             IconManager continueIcon = Icon<IconManager>("Continue", root, menu.ContinueGame);
             IconManagerNewGameClick newGame = Icon<IconManagerNewGameClick>("NewGame", root, () => Pick(pick, EGameModes.Classic));
             newGame.Set("tutorialCompleted", data.TutorialCompleted);

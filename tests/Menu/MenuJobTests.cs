@@ -404,48 +404,29 @@ namespace Lanterix.Tests.Menu
             Assert.Equal(3, manager.GetGlobalData("ScavengedItemsIDs"));
         }
 
-        static Character Cadet(string name, out Sprite button)
-        {
-            var character = Data<Character>("{\"_guid\":\"CHARACTER_" + name + "\",\"_staticData\":{\"_name\":{\"mTerm\":\"" + name + "\"},\"_surname\":{\"mTerm\":\"Doe\"},\"_icons\":{},\"_attributes\":[]},\"_runtimeData\":{}}");
-            SetField(character.StaticData.Icons, "_buttonIcon", button = new Sprite { name = name + "Button" });
-            SetField(character.StaticData.Icons, "_cursorIcon", new Sprite { name = name + "Cursor" });
-            return character;
-        }
-
         [Fact]
         public void TheCaptainIsChosenFromTheCadetsShownOnTheCursorAndPersonalisesTheRoom()
         {
-            Character ann = Cadet("Ann", out _), bob = Cadet("Bob", out Sprite bobButton);
-            var set = Data<CharacterSet>();
-            SetField(set, "_characters", new[] { ann, bob });
-            var crew = Data<CharacterList>();
-            SetField(crew, "_allCharacters", set);
-            var previousCaptain = Data<GlobalIntVariable>("{\"Value\":-1}");
-            HandCursor cursor = Cursor();
-            SetField(cursor, "allCharacters", set);
-            SetField(cursor, "previousCaptain", previousCaptain);
-            CadetIcon Icon(Character character, bool available)
-            {
-                CadetIcon icon = Held<CadetIcon>(character.name);
-                icon.image = icon.gameObject.AddComponent<Image>();
-                icon.nameText = new GameObject().AddComponent<TextMeshProUGUI>();
-                icon.character = character;
-                icon.isCharAvailable = Data<GlobalBoolVariable>("{\"Value\":" + (available ? "true" : "false") + "}");
-                icon.allCharacters = crew;
-                SetField(icon, "previousCaptain", previousCaptain);
-                icon.gameObject.SetActive(true);
-                return icon;
-            }
-            CadetIcon annIcon = Icon(ann, false), bobIcon = Icon(bob, true);
+            LanterixPlayer.GameData data = LanterixPlayer.Game.Start();
+            MenuManager Menu() => UnityEngine.Object.FindObjectOfType<MenuManager>();
+            for (int i = 0; i < 3600 && (Menu() == null || GameManager.Instance.LoadingManager.CurrentlyLoading); i++) EngineLoop.Step();
+            Character ava = data.Characters[0], bruno = data.Characters[1];
+            CharacterSet set = data.AllCharacters;
+            CharacterList crew = data.CharacterList;
+            GlobalIntVariable previousCaptain = data.PreviousCaptain;
+            data.CharactersAvailable[0].Value = false;
+            Menu().transform.Find("SurvivalButton").GetComponent<Button>().onClick.Invoke();
             EngineLoop.Step();
-            Assert.Equal("Locked", annIcon.nameText.text);
-            Assert.Equal(bobButton.name, bobIcon.image.sprite.name);
-            Assert.Equal("Bob", bobIcon.nameText.text);
+            CadetIcon[] icons = Menu().GetComponentsInChildren<CadetIcon>();
+            CadetIcon avaIcon = icons[0], brunoIcon = icons[1];
+            Assert.Equal("Locked", avaIcon.nameText.text);
+            Assert.Equal("Bruno_buttonIcon", brunoIcon.image.sprite.name);
+            Assert.Equal("Bruno", brunoIcon.nameText.text);
 
-            bobIcon.SetCaptain();
-            Assert.True(bob.RuntimeData.IsCaptain);
+            brunoIcon.GetComponent<Button>().onClick.Invoke();
+            Assert.True(bruno.RuntimeData.IsCaptain);
             Assert.Equal(1, previousCaptain.Value);
-            Assert.Equal("BobCursor", cursor.GetComponent<Image>().sprite.name);
+            Assert.Equal("Bruno_cursorIcon", Singleton<HandCursor>.Instance.GetComponent<Image>().sprite.name);
 
             CadetPanelCharacter Panel(Character character)
             {
@@ -458,13 +439,13 @@ namespace Lanterix.Tests.Menu
             }
             CadetPanelIcon panel = Held<CadetPanelIcon>();
             panel.useToCycle = true;
-            panel.cadetList = new[] { Panel(ann), Panel(bob) };
+            panel.cadetList = new[] { Panel(ava), Panel(bruno) };
             panel.stats = new Image[0];
             panel.posture = panel.gameObject.AddComponent<Image>();
             panel.gameObject.SetActive(true);
             panel.Cycle(1);
-            Assert.True(ann.RuntimeData.IsCaptain);
-            Assert.False(bob.RuntimeData.IsCaptain);
+            Assert.True(ava.RuntimeData.IsCaptain);
+            Assert.False(bruno.RuntimeData.IsCaptain);
             Assert.Equal(0, previousCaptain.Value);
             Assert.Same(panel.cadetList[0].posture, panel.posture.sprite);
 
@@ -485,32 +466,13 @@ namespace Lanterix.Tests.Menu
             }
             SetField(room, "actions", actions);
             room.PersonalizeStation();
-            Assert.Equal(ann.name, personalised);
+            Assert.Equal(ava.name, personalised);
         }
     
         [Fact]
         public void KeyRemappingListsTheAssignableActionsTakesTheNextKeyAndKeepsIt()
         {
-            var keys = new (int action, KeyCode positive, KeyCode negative)[]
-            {
-                (RewiredConsts.Action.Horizontal, KeyCode.D, KeyCode.A), (RewiredConsts.Action.Vertical, KeyCode.W, KeyCode.S),
-                (RewiredConsts.Action.PickUp, KeyCode.E, KeyCode.None), (RewiredConsts.Action.MauseControllerStartPoint, KeyCode.Space, KeyCode.None),
-                (RewiredConsts.Action.MouseHorizontal, KeyCode.L, KeyCode.J), (RewiredConsts.Action.MouseVertical, KeyCode.I, KeyCode.K),
-            };
-            ControllerMap Bindings()
-            {
-                ControllerMap[] layouts = KeyboardLayouts();
-                ControllerMap map = layouts[0];
-                layouts[1].enabled = false;
-                foreach (var (action, positive, negative) in keys)
-                {
-                    ReInput.mapping.GetAction(action).type = negative == KeyCode.None ? InputActionType.Button : InputActionType.Axis;
-                    map.CreateElementMap(action, Pole.Positive, positive, ModifierKeyFlags.None);
-                    if (negative != KeyCode.None) map.CreateElementMap(action, Pole.Negative, negative, ModifierKeyFlags.None);
-                }
-                return map;
-            }
-            Bindings();
+            LanterixPlayer.InputData.Build();
             GameObject prefab = EngineLoop.CreatePrefab("AssignableButton", go =>
             {
                 AssignableButtonPrefab button = go.AddComponent<AssignableButtonPrefab>();
@@ -526,7 +488,7 @@ namespace Lanterix.Tests.Menu
             EngineLoop.Step();
 
             AssignableButtonPrefab[] buttons = remapper.GetComponentsInChildren<AssignableButtonPrefab>();
-            Assert.Equal(10, buttons.Length);
+            Assert.Equal(5, buttons.Length);
             AssignableButtonPrefab pickUp = buttons.Single(b => b.actionName.text == "UI Controls Grab-Drop");
             Assert.Equal("E", pickUp.actionButton.text);
             pickUp.Click();
@@ -539,8 +501,9 @@ namespace Lanterix.Tests.Menu
             Assert.False(remapper.poolButtonPanel.gameObject.activeSelf);
 
             Restart();
-            ControllerMap reloaded = Bindings();
+            LanterixPlayer.InputData.Build();
             ReInput.userDataStore.Load();
+            ControllerMap reloaded = ReInput.players.GetPlayer(0).controllers.maps.GetAllMapsInCategory(3).Single(m => m.enabled);
             Assert.Equal(KeyCode.Q, reloaded.ElementMapsWithAction(RewiredConsts.Action.PickUp).Single().keyCode);
         }
     

@@ -13,9 +13,9 @@ namespace Lanterix.Tests.Start
         public void SurvivalOnlyStartsWithTheChosenCaptainAndTheSurvivalMission()
         {
             MenuManager menu = ToMenu();
-            Data.Characters[2].RuntimeData.IsCaptain = true;
             menu.transform.Find("SurvivalButton").GetComponent<Button>().onClick.Invoke();
             PickAstrocitizen pick = menu.GetComponentInChildren<PickAstrocitizen>();
+            pick.transform.Find("CadetCleo").GetComponent<Button>().onClick.Invoke();
             Assert.Equal("Menu/Survival", pick.title.text);
             pick.StartGame();
             Loading();

@@ -95,8 +95,8 @@ namespace RG.Lanterix.EventEditor
 
             switch (_craftingAction)
             {
-                // With NONE, or a null cost, the check below returns 0 for every output, the
-                // resource-type outputs included.
+                // With NONE, or a null cost, the check below returns 0 for the amount outputs
+                // (0-2) and null for the resource-type outputs (3-5).
                 case EPlannedCraftingAction.NONE:
                     break;
 

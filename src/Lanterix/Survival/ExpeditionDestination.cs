@@ -157,6 +157,9 @@ namespace RG.Lanterix.Survival
                 }
             }
 
+            // Overwrites the dynamic data again from the same JSON. The field names it matches
+            // decide what this leaves in place.
+            JsonUtility.FromJsonOverwrite(jsonData, _dynamicData);
         }
 
         public void Register()
