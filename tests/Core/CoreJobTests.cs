@@ -104,10 +104,11 @@ namespace Lanterix.Tests.Core
         {
             ProfileManager profiles = Add<ProfileManager>("Profiles");
             profiles.Data = Data<ProfileCollectionData>();
-            var anna = new ProfileData("anna", "steam-1");
+            ProfileData Profile() => JsonUtility.FromJson<ProfileData>("{\"_playerGameId\":\"anna\",\"_playerSystemId\":\"steam-1\"}");
+            ProfileData anna = Profile();
 
             Assert.True(profiles.AddProfile(anna));
-            Assert.False(profiles.AddProfile(new ProfileData("anna", "steam-1")));
+            Assert.False(profiles.AddProfile(Profile()));
             Assert.Same(anna, profiles.GetProfile("anna"));
             Assert.Null(profiles.GetProfile("anna", "steam-2"));
             Assert.True(profiles.SelectProfile("anna"));

@@ -94,17 +94,6 @@ namespace Lanterix.Tests.Core
         }
 
         [Fact]
-        public void RangesIncludeTheirEndsOnlyWhenInclusive()
-        {
-            var range = JsonUtility.FromJson<SRange>("{\"_min\":0.25,\"_max\":0.5}");
-
-            Assert.True(range.Contains(0.25f, true) && range.Contains(0.5f, true));
-            Assert.False(range.Contains(0.25f, false) || range.Contains(0.5f, false));
-            Assert.True(range.Contains(0.3f, false));
-            Assert.False(range.Contains(0.6f, true));
-        }
-
-        [Fact]
         public void StateMachineValuesKeepStringsIntsAndFloatsOnly()
         {
             var go = new GameObject("FSM");

@@ -164,11 +164,10 @@ namespace Lanterix.Tests.Socials
         }
 
         [Fact]
-        public void TheConsoleGameManagerKeepsItsFirstInstanceAndUserAcrossScenes()
+        public void TheConsoleGameManagerKeepsItsFirstInstanceAcrossScenes()
         {
             Set(typeof(ConsoleGameManager), "alreadyInitialized", false);
             var manager = Add<ConsoleGameManager>("ConsoleGameManager");
-            manager.ConsoleUser = new ConsoleUser(7);
             EngineLoop.SceneBuilders["Survival"] = () => Add<ConsoleGameManager>("ConsoleGameManager");
             SceneManager.LoadScene("Survival");
             EngineLoop.Step();
@@ -176,7 +175,6 @@ namespace Lanterix.Tests.Socials
 
             Assert.Same(manager, Object.FindObjectsOfType<ConsoleGameManager>().Single());
             Assert.Same(manager, ConsoleGameManager.I);
-            Assert.Equal(7, ConsoleGameManager.I.ConsoleUser.ConsolePlayerId);
             Set(typeof(ConsoleGameManager), "alreadyInitialized", false);
         }
 

@@ -15,12 +15,6 @@ namespace RG.Core.Data.Specialisations
         private string _playerSystemId;
         #endregion
 
-        public ProfileData(string playerGameId, string playerSystemId = null)
-        {
-            _playerGameId = playerGameId;
-            _playerSystemId = playerSystemId;
-        }
-
         #region Properties
         public string PlayerGameId
         {
