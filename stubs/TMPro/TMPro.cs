@@ -9,18 +9,13 @@ namespace TMPro
     public enum FontStyles { Normal = 0, Bold = 1, Italic = 2, Underline = 4, LowerCase = 8, UpperCase = 16, SmallCaps = 32, Strikethrough = 64 }
 
     [Flags]
-    public enum _HorizontalAlignmentOptions { Left = 0x1, Center = 0x2, Right = 0x4, Justified = 0x8 }
+    public enum _HorizontalAlignmentOptions { Center = 0x2 }
 
     [Flags]
-    public enum _VerticalAlignmentOptions { Top = 0x100, Middle = 0x200, Bottom = 0x400 }
+    public enum _VerticalAlignmentOptions { Middle = 0x200 }
 
     /// <summary>A horizontal option combined with a vertical one.</summary>
-    public enum TextAlignmentOptions
-    {
-        TopLeft = 0x101, Top = 0x102, TopRight = 0x104,
-        Left = 0x201, Center = 0x202, Right = 0x204,
-        BottomLeft = 0x401, Bottom = 0x402, BottomRight = 0x404,
-    }
+    public enum TextAlignmentOptions { TopLeft = 0x101 }
 
     public class TMP_FontAsset : ScriptableObject { }
 

@@ -5,15 +5,10 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17, PS4 = 25, XboxOne = 27, Switch = 32 }
-    public enum SystemLanguage
-    {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish,
-        French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian,
-        Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese,
-        ChineseSimplified, ChineseTraditional, Unknown
-    }
-    public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7 }
+    /// <summary>Only the names the code reads (as strings); nothing depends on the numbering.</summary>
+    public enum SystemLanguage { Portuguese, ChineseSimplified, ChineseTraditional }
+    public enum ThreadPriority { Low = 0, Normal = 2 }
     public enum LogType { Error, Assert, Warning, Log, Exception }
 
     public static class Application
@@ -38,11 +33,9 @@ namespace UnityEngine
                 return p;
             }
         }
-        public static string dataPath => Path.Combine(AppContext.BaseDirectory, "Lanterix_Data");
-        public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
+        public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "Lanterix_Data", "StreamingAssets");
 
         public static void Quit() => EngineLoop.QuitRequested = true;
-        public static void Quit(int exitCode) => Quit();
         public static void OpenURL(string url) => OpenedURLs.Add(url);
 
         internal static void Reset() { OpenedURLs.Clear(); backgroundLoadingPriority = ThreadPriority.Normal; }
@@ -63,11 +56,9 @@ namespace UnityEngine
         public static void Log(object message) => Write(LogType.Log, message, null);
         public static void Log(object message, Object context) => Write(LogType.Log, message, context);
         public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args), null);
-        public static void LogFormat(Object context, string format, params object[] args) => Write(LogType.Log, string.Format(format, args), context);
         public static void LogWarning(object message) => Write(LogType.Warning, message, null);
         public static void LogWarning(object message, Object context) => Write(LogType.Warning, message, context);
         public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args), null);
-        public static void LogWarningFormat(Object context, string format, params object[] args) => Write(LogType.Warning, string.Format(format, args), context);
         public static void LogError(object message) => Write(LogType.Error, message, null);
         public static void LogError(object message, Object context) => Write(LogType.Error, message, context);
         public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args), null);

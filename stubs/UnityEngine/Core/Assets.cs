@@ -42,14 +42,7 @@ namespace UnityEngine
             && !typeof(GameObject).IsAssignableFrom(t) && !typeof(Component).IsAssignableFrom(t) && !typeof(ScriptableObject).IsAssignableFrom(t);
         internal static void Reset() => placeholders.Clear();
 
-        public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
-        public static Object Load(string path) => Load(path, typeof(Object));
-        public static Object Load(string path, Type systemTypeInstance) => Find(path, systemTypeInstance);
-        public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();
-        public static Object[] LoadAll(string path, Type type) => EngineLoop.Assets
-            .Where(p => (path == "" || p.Key == path || p.Key.StartsWith(path.TrimEnd('/') + "/")) && Object.Alive(p.Value) && type.IsInstanceOfType(p.Value)).Select(p => p.Value).ToArray();
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
-        public static ResourceRequest LoadAsync(string path, Type type) { var r = new ResourceRequest { loaded = Load(path, type) }; r.Finish(); return r; }
+        public static T Load<T>(string path) where T : Object => (T)Find(path, typeof(T));
         public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Finish(); return op; }
     }
 
@@ -69,23 +62,18 @@ namespace UnityEngine
         public static AssetBundleCreateRequest LoadFromFileAsync(string path) { var r = new AssetBundleCreateRequest { bundle = LoadFromFile(path) }; r.Finish(); return r; }
 
         string Key(string asset) => EngineLoop.Assets.ContainsKey(name + "/" + asset) ? name + "/" + asset : asset;
-        public T LoadAsset<T>(string assetName) where T : Object => (T)LoadAsset(assetName, typeof(T));
-        public Object LoadAsset(string assetName) => LoadAsset(assetName, typeof(Object));
-        public Object LoadAsset(string assetName, Type type) => Resources.Find(Key(assetName), type);
         public AssetBundleRequest LoadAssetAsync<T>(string assetName) where T : Object => LoadAssetAsync(assetName, typeof(T));
         public AssetBundleRequest LoadAssetAsync(string assetName, Type type)
         {
-            var a = LoadAsset(assetName, type);
+            var a = Resources.Find(Key(assetName), type);
             var r = new AssetBundleRequest { loaded = a, all = a != null ? new[] { a } : new Object[0] };
             r.Finish(); return r;
         }
-        public T[] LoadAllAssets<T>() where T : Object => LoadAllAssets(typeof(T)).Cast<T>().ToArray();
-        public Object[] LoadAllAssets() => LoadAllAssets(typeof(Object));
-        public Object[] LoadAllAssets(Type type) => Resources.LoadAll(name, type);
         public AssetBundleRequest LoadAllAssetsAsync<T>() where T : Object => LoadAllAssetsAsync(typeof(T));
         public AssetBundleRequest LoadAllAssetsAsync(Type type)
         {
-            var all = LoadAllAssets(type);
+            var all = EngineLoop.Assets.Where(p => (p.Key == name || p.Key.StartsWith(name + "/")) && Object.Alive(p.Value) && type.IsInstanceOfType(p.Value))
+                .Select(p => p.Value).ToArray();
             var r = new AssetBundleRequest { loaded = all.FirstOrDefault(), all = all };
             r.Finish(); return r;
         }

@@ -57,8 +57,6 @@ namespace UnityEngine
     {
         internal enum Wait { Frame, Seconds, Fixed, EndOfFrame, Routine, Operation }
         internal readonly MonoBehaviour owner;
-        internal readonly IEnumerator root;
-        internal readonly string methodName;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done, finished;
         internal Wait wait;
@@ -67,9 +65,9 @@ namespace UnityEngine
         Coroutine waitRoutine;
         AsyncOperation waitOperation;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            this.owner = owner; root = routine; this.methodName = methodName;
+            this.owner = owner;
             stack.Push(routine);
             EngineLoop.coroutines.Add(this);
         }

@@ -170,7 +170,6 @@ namespace UnityEngine
         internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float rate) =>
             invokes.Add(new Invocation { owner = owner, method = method, time = Time.time + delay, rate = rate });
         internal static void CancelInvoke(MonoBehaviour owner, string method) => invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour owner, string method) => invokes.Any(i => i.owner == (object)owner && (method == null || i.method == method));
         static void RunInvokes()
         {
             foreach (var i in invokes.ToArray())

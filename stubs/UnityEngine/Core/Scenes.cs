@@ -14,14 +14,7 @@ namespace UnityEngine
         bool done, allow = true;
         public float progress { get; internal set; }
         public bool isDone => done;
-        public int priority { get; set; }
         public bool allowSceneActivation { get => allow; set => allow = value; }
-        public event Action<AsyncOperation> completed
-        {
-            add { if (done) value(this); else onCompleted += value; }
-            remove => onCompleted -= value;
-        }
-        Action<AsyncOperation> onCompleted;
 
         /// <summary>Advances the operation by one frame; returns true when it has finished.</summary>
         internal bool Tick()
@@ -31,7 +24,6 @@ namespace UnityEngine
             if (!allow) return false;
             work?.Invoke();
             progress = 1f; done = true;
-            onCompleted?.Invoke(this);
             return true;
         }
         /// <summary>Completes the operation at once (for synchronous loads/unloads).</summary>
@@ -91,7 +83,6 @@ namespace UnityEngine.SceneManagement
             return true;
         }
         public static Scene GetSceneByName(string name) => new Scene(scenes.FirstOrDefault(s => s.name == name || s.name == System.IO.Path.GetFileNameWithoutExtension(name))?.handle ?? 0);
-        public static Scene GetSceneByBuildIndex(int index) => index >= 0 && index < EngineLoop.BuildScenes.Count ? GetSceneByName(EngineLoop.BuildScenes[index]) : default;
 
         static string NameOf(int index)
         {
@@ -103,7 +94,6 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
         public static void LoadScene(string sceneName, LoadSceneMode mode) { var op = LoadSceneAsync(sceneName, mode); op.progress = 0.9f; }
         public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => LoadScene(NameOf(sceneBuildIndex), mode);
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => LoadSceneAsync(NameOf(sceneBuildIndex), mode);
         public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
@@ -114,7 +104,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public static AsyncOperation UnloadSceneAsync(string sceneName) => UnloadSceneAsync(GetSceneByName(sceneName));
-        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) => UnloadSceneAsync(GetSceneByBuildIndex(sceneBuildIndex));
         public static AsyncOperation UnloadSceneAsync(Scene scene) => UnloadSceneAsync(scene, UnloadSceneOptions.None);
         public static AsyncOperation UnloadSceneAsync(Scene scene, UnloadSceneOptions options)
         {
@@ -150,7 +139,7 @@ namespace UnityEngine.SceneManagement
             finally { EngineLoop.deferAwake--; buildingHandle = 0; }
             data.isLoaded = true;
             var scene = new Scene(data.handle);
-            if (mode == LoadSceneMode.Single || activeHandle == 0) { Time.levelLoadTime = Time.time; SetActiveScene(scene); }
+            if (mode == LoadSceneMode.Single || activeHandle == 0) SetActiveScene(scene);
             var made = EngineLoop.gameObjects.Skip(first).ToArray();
             foreach (var g in made) if (g.transform.parent == null || !made.Contains(g.transform.parent.gameObject)) EngineLoop.Activate(g);
             sceneLoaded?.Invoke(scene, mode);

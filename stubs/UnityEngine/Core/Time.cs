@@ -15,8 +15,6 @@ namespace UnityEngine
         public static float fixedTime { get; private set; }
         /// <summary>Simulated: the unscaled time of the frames run, so runs are repeatable.</summary>
         public static float realtimeSinceStartup => unscaledTime;
-        public static float timeSinceLevelLoad => time - levelLoadTime;
-        internal static float levelLoadTime;
 
         internal static void BeginFrame(float dt)
         {
@@ -30,7 +28,7 @@ namespace UnityEngine
         internal static void EndFixed() => inFixed = false;
         internal static void Reset()
         {
-            time = unscaledTime = fixedTime = frameDelta = unscaledDelta = levelLoadTime = 0f;
+            time = unscaledTime = fixedTime = frameDelta = unscaledDelta = 0f;
             frameCount = 0; timeScale = 1f; fixedDeltaTime = 0.02f; inFixed = false;
         }
     }

@@ -106,7 +106,6 @@ namespace UnityEngine
     public class Collider2D : Component
     {
         public bool enabled = true;
-        public Vector2 offset;
 
         public virtual bool OverlapPoint(Vector2 point) => false;
     }
