@@ -94,8 +94,6 @@ namespace NodeEditorFramework
     public class NodeMultiInput : NodeInput
     {
         public NodeMultiInput(Node body, string name, string typeID) : base(body, name, typeID) { }
-
-        public List<NodeOutput> connections => outputs;
     }
 
     /// <summary>An output: feeds any number of inputs.</summary>
