@@ -1,7 +1,6 @@
 // Stand-in for the FMOD core API types the game's FMOD files use: result codes and the native string
 // wrapper of FMOD's structs.
 using System;
-using System.Runtime.InteropServices;
 
 namespace FMOD
 {
@@ -16,7 +15,5 @@ namespace FMOD
     public struct StringWrapper
     {
         IntPtr nativeUtf8Ptr;
-
-        public static implicit operator string(StringWrapper fstring) => Marshal.PtrToStringUTF8(fstring.nativeUtf8Ptr);
     }
 }

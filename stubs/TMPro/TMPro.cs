@@ -6,7 +6,7 @@ using UnityEngine.UI;
 namespace TMPro
 {
     [Flags]
-    public enum FontStyles { Normal = 0, Bold = 1, Italic = 2, Underline = 4, LowerCase = 8, UpperCase = 16, SmallCaps = 32, Strikethrough = 64 }
+    public enum FontStyles { Normal = 0, Bold = 1 }
 
     [Flags]
     public enum _HorizontalAlignmentOptions { Center = 0x2 }
@@ -36,8 +36,5 @@ namespace TMPro
     public class TextMeshProUGUI : TMP_Text { }
     public class TextMeshPro : TMP_Text { }
 
-    public class TMP_InputField : Selectable
-    {
-        public string text = string.Empty;
-    }
+    public class TMP_InputField : Selectable { }
 }

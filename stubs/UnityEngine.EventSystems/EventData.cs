@@ -12,7 +12,6 @@ namespace UnityEngine.EventSystems
         public BaseEventData(EventSystem eventSystem) { _eventSystem = eventSystem; }
 
         public bool used { get; private set; }
-        public void Use() => used = true;
 
         public GameObject selectedObject
         {

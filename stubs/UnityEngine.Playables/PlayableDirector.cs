@@ -36,8 +36,6 @@ namespace UnityEngine.Playables
             Evaluate(0f);
         }
 
-        public void Pause() => state = PlayState.Paused;
-
         /// <summary>Ends the play: OnGraphStop on every behaviour, time back to 0.</summary>
         public void Stop()
         {

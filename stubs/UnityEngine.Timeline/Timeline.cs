@@ -7,7 +7,7 @@ using UnityEngine.Playables;
 namespace UnityEngine.Timeline
 {
     [Flags]
-    public enum ClipCaps { None = 0, Looping = 1, Extrapolation = 2, ClipIn = 4, SpeedMultiplier = 8, Blending = 16, All = 31 }
+    public enum ClipCaps { None = 0, Extrapolation = 2, Blending = 16 }
 
     public interface ITimelineClipAsset
     {

@@ -139,7 +139,6 @@ namespace UnityEngine
             return cache[(type, name, args)] = m;
         }
 
-        public static bool Has(object target, string name) => Find(target.GetType(), name, 0) != null;
         public static bool Has(object target, string name, object arg) => Find(target.GetType(), name, 0) != null || Find(target.GetType(), name, 1) != null;
 
         /// <summary>Calls a parameterless message; exceptions are logged, as the engine does.</summary>

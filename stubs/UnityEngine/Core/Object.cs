@@ -7,7 +7,7 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
+    public enum HideFlags { None = 0, HideAndDontSave = 61 }
 
     public class Object
     {
@@ -15,8 +15,6 @@ namespace UnityEngine
         int instanceId = --nextId;
         internal bool destroyed, destroyQueued;
         string objName = "";
-
-        public Object() { }
 
         public virtual string name { get => objName; set => objName = value ?? ""; }
         public HideFlags hideFlags { get; set; }
@@ -213,11 +211,6 @@ namespace UnityEngine
         public ScriptableObject() { EngineLoop.scriptableObjects.Add(this); }
 
         public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-        public static ScriptableObject CreateInstance(string className)
-        {
-            var t = typeof(ScriptableObject).Assembly.GetTypes().FirstOrDefault(x => (x.Name == className || x.FullName == className) && typeof(ScriptableObject).IsAssignableFrom(x));
-            return t == null ? null : CreateInstance(t);
-        }
         public static ScriptableObject CreateInstance(Type type)
         {
             var so = (ScriptableObject)Activator.CreateInstance(type, true);

@@ -34,7 +34,7 @@ namespace UnityEngine
 namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode { Single, Additive }
-    public enum UnloadSceneOptions { None, UnloadAllEmbeddedSceneObjects }
+    public enum UnloadSceneOptions { None }
 
     public struct Scene : IEquatable<Scene>
     {

@@ -8,7 +8,6 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         public float length = 1f;
-        public AnimationClip() { }
     }
 
     public struct AnimatorClipInfo
@@ -16,7 +15,7 @@ namespace UnityEngine
         public AnimationClip clip { get; internal set; }
     }
 
-    public enum AnimatorConditionMode { If = 1, IfNot = 2, Greater = 3, Less = 4, Equals = 6, NotEqual = 7 }
+    public enum AnimatorConditionMode { If = 1, IfNot = 2, Greater = 3, Less = 4, Equals = 6 }
 
     public struct AnimatorCondition
     {
@@ -46,7 +45,6 @@ namespace UnityEngine
     {
         public List<AnimatorState> states = new List<AnimatorState>();
         public List<AnimatorStateTransition> transitions = new List<AnimatorStateTransition>();
-        public RuntimeAnimatorController() { }
         internal AnimatorState State(string name) => states.Find(s => s.name == name);
     }
 
@@ -161,15 +159,11 @@ namespace UnityEngine
     public struct Keyframe
     {
         public float time, value, inTangent, outTangent;
-        public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
     }
 
     public class AnimationCurve
     {
         public Keyframe[] keys = new Keyframe[0];
-
-        public AnimationCurve() { }
-        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 
         /// <summary>Hermite interpolation between the keys by their tangents; clamped before the first and after the last key.</summary>
         public float Evaluate(float time)

@@ -6,8 +6,8 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-    public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
-    public enum FilterMode { Point, Bilinear, Trilinear }
+    public enum TextureWrapMode { Repeat, Clamp }
+    public enum FilterMode { Point, Bilinear }
 
     public class Camera : Behaviour
     {
@@ -110,7 +110,6 @@ namespace UnityEngine
         TextureFormat format = TextureFormat.RGBA32;
         Color32[] pixels = new Color32[0];
 
-        public Texture2D() { }
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) { format = textureFormat; Resize(width, height); }
 

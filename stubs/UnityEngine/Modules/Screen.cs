@@ -4,7 +4,7 @@ using System;
 
 namespace UnityEngine
 {
-    public enum CursorLockMode { None, Locked, Confined }
+    public enum CursorLockMode { None, Locked }
 
     public struct Resolution
     {

@@ -3,14 +3,14 @@
 namespace UnityEngine
 {
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+    public enum FontStyle { Normal, Bold }
 
     public class Canvas : Behaviour { }
 
     public class CanvasGroup : Behaviour
     {
         public float alpha = 1f;
-        public bool interactable = true, blocksRaycasts = true;
+        public bool interactable = true;
     }
 
     public class GUIStyleState
@@ -40,7 +40,7 @@ namespace UnityEngine
         public GUIContent(string text) { this.text = text; }
     }
 
-    public enum EventType { MouseDown = 0, MouseUp = 1, KeyDown = 4, KeyUp = 5, Repaint = 7, Layout = 8, Ignore = 11, Used = 12 }
+    public enum EventType { KeyDown = 4, KeyUp = 5, Layout = 8 }
 
     /// <summary>The IMGUI event being handled; whoever calls OnGUI sets current first.</summary>
     public class Event
