@@ -72,6 +72,10 @@ namespace RG.Core.Flow.Specialisations
                         PushNextState();
                     }
                 }
+                else
+                {
+                    PushNextState();
+                }
 
                 // The next tick is counted from now, not from the scheduled time, so lag pushes
                 // later ticks back.
