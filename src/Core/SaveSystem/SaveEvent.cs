@@ -29,7 +29,7 @@ namespace RG.Core.SaveSystem{
 		private int _actualSaveVersion = 4; //Holds the version read from the loaded save file.
 
 		private bool _saveLoaded = false;
-		private Dictionary<string, ISaveable> _observators;
+		private Dictionary<string, ISaveable> _observators = new Dictionary<string, ISaveable>();
 		private Dictionary<string, string> _loadedData;
         
         public int SaveVersion{
