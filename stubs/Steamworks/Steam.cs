@@ -69,6 +69,9 @@ namespace Steamworks
 
         public static bool FileExists(string pchFile) => !string.IsNullOrEmpty(pchFile) && File.Exists(PathOf(pchFile));
 
+        /// <summary>The file's last write, in seconds since 1970 (UTC); 0 when there is no such file.</summary>
+        public static long GetFileTimestamp(string pchFile) => FileExists(pchFile) ? new DateTimeOffset(File.GetLastWriteTimeUtc(PathOf(pchFile))).ToUnixTimeSeconds() : 0;
+
         public static bool FileDelete(string pchFile)
         {
             if (!FileExists(pchFile)) return false;

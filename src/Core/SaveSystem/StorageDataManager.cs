@@ -203,6 +203,17 @@ namespace RG.Core.SaveSystem
                 return;
             }
 
+            var localPath = Application.persistentDataPath + "//" + fileName;
+            if (File.Exists(localPath) && (!SteamRemoteStorage.FileExists(fileName) ||
+                File.GetLastWriteTimeUtc(localPath) > new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(SteamRemoteStorage.GetFileTimestamp(fileName))))
+            {
+                if (result != null)
+                {
+                    result(File.ReadAllBytes(localPath));
+                }
+                return;
+            }
+
             var size = SteamRemoteStorage.GetFileSize(fileName);
             var data = new byte[size];
             var offset = SteamRemoteStorage.FileRead(fileName, data, size);
@@ -227,7 +238,7 @@ namespace RG.Core.SaveSystem
                 return;
             }
 
-            bool exists = SteamRemoteStorage.FileExists(fileName);
+            bool exists = SteamRemoteStorage.FileExists(fileName) || File.Exists(Application.persistentDataPath + "//" + fileName);
             if (exists)
                 result(ESaveFileExists.Exists);
             else
