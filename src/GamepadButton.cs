@@ -35,12 +35,12 @@ public class GamepadButton : MonoBehaviour, ISelectHandler, IDeselectHandler, IS
     WindowView view;
 
     /// <summary>
-    /// With _useSelectable set this always reports true; otherwise both the flag set by
-    /// ChangeNavigationMode/SetInteractable and the Selectable's own interactable must be true.
+    /// With _useSelectable set this reports the Selectable's own interactable; otherwise it reports
+    /// the flag set by ChangeNavigationMode/SetInteractable.
     /// </summary>
     public bool IsInteractable {
         get {
-            return _useSelectable || (_isInteractable && Selectable.interactable);
+            return _useSelectable ? Selectable.interactable : _isInteractable;
         }
     }
 
