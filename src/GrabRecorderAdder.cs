@@ -2,7 +2,6 @@ using RG.Lanterix.Survival;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using System.Threading;
 using UnityEngine;
 using RG.Core.SaveSystem;
 using Moments;
@@ -269,9 +268,9 @@ public class GrabRecorderAdder : MonoBehaviour, ISaveable
         string filepath = folder + i.ToString() + ".t2d";
         byte[] bytes = serializationTexture.GetRawTextureData();
         var packet = new FrameSaveData { Path = filepath, Bytes = bytes };
-        // Pixels are read on the main thread and only the disk write goes to the pool, so
-        // Serialize may return before the files are fully written.
-        ThreadPool.QueueUserWorkItem(new WaitCallback(saveFile), packet);
+        // Pixels are read and written on the main thread, so the files are complete when
+        // Serialize returns.
+        saveFile(packet);
         return filepath;
     }
 
