@@ -117,6 +117,7 @@ namespace RG.Lanterix.Common
             {
                 // When several statuses match, the last matching pair in TermPairs wins.
                 _reasonString = string.Empty;
+                _termString = string.Empty;
 
                 for (int i = 0; i < content.TermPairs.Count; i++)
                 {
@@ -137,7 +138,7 @@ namespace RG.Lanterix.Common
                     }
                 }
 
-                // _termString is not reset in this branch, so it still holds the value from the
+                // _termString is reset in this branch, so it holds no value from the
                 // previous tooltip shown.
                 _text.text = string.Format("{0}{1}{2}{3}",  content.CharacterSlot.Character.StaticData.FullName, Environment.NewLine, _termString, _reasonString);
             }
