@@ -70,6 +70,7 @@ namespace RG.Lanterix.Common {
         }
 
         private void OnEnable() {
+            InitDictionary();
             Register();
         }
         
