@@ -478,13 +478,14 @@ namespace RG.Lanterix.Common
         public string ID => GOAL_MANAGER_SAVE_ID;       // Unique ID in save file.
 
         /// <summary>
-        /// Does not reset _counter or _goalQueue. Only the three public lists are emptied.
+        /// Does not reset _counter. The three public lists and the goal queue are emptied.
         /// </summary>
         public void ResetData()
         {
             _achievedGoals.Clear();
             _activeGoals.Clear();
             _failedGoals.Clear();
+            _goalQueue = new List<Goal>();
         }
 
         #endregion
