@@ -14,8 +14,13 @@ namespace RG.Lanterix.Common {
 
         protected override System.Collections.IEnumerator Run() {
             yield return LoadAssetBundle();
-            // Expects the bundle to be loaded by this point; it comes either from the cache or
-            // from disk.
+            // The bundle comes either from the cache or from disk, and is null when it failed
+            // to load.
+            if (LoadedAssetBundle == null) {
+                AssetsLoaded?.Invoke(new Object[0]);
+                IsDone = true;
+                yield break;
+            }
             var loadAssetsRequest = LoadedAssetBundle.LoadAssetAsync<T>(_assetName);
             yield return loadAssetsRequest;
             // The cast yields null when the asset is missing, and a mismatched type throws.

@@ -28,8 +28,10 @@ namespace RG.Lanterix.Common {
                 var assetBundleRequest = AssetBundle.LoadFromFileAsync(_assetBundlePath);	
                 yield return assetBundleRequest;
                 // The bundle is reported only when it was just loaded from disk, so the cache can
-                // record it; the result can be null when loading fails.
-                AssetBundleLoaded?.Invoke(assetBundleRequest.assetBundle);
+                // record it; the result is null when loading fails, and that is not reported.
+                if (assetBundleRequest.assetBundle != null) {
+                    AssetBundleLoaded?.Invoke(assetBundleRequest.assetBundle);
+                }
                 LoadedAssetBundle = assetBundleRequest.assetBundle;
             }
             yield return null;
