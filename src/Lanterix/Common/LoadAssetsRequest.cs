@@ -12,6 +12,11 @@ namespace RG.Lanterix.Common {
     
         protected override System.Collections.IEnumerator Run() {
             yield return LoadAssetBundle();
+            if (LoadedAssetBundle == null) {
+                AllAssets = new T[0];
+                IsDone = true;
+                yield break;
+            }
             var loadAssetsRequest = LoadedAssetBundle.LoadAllAssetsAsync<T>();
             yield return loadAssetsRequest;
             // Each asset is cast to T, so the array has the same length as allAssets.
