@@ -38,10 +38,9 @@ namespace RG.Lanterix.Common
         {
             if (Singleton<T>._instance == null)
             {
-                // The stored instance is the first T found in the scene, which may be a different
-                // object than this one.
-                Singleton<T>._instance = GameObject.FindObjectOfType<T>();
-                // This object survives scene loads whether or not it is the stored instance.
+                // The stored instance is this object.
+                Singleton<T>._instance = this as T;
+                // This object, the stored instance, survives scene loads.
                 DontDestroyOnLoad(this.gameObject);
             }
             else if (Singleton<T>._instance != this)
