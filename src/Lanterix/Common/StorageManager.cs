@@ -217,6 +217,11 @@ namespace RG.Lanterix.Common
         /// <param name="unloadAllUnusedAssets">Whether to perform Resources.UnloadUnusedAssets() after unloading.</param>
         public static UnloadRequest CreateUnloadAllAssetBundlesRequest(bool unloadAllUnusedObjects = true, bool unloadAllUnusedAssets = false)
         {
+            if (_loadedAssetBundles == null)
+            {
+                return new UnloadRequest(Instance);
+            }
+
             // The enumerator reads the live dictionary lazily when the request runs. Bundles are
             // removed from it only after enumeration ends, through OnAssetBundlesUnloaded.
             var call = new UnloadRequest(Instance, _loadedAssetBundles.Values.GetEnumerator(), unloadAllUnusedObjects, unloadAllUnusedAssets);
@@ -449,10 +454,10 @@ namespace RG.Lanterix.Common
                 _loadedAssetBundlesForScenes = new Dictionary<string, Dictionary<string, AssetBundle>>();
             }
 
-            // Dictionary.Add throws here if this scene already lists a bundle of the same name.
+            // A bundle of the same name already listed for this scene is replaced.
             if (_loadedAssetBundlesForScenes.ContainsKey(sceneName))
             {
-                _loadedAssetBundlesForScenes[sceneName].Add(assetBundle.name, assetBundle);
+                _loadedAssetBundlesForScenes[sceneName][assetBundle.name] = assetBundle;
             }
             else
             {
