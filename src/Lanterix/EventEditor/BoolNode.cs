@@ -42,9 +42,10 @@ namespace RG.Lanterix.EventEditor
 
 		public override Node Duplicate(Vector2 pos)
 		{
-			// A duplicate is a fresh node offset by 20 units, so the stored value falls back to
-			// its default of true and is not copied.
-			return Create(rect.position + new Vector2(20f, 20f));
+			// A duplicate is a fresh node offset by 20 units that carries over the stored value.
+			var node = (BoolNode)Create(rect.position + new Vector2(20f, 20f));
+			node._value = _value;
+			return node;
 		}
 
 		protected override void NodeEnable()
