@@ -68,6 +68,7 @@ namespace RG.Lanterix.EventEditor
             node._text = _text;
             node._character = _character;
             node._item = _item;
+            node._textId = _textId;
 
             return node;
         }
