@@ -56,8 +56,9 @@ namespace RG.Lanterix.EventEditor {
 
         public override Node Duplicate(Vector2 pos) {
             FinishGoalNode newNode = (FinishGoalNode) Create(rect.position + new Vector2(20, 20));
-            // _isAchieved is not copied; the duplicate falls back to true.
+            // _isAchieved is copied so the duplicate keeps the same status.
             newNode._goal = _goal;
+            newNode._isAchieved = _isAchieved;
             
             return newNode;
         }
