@@ -42,8 +42,10 @@ namespace RG.Lanterix.EventEditor
 
 		public override Node Duplicate(Vector2 pos)
 		{
-			// A duplicate is a fresh node offset by 20 units, so the value resets to 0.
-			return Create(rect.position + new Vector2(20f, 20f));
+			// A duplicate is a fresh node offset by 20 units that keeps the same value.
+			var node = (FloatNode)Create(rect.position + new Vector2(20f, 20f));
+			node._value = _value;
+			return node;
 		}
 
 		protected override void NodeEnable()
