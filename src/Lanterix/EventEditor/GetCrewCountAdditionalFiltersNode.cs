@@ -92,9 +92,9 @@ namespace RG.Lanterix.EventEditor
             // Connected inputs overwrite the serialized flags before filtering.
             UpdateInputValues(canvas);
 
-            // Filtering modifies this list in place (RemoveAt), so it may act on the list the
-            // character list returned.
-            var charachters = _liveOnly ? CharacterManager.Instance.GetCharacterList().GetLiveCharacters() : CharacterManager.Instance.GetCharacterList().CharactersInGame;
+            // Filtering modifies this list in place (RemoveAt), so it works on a copy of the list
+            // the character list returned.
+            var charachters = (_liveOnly ? CharacterManager.Instance.GetCharacterList().GetLiveCharacters() : CharacterManager.Instance.GetCharacterList().CharactersInGame).ToList();
 
             if (charachters.Count > 0)
             {
