@@ -57,7 +57,7 @@ namespace RG.Lanterix.EventEditor
             node.CreateInput(INPUT_UPGRADED, "Bool");
 
             // Outputs. 
-            node.CreateOutput(OUTPUT_GET_NAME, "Int");
+            node.CreateOutput(OUTPUT_GET_NAME, "String");
 
             return node;
         }
