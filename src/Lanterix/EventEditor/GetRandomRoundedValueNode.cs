@@ -168,15 +168,16 @@ namespace RG.Lanterix.EventEditor
 			// The float Range includes both ends; when min is greater than max the bounds are in
 			// effect swapped.
 			float result = UnityEngine.Random.Range(_minFloat, _maxFloat);
+			int precision = _precision != 0 ? _precision : 1;
 			if (_floor)
 			{
 				// With precision 10 and result 3.47, floor gives 3.4 and ceil gives 3.5; a
-				// precision of 0 divides by zero and gives NaN.
-				result = Mathf.Floor(result * _precision) / _precision;
+				// precision of 0 rounds to whole numbers.
+				result = Mathf.Floor(result * precision) / precision;
 			}
 			else
 			{
-				result = Mathf.Ceil(result * _precision) / _precision;
+				result = Mathf.Ceil(result * precision) / precision;
 			}
 			return CastValue<T>(result);
 		}
