@@ -64,7 +64,12 @@ namespace RG.Lanterix.EventEditor
 
         public override Node Duplicate(Vector2 pos)
         {
-            return Create(rect.position + new Vector2(20, 20));
+            MakePersonalityChoiceNode node = (MakePersonalityChoiceNode)Create(rect.position + new Vector2(20, 20));
+            node._increaseAmount = _increaseAmount;
+            node._decreaseAmount = _decreaseAmount;
+            node._personality = _personality;
+            node._need = _need;
+            return node;
         }
 
         protected override void OnNodeValidate()
