@@ -112,6 +112,7 @@ namespace RG.Lanterix.EventEditor
             {
                 playEvent.start();
             }
+            playEvent.release();
         }
 
         // Playback is handed off as a coroutine, so the flow continues at once and does not wait
