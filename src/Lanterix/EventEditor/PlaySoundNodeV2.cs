@@ -112,11 +112,13 @@ namespace RG.Lanterix.EventEditor
                 // yields one frame before start.
                 yield return new WaitForSeconds(_offset);
                 playEvent.start();
+                playEvent.release();
                 yield return null;
             }
             else
             {
                 playEvent.start();
+                playEvent.release();
             }
         }
 
