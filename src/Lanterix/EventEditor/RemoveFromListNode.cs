@@ -137,7 +137,7 @@ namespace RG.Lanterix.EventEditor
     public override string ToString()
     {
       // Shows the item count; before Execute has run _list is null.
-      return _list.Count.ToString();
+      return _list != null ? _list.Count.ToString() : string.Empty;
     }
   }
 }
