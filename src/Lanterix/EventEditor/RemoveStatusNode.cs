@@ -82,8 +82,8 @@ namespace RG.Lanterix.EventEditor
         {
             GetInputValue(Inputs[CHARACTER_INPUT_INDEX], ref _character, canvas);
             GetInputValue(Inputs[STATUS_INPUT_INDEX], ref _status, canvas);
-            // The run-on-exit flag is read and stored here, but Execute does not pass it to
-            // RemoveStatus.
+            // Without the run-on-exit flag the status also leaves the previous statuses, so the
+            // end-of-day status check does not find it lost and does not run its exit event.
             GetInputValue(Inputs[RUN_INPUT_INDEX], ref _runOnStatusExitEvent, canvas);
 
             // RemoveStatus is reached only when the character currently has the status, so a
@@ -91,6 +91,10 @@ namespace RG.Lanterix.EventEditor
             if (_character.RuntimeData.CurrentStatuses.Contains(_status))
             {
                 _character.RuntimeData.RemoveStatus(_status);
+                if (!_runOnStatusExitEvent)
+                {
+                    _character.RuntimeData.PreviousStatuses.Remove(_status);
+                }
             }
 
             CheckAreAllFlowOutputsConnected();
