@@ -59,6 +59,7 @@ namespace RG.Lanterix.EventEditor
             node._text = _text;
             node._character = _character;
             node._item = _item;
+            node._endgameText = _endgameText;
 
             return node;
         }
