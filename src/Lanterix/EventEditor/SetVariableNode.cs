@@ -105,7 +105,8 @@ namespace RG.Lanterix.EventEditor
         {
             // The serialized data is the default, and a connected data input replaces it.
             object input = _data;
-            this.GetInputValue(Inputs[DATA_INPUT_INDEX], ref input, canvas);
+            if (Inputs.Count > DATA_INPUT_INDEX)
+                this.GetInputValue(Inputs[DATA_INPUT_INDEX], ref input, canvas);
             // The value is stored as given, with no type check against the variable.
             _variable.SetValue(input);
 
