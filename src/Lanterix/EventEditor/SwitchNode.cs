@@ -116,11 +116,10 @@ namespace RG.Lanterix.EventEditor
             // the original. The Character and item objects inside are shared, not cloned.
             node._stringValues = new List<string>(_stringValues);
             node._intValues = new List<int>(_intValues);
-            // The List copy constructor throws if a source list is null. A node from Create never
-            // sets these three lists, so duplicating one would throw here.
-            node._characterValues = new List<Character>(_characterValues);
-            node._itemValues = new List<IItem>(_itemValues);
-            node._statusValues = new List<CharacterStatus>(_statusValues);
+            // A node from Create never sets these three lists, so a null source stays null.
+            node._characterValues = _characterValues != null ? new List<Character>(_characterValues) : null;
+            node._itemValues = _itemValues != null ? new List<IItem>(_itemValues) : null;
+            node._statusValues = _statusValues != null ? new List<CharacterStatus>(_statusValues) : null;
 
             node._type = _type;
             node._lastType = _lastType;
