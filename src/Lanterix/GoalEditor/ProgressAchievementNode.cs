@@ -50,8 +50,11 @@ namespace RG.Lanterix.GoalEditor {
         }
 
         public override Node Duplicate(Vector2 pos) {
-            // Neither _achievement nor _maxValue is copied, so the duplicate starts unset.
-            return Create(rect.position + new Vector2(20, 20));
+            // _achievement and _maxValue are copied to the duplicate.
+            ProgressAchievementNode node = (ProgressAchievementNode)Create(rect.position + new Vector2(20, 20));
+            node._achievement = _achievement;
+            node._maxValue = _maxValue;
+            return node;
         }
 
         protected override void NodeEnable() { }
