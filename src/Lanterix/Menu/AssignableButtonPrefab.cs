@@ -60,7 +60,7 @@ public class AssignableButtonPrefab : MonoBehaviour {
         }
 
         // aem keeps its previous value if no element map matched.
-        actionButton.text = aem.keyCode.ToString();
+        actionButton.text = aem != null ? aem.keyCode.ToString() : KeyCode.None.ToString();
     }
 
 	public void Click()
@@ -76,8 +76,12 @@ public class AssignableButtonPrefab : MonoBehaviour {
 		if (!initialized)
 			return;
 
-        // Replaces the existing binding in place, keeping its element id, with no modifier keys.
-        map.ReplaceElementMap(aem.id, action.id, pole, keycode, ModifierKeyFlags.None);
+        // Replaces the existing binding in place, keeping its element id, with no modifier keys;
+        // a pole with no binding yet gets a new one.
+        if (aem != null)
+            map.ReplaceElementMap(aem.id, action.id, pole, keycode, ModifierKeyFlags.None);
+        else
+            map.CreateElementMap(action.id, pole, keycode, ModifierKeyFlags.None);
 
         Player player = ReInput.players.GetPlayer(0);
 
