@@ -23,9 +23,9 @@ namespace RG.Lanterix.Menu
     
         public void ResetData()
         {
-            // GameSettings is a class, so after this both fields refer to the same object. Later
-            // edits through runtimeData also show in staticData.
-            runtimeData = staticData;
+            // GameSettings is a class, so the defaults are copied through JSON into a separate
+            // object. Later edits through runtimeData do not show in staticData.
+            runtimeData = JsonUtility.FromJson<GameSettings>(JsonUtility.ToJson(staticData));
         }
         
         private void OnEnable()
