@@ -54,7 +54,9 @@ namespace RG.Lanterix.Scavenge
 				Transform t = rays [i].transform;
 				if (t.CompareTag ("Walls") || t.CompareTag("Enviroment")) {
 					var transparent = GetTransparent (t);
-					transparent.SetTransparent ();
+					if ((transparent as Object) != null) {
+						transparent.SetTransparent ();
+					}
     		}
 			}
 		}
