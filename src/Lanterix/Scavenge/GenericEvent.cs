@@ -110,10 +110,19 @@ namespace RG.Lanterix.Scavenge
     }
 
     /// <summary>
-    /// Pending queued adds and removes are discarded too.
+    /// Pending queued adds and removes are discarded too. During Invoke the removal is deferred, as
+    /// with Remove.
     /// </summary>
     public void Clear()
     {
+      if (_isInvoking)
+      {
+        _subscribersDelayedRemove.AddRange(_subscribers);
+        _subscribersDelayedAdd.Clear();
+        _oneTimeSubscribersDelayedAdd.Clear();
+        return;
+      }
+
       _subscribers.Clear();
       _oneTimeSubscribers.Clear();
       _subscribersDelayedRemove.Clear();
@@ -236,6 +245,14 @@ namespace RG.Lanterix.Scavenge
 
     public void Clear()
     {
+      if (_isInvoking)
+      {
+        _subscribersDelayedRemove.AddRange(_subscribers);
+        _subscribersDelayedAdd.Clear();
+        _oneTimeSubscribersDelayedAdd.Clear();
+        return;
+      }
+
       _subscribers.Clear();
       _oneTimeSubscribers.Clear();
       _subscribersDelayedRemove.Clear();
@@ -338,6 +355,14 @@ namespace RG.Lanterix.Scavenge
 
     public void Clear()
     {
+      if (_isInvoking)
+      {
+        _subscribersDelayedRemove.AddRange(_subscribers);
+        _subscribersDelayedAdd.Clear();
+        _oneTimeSubscribersDelayedAdd.Clear();
+        return;
+      }
+
       _subscribers.Clear();
       _oneTimeSubscribers.Clear();
       _subscribersDelayedRemove.Clear();
@@ -440,6 +465,14 @@ namespace RG.Lanterix.Scavenge
 
     public void Clear()
     {
+      if (_isInvoking)
+      {
+        _subscribersDelayedRemove.AddRange(_subscribers);
+        _subscribersDelayedAdd.Clear();
+        _oneTimeSubscribersDelayedAdd.Clear();
+        return;
+      }
+
       _subscribers.Clear();
       _oneTimeSubscribers.Clear();
       _subscribersDelayedRemove.Clear();
