@@ -135,7 +135,7 @@ namespace RG.Lanterix.Scavenge
       // Beyond four times the target, returned objects are not kept.
       if (poolEntry.pool.Count > 4 * poolEntry.RuntimeCount)
       {
-        Destroy(obj);
+        Destroy(obj.gameObject);
         return;
       }
 
