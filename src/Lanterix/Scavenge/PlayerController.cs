@@ -212,7 +212,7 @@ namespace RG.Lanterix.Scavenge
 
         void FixedUpdate()
         {
-            if (_pauseMovement)
+            if (_pauseMovement || _pause)
             {
                 // Horizontal velocity is zeroed while the vertical part is kept so gravity still
                 // acts.
