@@ -17,16 +17,18 @@ namespace RG.Lanterix.Scavenge
 
 		void OnTriggerEnter(Collider player)
 		{
-			// Assumes every collider in the trigger carries a PlayerController.
+			// Colliders without a PlayerController only raise the event.
 			var playerController = player.GetComponent<PlayerController>();
-			playerController.RescuePodEnter();
+			if (playerController != null)
+				playerController.RescuePodEnter();
 			SendEvent(RescurePodEntranceEvents.Actor_OnTriggerEnter);
 		}
 
 		void OnTriggerExit(Collider player)
 		{
 			var playerController = player.GetComponent<PlayerController>();
-			playerController.RescuePodExit();
+			if (playerController != null)
+				playerController.RescuePodExit();
 			SendEvent(RescurePodEntranceEvents.Actor_OnTriggerExit);
 		}
 
