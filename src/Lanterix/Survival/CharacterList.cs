@@ -324,11 +324,11 @@ namespace RG.Lanterix.Survival {
                 }
 
                 // Example: "CREW_COUNT_STARTING|one/two/three" with a starting crew of 2 returns
-                // "two". A count of 0 gives index -1, which throws.
+                // "two". A count of 0 uses the first option.
                 string optionsString = param.Substring(param.IndexOf("|", System.StringComparison.Ordinal) + 1);
                 string[] options = optionsString.Split('/');
 
-                return options[crewCount - 1];
+                return options[Mathf.Max(crewCount - 1, 0)];
             }
 
             return null;
