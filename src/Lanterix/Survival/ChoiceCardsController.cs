@@ -226,7 +226,7 @@ namespace RG.Lanterix.Survival
             {
                 // A resource with no Resource set is treated as empty so its card is disabled
                 // rather than shown blank.
-                if (resources[i] != null && resources[i].Resource != null)
+                if (i < resources.Length && resources[i] != null && resources[i].Resource != null)
                 {
                     _choiceCards[i].SetCurrentChoiceType(resources[i], useResource);
                     _currentAmountOfEnabledCards++;
