@@ -55,8 +55,8 @@ namespace RG.Lanterix.Survival
 	        {
 		        // Check if the current system level matches the one that is required
 		        var show = ( CraftingData.SystemLevel >= upgradeCost.RequiredSystemLevel ) && ( !upgradeCost.AvailableOnlyOnRequiredSystemLevel || CraftingData.SystemLevel == upgradeCost.RequiredSystemLevel );
-		        // With _ignoreSystemLevel the entry is shown anyway but disabled below, with the
-		        // needed level as the reason.
+		        // With _ignoreSystemLevel the entry is shown anyway; if the level is not met it is
+		        // disabled below, with the needed level as the reason.
 		        gameObject.SetActive( show || _ignoreSystemLevel );
 
 		        if ( show || _ignoreSystemLevel )
@@ -68,7 +68,7 @@ namespace RG.Lanterix.Survival
 			        }
 			        else
 			        {
-				        if ( _ignoreSystemLevel )
+				        if ( !show )
 				        {
 					        _systemLabel.SetActive( false );
 					        Togglable = false;
