@@ -131,8 +131,23 @@ namespace RG.Lanterix.Survival
         private bool CanActivate()
         {
             Debug.LogWarning("Warning: As activating system is no longer used this method may not be working anymore!");
-            // A required resource the player has no entry for is never compared, so it does not
-            // make this return false.
+            // A required resource the player has no entry for makes this return false.
+            for (int j = 0; j < _expeditionData.StaticData.RequiredResources.Length; j++)
+            {
+                var found = false;
+                for (int i = 0; i < _playerResources.RuntimeResources.Count; i++)
+                {
+                    if (_playerResources.RuntimeResources[i].Resource.Equals(_expeditionData.StaticData.RequiredResources[j].Resource))
+                    {
+                        found = true;
+                        break;
+                    }
+                }
+                if (!found)
+                {
+                    return false;
+                }
+            }
             for (int i = 0; i < _playerResources.RuntimeResources.Count; i++)
             {
                 for (int j = 0; j < _expeditionData.StaticData.RequiredResources.Length; j++)
