@@ -348,7 +348,10 @@ namespace RG.Lanterix.Survival
 
         public void Unregister()
         {
-            _saveEvent.UnregisterListener(this);
+            if (_saveEvent != null)
+            {
+                _saveEvent.UnregisterListener(this);
+            }
         }
 
         public string ID => Guid;
