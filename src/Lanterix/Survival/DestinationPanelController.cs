@@ -45,7 +45,7 @@ namespace RG.Lanterix.Survival
 
         /// <summary>
         /// Order matters: the map must exist before its points are refreshed. The text is computed
-        /// after, and _initialized is set last, so later calls skip map creation.
+        /// after, and _initialized is set last, once a map exists, so later calls skip map creation.
         /// </summary>
         public void Initialize()
         {
@@ -59,7 +59,7 @@ namespace RG.Lanterix.Survival
             }
             SetUnlockedExpeditionText();
 
-            _initialized = true;
+            _initialized = _mapController != null;
         }
 
         /// <summary>
