@@ -101,6 +101,7 @@ namespace RG.Lanterix.Survival {
 
         Debug.LogWarning ( "Duplicate instance of EndGameManager detected! Removing " + gameObject.name );
         Destroy ( this );
+        return;
       }
       // Registered in the "Goals" group with order 4. The call passes an extra false, whose
       // meaning is defined by RegisterOnEndOfDay.
