@@ -71,8 +71,9 @@ namespace RG.Lanterix.Survival
                 RationingBars[i].RefreshRationingBar();
             }
 
-            // This runs after RefreshInteractable and enables the end-day button unconditionally.
-            EndDayButton.interactable = true;
+            // This runs after RefreshInteractable and keeps the end-day button tied to the resolved
+            // event.
+            EndDayButton.interactable = Data.DailyEventResolved;
             CloseEndDayPanelButton.interactable = true;
 
             if (_expeditionData.RuntimeData.IsPlanned || _expeditionData.RuntimeData.IsOngoing)
