@@ -391,7 +391,7 @@ namespace RG.Lanterix.Survival
         {
             _previousButton.SetActive(_currentSlide > 0);
             _nextButton.SetActive(_currentSlide < (_slideList.Count - 1));
-            _hideEndingButton.SetActive(_currentSlide == (_slideList.Count - 1));
+            _hideEndingButton.SetActive(_currentSlide >= (_slideList.Count - 1));
         }
 
         /// <summary>
