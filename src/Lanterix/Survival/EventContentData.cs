@@ -157,9 +157,9 @@ namespace RG.Lanterix.Survival
             _contentType = wrapper.ContentType;
             if (wrapper.ChoiceSprites.Count > 0)
             {
-                // The loaded array always has 4 slots; a save with more than 4 choice sprites
-                // would overflow it.
-                _choiceSprites = new Sprite[4];
+                // The loaded array has one slot per saved choice sprite, so the saved layout is
+                // kept.
+                _choiceSprites = new Sprite[wrapper.ChoiceSprites.Count];
                 for (int i = 0; i < wrapper.ChoiceSprites.Count; i++)
                 {
                     // The literal "null" is the marker Save writes for an empty choice slot.
