@@ -36,6 +36,8 @@ namespace RG.Lanterix.Survival
         /// </summary>
         private void OnEnable()
         {
+            _isInTransition = false;
+            _queuedAnimation = false;
             SetStateWithoutAnim();
         }
 
