@@ -220,11 +220,10 @@ namespace RG.Lanterix.Survival
 
             for (int k = 0; k < _runtimeData.Medals.Count; k++)
             {
-                if (_runtimeData.Medals[k].IsAchieved)
+                if (_runtimeData.Medals[k].IsAchieved && _goals[k].Medal != null)
                 {
                     // Position k in Medals is matched to _goals[k], so the order set by ResetData
-                    // must match the goal list. A goal with a null Medal throws here once
-                    // achieved.
+                    // must match the goal list. A goal with a null Medal is skipped here.
                     if (amounts.ContainsKey(_goals[k].Medal.name))
                     {
                         amounts[_goals[k].Medal.name]++;
