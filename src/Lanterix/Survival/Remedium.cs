@@ -60,12 +60,15 @@ namespace RG.Lanterix.Survival
         }
 
         /// <summary>
-        /// Unlike Item.Downgrade, there is no floor at 1, so level 0 makes
-        /// GetInfluencesForCurrentLevel read index -1.
+        /// Like Item.Downgrade, the level stays at 1 or above, so
+        /// GetInfluencesForCurrentLevel reads a valid index.
         /// </summary>
         public override void Downgrade()
         {
-            _runtimeData.Level--;
+            if (_runtimeData.Level > 1)
+            {
+                _runtimeData.Level--;
+            }
         }
 
         public override void Use()
