@@ -286,9 +286,9 @@ namespace RG.Lanterix.Survival
         public void RefreshInteractable()
         {
             // The close button is always re-enabled. Accept returns to the last value recorded by
-            // SetAcceptButtonInteractable.
+            // SetAcceptButtonInteractable, except on the locked page where it stays disabled.
             _closeButton.interactable = true;
-            _acceptButton.interactable = _lastAcceptButtonInteractableState;
+            _acceptButton.interactable = _currentPanel != EExpeditionPanels.LOCKED && _lastAcceptButtonInteractableState;
         }
     }
 }
