@@ -60,6 +60,7 @@ namespace RG.Lanterix.Survival
                 newPage.Add(content);
 
                 _currentContent.Add(newPage);
+                _currentTextIconGroup = null;
                 SetContentParent(content, pageGameObject.transform, _currentContent.Count - 1);
             }
             else
@@ -268,6 +269,7 @@ namespace RG.Lanterix.Survival
             }
 
             _currentContent.Clear();
+            _currentTextIconGroup = null;
         }
 
         public void SetDataAfterLoad()
