@@ -147,11 +147,11 @@ namespace RG.Lanterix.Survival
 					{
 						value = 0.999f;
 					}
-					if (limiters.Contains(CharacterNeedParameters.ECharacterNeedStatus.HIGH) && value >= need.HighValueThreshold)
+					if (limiters.Contains(CharacterNeedParameters.ECharacterNeedStatus.HIGH) && value >= need.HighValueThreshold && need.Value < need.HighValueThreshold)
 					{
 						value = need.HighValueThreshold - THRESHOLD_SAFETY_MARGIN;
 					}
-					if (limiters.Contains(CharacterNeedParameters.ECharacterNeedStatus.LOW) && value >= need.RiseToLowValueThreshold)
+					if (limiters.Contains(CharacterNeedParameters.ECharacterNeedStatus.LOW) && value >= need.RiseToLowValueThreshold && need.Value < need.RiseToLowValueThreshold)
 					{
 						value = need.RiseToLowValueThreshold - THRESHOLD_SAFETY_MARGIN;
 					}
@@ -161,11 +161,11 @@ namespace RG.Lanterix.Survival
 					// On a fall, caps are checked from the highest band down as well, so with
 					// several limiters the lowest applicable floor wins. For example, a drop to 0
 					// with MIN limiting is stored as 0.001.
-					if (limiters.Contains(CharacterNeedParameters.ECharacterNeedStatus.HIGH) && value <= need.FallToHighValueThreshold)
+					if (limiters.Contains(CharacterNeedParameters.ECharacterNeedStatus.HIGH) && value <= need.FallToHighValueThreshold && need.Value > need.FallToHighValueThreshold)
 					{
 						value = need.FallToHighValueThreshold + THRESHOLD_SAFETY_MARGIN;
 					}
-					if (limiters.Contains(CharacterNeedParameters.ECharacterNeedStatus.LOW) && value <= need.LowValueThreshold)
+					if (limiters.Contains(CharacterNeedParameters.ECharacterNeedStatus.LOW) && value <= need.LowValueThreshold && need.Value > need.LowValueThreshold)
 					{
 						value = need.LowValueThreshold + THRESHOLD_SAFETY_MARGIN;
 					}
