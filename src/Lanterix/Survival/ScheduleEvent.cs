@@ -120,12 +120,16 @@ namespace RG.Lanterix.Survival
 
 
         /// <summary>
-        /// Parameters are bound by name before Run, so every run rebinds the scheduled values. The
-        /// binding loops dereference Event before the null check below, so a null Event with any
-        /// parameters throws.
+        /// Parameters are bound by name before Run, so every run rebinds the scheduled values. A
+        /// null Event skips both the binding and the run.
         /// </summary>
         public void RunEventWithScheduledParameters()
         {
+            if (Event == null)
+            {
+                return;
+            }
+
             if (Characters != null)
             {
                 for (int i = 0; i < Characters.Count; i++)
