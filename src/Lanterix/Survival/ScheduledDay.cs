@@ -214,16 +214,17 @@ namespace RG.Lanterix.Survival
 
             int eventCount = 0;
             
-            // Example: if 3 events grow the list to 5, the next pass runs all 5 again, including
-            // the first 3. The loop stops only after a full pass adds nothing. An event that adds
-            // an event every time it runs keeps this loop going forever.
+            // Example: if 3 events grow the list to 5, the next pass runs only the 2 new ones.
+            // The loop stops only after a pass adds nothing, so events that each add another
+            // event keep it going.
             while (eventCount < _systemEvents.Count)
             {
+                int startIndex = eventCount;
                 eventCount = _systemEvents.Count;
                 
                 // The count is fixed for the pass, so events added during the pass wait for the
                 // next one.
-                for (int i = 0; i < eventCount; i++)
+                for (int i = startIndex; i < eventCount; i++)
                 {
                     _systemEvents[i].RunEventWithScheduledParameters();
                 }
