@@ -22,7 +22,8 @@ namespace RG.Utils
                 //Grab key before the colon
                 int end = 0;
                 end = json.IndexOf(':', start);
-                string key = json.Substring(start, end - start);
+                if (end < 0) break;
+                string key = json.Substring(start, end - start).Trim().Trim('"');
             
                 //Grab value between the "{}"
                 start = json.IndexOf('{', start);
