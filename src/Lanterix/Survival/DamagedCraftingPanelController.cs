@@ -92,8 +92,24 @@ namespace RG.Lanterix.Survival
         {
             Debug.LogWarning($"Warning: As activating system is no longer used this method may not be working anymore!");
             // Each required resource must be present in the amount needed and still have one
-            // lockable unit. A required resource the player has no runtime entry for is never
-            // checked here.
+            // lockable unit. A required resource the player has no runtime entry for makes this
+            // return false.
+            for (int j = 0; j < _craftingData.StaticData.RequiredResources.Length; j++)
+            {
+                var found = false;
+                for (int i = 0; i < _playerResources.RuntimeResources.Count; i++)
+                {
+                    if (_playerResources.RuntimeResources[i].Resource.Equals(_craftingData.StaticData.RequiredResources[j].Resource))
+                    {
+                        found = true;
+                        break;
+                    }
+                }
+                if (!found)
+                {
+                    return false;
+                }
+            }
             for (int i = 0; i < _playerResources.RuntimeResources.Count; i++)
             {
                 for (int j = 0; j < _craftingData.StaticData.RequiredResources.Length; j++)
