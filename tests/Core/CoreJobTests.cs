@@ -65,8 +65,13 @@ namespace Lanterix.Tests.Core
             fsm.Data = data;
             var machine = new BasicStateMachine();
             machine.AssignMachine(fsm);
+            Assert.True(machine.SetValue("phase", 2));
             go.SetActive(true);
 
+            EngineLoop.Step(1f);
+            Assert.Null(machine.CurrentStateName);
+
+            Assert.True(machine.SetValue("phase", 0));
             EngineLoop.Step(1f);
             Assert.Equal("Idle", machine.CurrentStateName);
 

@@ -253,6 +253,48 @@ namespace Lanterix.Tests.EventGraphs
         }
     
         [Fact]
+        public void ASystemEventScheduledByAnotherForTodayRunsOnceAndTheFirstDoesNotRunAgain()
+        {
+            Survival();
+            var scheduler = Set(Data<Scheduler>(), "_survivalData", Day);
+            Scene<SchedulerManager>("_scheduler", scheduler, "_endOfDayListenerList", Eod);
+            GlobalIntVariable first = Data<GlobalIntVariable>(), second = Data<GlobalIntVariable>();
+            var once = Data<GlobalBoolVariable>();
+            once.Value = true;
+            var later = Canvas<SystemEvent>("Later");
+            Chain(N<OnReportNode>(later), N<IncrementIntVariableNode>(later, "_variable", second), End(later));
+            var e = Canvas<SystemEvent>("Chain");
+            var check = N<IfNode>(e);
+            var flag = N<GetVariableNode>(e, "_variable", once);
+            flag.CreateOutput("Data", "Bool");
+            Wire(flag, 0, check, 1);
+            var schedule = N<ScheduleV3Node>(e, "_event", later, "_min", 0, "_max", 0);
+            Chain(N<OnReportNode>(e), N<IncrementIntVariableNode>(e, "_variable", first), check,
+                N<SetVariableNode>(e, "_variable", once, "_data", false), schedule, End(e));
+            Wire(check, 1, End(e));
+            scheduler.ScheduleEvent(e, 0, 0);
+
+            scheduler.RunSystemEvents();
+
+            Assert.Equal((1, 1), (first.Value, second.Value));
+        }
+
+        [Fact]
+        public void CountingTheCrewWithoutTheCaptainLeavesTheCaptainInTheCrew()
+        {
+            Character captain = Hero(), mate = Hero();
+            captain.RuntimeData.IsCaptain = true;
+            var crew = Set(Data<CharacterList>(), "_characters", new List<Character> { captain, mate });
+            Scene<CharacterManager>("_characterList", crew);
+            var e = Canvas<ReportEvent>();
+
+            var count = N<GetCrewCountAdditionalFiltersNode>(e, "_includeCaptain", false, "_liveOnly", false);
+
+            Assert.Equal(1, count.GetValueWithErrorHandling<int>(0, e));
+            Assert.Equal(new[] { captain, mate }, crew.CharactersInGame);
+        }
+
+        [Fact]
         public void ARescheduleNodeInTheConditionsMovesAScheduledEventThatCannotRunToday()
         {
             Survival();

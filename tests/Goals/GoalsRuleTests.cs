@@ -46,6 +46,21 @@ namespace Lanterix.Tests.Goals
         }
 
         [Fact]
+        public void AfterAResetTheEndOfDayEvaluatesOnlyTheGoalsAddedSince()
+        {
+            Goal old = Finishing("goal_old", false), fresh = Finishing("goal_fresh", true);
+            Missions(new List<MedalRequirement>(), old);
+            Scene(MakeGoal("goal_personal"));
+
+            Save.ResetGame();
+            Goals.AddActiveGoal(fresh);
+            EndTheDay();
+
+            Assert.Equal(new[] { fresh }, Goals.AchievedGoals);
+            Assert.Empty(Goals.FailedGoals);
+        }
+
+        [Fact]
         public void TheGlowShowsTheFirstNewGoalOfADayAndNeverForADeadCaptain()
         {
             Missions(new List<MedalRequirement>());

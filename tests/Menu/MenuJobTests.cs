@@ -82,6 +82,7 @@ namespace Lanterix.Tests.Menu
             Assert.Equal(0.3f, camera.GetComponent<PostProcessingBehaviour>().profile.colorGrading.settings.basic.postExposure);
             Assert.Equal("Polish", LocalizationManager.CurrentLanguage);
             Assert.Equal(new[] { false, true }, layouts.Select(m => m.enabled));
+            Assert.Equal(0.5f, settings.staticData.masterVolume);
 
             Restart();
             RuntimeManager.GetBus("bus:/Master").setVolume(1f);

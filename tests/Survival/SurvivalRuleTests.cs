@@ -48,6 +48,29 @@ namespace Lanterix.Tests.Survival
         }
 
         [Fact]
+        public void ALimitedNeedChangeStopsShortOfABlockingStatusAndNeverTurnsBack()
+        {
+            CharacterNeed food = Need("need_food"), rest = Need("need_rest");
+            CharacterStatus starving = Status("status_starving"), restless = Status("status_restless");
+            Set(starving, "_preventsReturnFromExpedition", true);
+            Set(restless, "_preventsReturnFromExpedition", true);
+            CharacterNeedParameters lowBlocks = NeedOf(food, 0.5f, 0f, starving), highBlocks = Set(NeedOf(rest, 0.5f, 0f), "_highValueStatus", restless);
+            Character anna = Person("anna", new[] { lowBlocks, highBlocks });
+            OpenSurvival();
+            float Value(string need) => anna.RuntimeData.GetNeedById(need).Value;
+
+            anna.RuntimeData.ChangeNeedValueWithLimit("need_food", 0.1f);
+            anna.RuntimeData.ChangeNeedValueWithLimit("need_rest", -0.1f);
+            Assert.Equal((0.6f, 0.4f), (Value("need_food"), Value("need_rest")));
+            anna.RuntimeData.ChangeNeedValueWithLimit("need_food", -0.5f);
+            anna.RuntimeData.ChangeNeedValueWithLimit("need_rest", 0.5f);
+
+            Assert.Equal(0.251f, Value("need_food"), 4);
+            Assert.Equal(0.749f, Value("need_rest"), 4);
+            Assert.False(anna.RuntimeData.HasStatus("status_starving") || anna.RuntimeData.HasStatus("status_restless"));
+        }
+
+        [Fact]
         public void ACrewWithNobodyAliveIsRefused()
         {
             Person("anna").RuntimeData.AddStatus(Status("status_dead", dead: true));
