@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Lanterix.Tests.Core
 {
-    /// <summary>The jobs of the shared layer (issue 2), one test each.</summary>
+    /// <summary>The jobs of the shared layer, one test each.</summary>
     public class CoreJobTests : CoreWorld
     {
         [Fact]

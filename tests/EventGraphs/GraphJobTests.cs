@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Lanterix.Tests.EventGraphs
 {
-    /// <summary>The jobs of the event graphs (issue 6), one test each.</summary>
+    /// <summary>The jobs of the event graphs, one test each.</summary>
     public class GraphJobTests : GraphWorld
     {
         [Fact]

@@ -16,7 +16,7 @@ using Xunit;
 
 namespace Lanterix.Tests.Goals
 {
-    /// <summary>The jobs of goals, missions and medals (issue 7), one test each.</summary>
+    /// <summary>The jobs of goals, missions and medals, one test each.</summary>
     public class GoalsJobTests : GoalsWorld
     {
         [Fact]

@@ -22,7 +22,7 @@ using Xunit;
 
 namespace Lanterix.Tests.Menu
 {
-    /// <summary>The menu's jobs 5 to 16 of issue 4, one test each.</summary>
+    /// <summary>The menu's jobs, one test each; the game starts from the menu are in tests/Start.</summary>
     public class MenuJobTests : MenuWorld
     {
         static float Volume(string bus)

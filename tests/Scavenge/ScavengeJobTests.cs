@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Lanterix.Tests.Scavenge
 {
-    /// <summary>The jobs of the scavenge phase (issue 8), one test each.</summary>
+    /// <summary>The jobs of the scavenge phase, one test each.</summary>
     public class ScavengeJobTests : ScavengeWorld
     {
         [Fact]

@@ -22,7 +22,7 @@ using Gif = Sdcb.SimdCodecs.Gif;
 
 namespace Lanterix.Tests.Socials
 {
-    /// <summary>The jobs of issue 9, one test each.</summary>
+    /// <summary>The jobs of day recording, time dilation, the console's user, fonts and the small views, one test each.</summary>
     public class SocialsJobTests : SocialsWorld
     {
         [Fact]

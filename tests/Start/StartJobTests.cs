@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Lanterix.Tests.Start
 {
-    /// <summary>The jobs of the start and the menu's game starts (issue 4, jobs 1-4), one test each.</summary>
+    /// <summary>The jobs of the start and the menu's game starts, one test each.</summary>
     public class StartJobTests : StartWorld
     {
         [Fact]

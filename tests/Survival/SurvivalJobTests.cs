@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Lanterix.Tests.Survival
 {
-    /// <summary>The survival jobs of issue 5 (1-5 and 10), one test each.</summary>
+    /// <summary>The jobs of the survival phase (the mission's start, the end of day, a continued game, rations, crafting and expeditions), one test each.</summary>
     public class SurvivalJobTests : SurvivalWorld
     {
         [Fact]

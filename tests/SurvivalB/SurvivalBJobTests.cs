@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Lanterix.Tests.SurvivalB
 {
-    /// <summary>The jobs 6-9 of the survival phase (issue 5), one test each.</summary>
+    /// <summary>The jobs of the survival phase's views (the event and its cards, the starlog, the ending and the ship), one test each.</summary>
     public class SurvivalBJobTests : SurvivalBWorld
     {
         [Fact]

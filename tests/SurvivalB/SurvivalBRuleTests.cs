@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Lanterix.Tests.SurvivalB
 {
-    /// <summary>The rules and branches the jobs 6-9 rest on.</summary>
+    /// <summary>The rules and branches the survival phase's views rest on.</summary>
     public class SurvivalBRuleTests : SurvivalBWorld
     {
         [Fact]
