@@ -11,15 +11,15 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-namespace Lanterix.Tests.SurvivalB
+namespace Lanterix.Tests.SurvivalViews
 {
     /// <summary>A fresh engine for each test with its data folder, and the parts of the Survival and EndOfGame scenes
     /// the jobs use (event view and starlog, the ship's systems view, the ending), built as the scenes hold them.</summary>
-    public abstract class SurvivalBWorld : IDisposable
+    public abstract class SurvivalViewsWorld : IDisposable
     {
         protected readonly List<string> Errors = new List<string>();
         static bool _creating;
-        readonly string _folder = Path.Combine(Path.GetTempPath(), "survb-tests", Guid.NewGuid().ToString("N"));
+        readonly string _folder = Path.Combine(Path.GetTempPath(), "survival-views-tests", Guid.NewGuid().ToString("N"));
 
         protected SurvivalData Day;
         protected EndOfDayListenerList Eod;
@@ -39,7 +39,7 @@ namespace Lanterix.Tests.SurvivalB
         protected Transform EventHolder, ReportHolder;
         protected GameObject GreenLight, EventPaper;
 
-        protected SurvivalBWorld()
+        protected SurvivalViewsWorld()
         {
             EngineLoop.Reset();
             Environment.SetEnvironmentVariable("LANTERIX_DATA_PATH", _folder);

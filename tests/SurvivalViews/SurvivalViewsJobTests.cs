@@ -9,10 +9,10 @@ using UnityEngine.UI;
 using TMPro;
 using Xunit;
 
-namespace Lanterix.Tests.SurvivalB
+namespace Lanterix.Tests.SurvivalViews
 {
     /// <summary>The jobs of the survival phase's views (the event and its cards, the starlog, the ending and the ship), one test each.</summary>
-    public class SurvivalBJobTests : SurvivalBWorld
+    public class SurvivalViewsJobTests : SurvivalViewsWorld
     {
         [Fact]
         public void ADrawnEventShowsItsTextPictureAndCardsAndItsReportBranchesOnTheAcceptedCard()

@@ -9,10 +9,10 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-namespace Lanterix.Tests.SurvivalB
+namespace Lanterix.Tests.SurvivalViews
 {
     /// <summary>The rules and branches the survival phase's views rest on.</summary>
-    public class SurvivalBRuleTests : SurvivalBWorld
+    public class SurvivalViewsRuleTests : SurvivalViewsWorld
     {
         [Fact]
         public void CharacterDecksFollowTheirCharactersStatusesAndOnlyOnePlanetIsCurrent()
