@@ -65,8 +65,7 @@ namespace RG.Lanterix.EventEditor
         public override Node Duplicate (Vector2 pos)
             {
             // No state is copied, since the list is set only during execution.
-            var node = (AddToListNode) Create (rect.position + new Vector2 (20, 20));
-            return node;
+            return Create (rect.position + new Vector2 (20, 20));
             }
 
         protected override void NodeGUI ()

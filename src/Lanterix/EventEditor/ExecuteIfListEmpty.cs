@@ -53,9 +53,7 @@ namespace RG.Lanterix.EventEditor
 
 		public override Node Duplicate(Vector2 pos)
 		{
-			ExecuteIfListEmpty node = (ExecuteIfListEmpty)Create(rect.position + new Vector2(20, 20));
-
-			return node;
+			return Create(rect.position + new Vector2(20, 20));
 		}
 
 		protected override void NodeGUI() { }

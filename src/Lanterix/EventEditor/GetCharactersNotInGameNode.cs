@@ -40,8 +40,7 @@ namespace RG.Lanterix.EventEditor
         }
         public override Node Duplicate(Vector2 pos)
         {
-            GetCharactersNotInGameNode node = (GetCharactersNotInGameNode)Create(rect.position + new Vector2(20, 20));
-            return node;
+            return Create(rect.position + new Vector2(20, 20));
         }
         protected override void NodeGUI()
         { }

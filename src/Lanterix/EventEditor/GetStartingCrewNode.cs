@@ -59,8 +59,7 @@ namespace RG.Lanterix.EventEditor
         public override Node Duplicate( Vector2 pos )
         {
             // No state to copy, so the duplicate is just a fresh node offset by 20 units.
-            GetStartingCrewNode duplicate = ( GetStartingCrewNode )Create( rect.position + new Vector2( 20, 20 ) );
-            return duplicate;
+            return Create( rect.position + new Vector2( 20, 20 ) );
         }
 
         protected override void NodeGUI() { }

@@ -42,8 +42,7 @@ namespace RG.Lanterix.EventEditor
             {
             // There is no state to copy, so a duplicate is only a fresh node placed 20 units right
             // and down.
-            var node = (IsExpeditionOngoingNode) Create(rect.position + new Vector2(20, 20));
-            return node;
+            return Create(rect.position + new Vector2(20, 20));
             }
 
         public override T GetValue<T>(int output, NodeCanvas canvas)

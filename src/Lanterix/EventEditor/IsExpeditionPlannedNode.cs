@@ -41,8 +41,7 @@ namespace RG.Lanterix.EventEditor
         public override Node Duplicate(Vector2 pos)
             {
             // There is no state to copy, so a duplicate is only a fresh node offset by 20 units.
-            var node = (IsExpeditionPlannedNode) Create(rect.position + new Vector2(20, 20));
-            return node;
+            return Create(rect.position + new Vector2(20, 20));
             }
 
         public override T GetValue<T>(int output, NodeCanvas canvas)

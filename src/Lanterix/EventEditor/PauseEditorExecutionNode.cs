@@ -36,9 +36,7 @@ namespace RG.Lanterix.EventEditor
 
         public override Node Duplicate(Vector2 pos)
         {
-            PauseEditorExecutionNode node = (PauseEditorExecutionNode) Create(rect.position + new Vector2(20, 20));
-            
-            return node;
+            return Create(rect.position + new Vector2(20, 20));
         }
 
         protected override void NodeEnable()

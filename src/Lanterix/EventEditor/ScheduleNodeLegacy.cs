@@ -51,9 +51,7 @@ namespace RG.Lanterix.EventEditor
 
         public override Node Duplicate(Vector2 pos)
         {
-            ScheduleNodeLegacy node = (ScheduleNodeLegacy)Create(rect.position + new Vector2(20, 20));
-
-            return node;
+            return Create(rect.position + new Vector2(20, 20));
         }
 
         protected override void NodeEnable()
