@@ -60,11 +60,11 @@ public class OnExpeditionEndNode : FlowNode
 
             if (expeditionEvent.CharacterReturned)
             {
-                Outputs[0].GetCustomNodeAcrossConnection<LanterixNode>().ExecuteWithErrorHandling(canvas);
+                Outputs[OUTPUT_RETURNED_INDEX].GetCustomNodeAcrossConnection<LanterixNode>().ExecuteWithErrorHandling(canvas);
             }
             else
             {
-                Outputs[1].GetCustomNodeAcrossConnection<LanterixNode>().ExecuteWithErrorHandling(canvas);
+                Outputs[OUTPUT_LOST_INDEX].GetCustomNodeAcrossConnection<LanterixNode>().ExecuteWithErrorHandling(canvas);
             }
 		}
 	}

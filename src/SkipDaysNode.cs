@@ -60,6 +60,6 @@ public class SkipDaysNode : EventNode
         GetInputValue<int>(Inputs[INPUT_DAYS_INDEX], ref _daysToSkip, canvas);
         SchedulerManager.Instance.SkipDays(_daysToSkip);
 
-        Outputs[0].GetCustomNodeAcrossConnection<LanterixNode>().ExecuteWithErrorHandling(canvas);
+        Outputs[OUTPUT_FLOW_INDEX].GetCustomNodeAcrossConnection<LanterixNode>().ExecuteWithErrorHandling(canvas);
     }
 }

@@ -95,7 +95,7 @@ namespace RG.Lanterix.EventEditor
             // Checked before continuing so an unconnected Out is reported rather than failing
             // silently.
             CheckAreAllFlowOutputsConnected();
-            Outputs[0].GetCustomNodeAcrossConnection<LanterixNode>().ExecuteWithErrorHandling(canvas);
+            Outputs[OUTPUT_OUT_INDEX].GetCustomNodeAcrossConnection<LanterixNode>().ExecuteWithErrorHandling(canvas);
         }
     }
 }

@@ -87,7 +87,7 @@ namespace RG.Lanterix.EventEditor
         // dereferenced.
         public override T GetValue<T>(int output, NodeCanvas canvas)
         {
-            GetInputValue(Inputs[0], ref _character, canvas);
+            GetInputValue(Inputs[INPUT_INDEX], ref _character, canvas);
 
             switch (output)
             {

@@ -97,7 +97,7 @@ namespace RG.Lanterix.EventEditor
         // Returns one field per call, and the character input is re-read each time.
         public override T GetValue<T>(int output, NodeCanvas canvas)
         {
-            GetInputValue(Inputs[0], ref _character, canvas);
+            GetInputValue(Inputs[INPUT_INDEX], ref _character, canvas);
 
             switch (output)
             {

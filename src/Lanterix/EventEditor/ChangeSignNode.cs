@@ -165,7 +165,7 @@ namespace RG.Lanterix.EventEditor
 				{
 					// When the input is not connected the stored _intValue is used, per the
 					// existing note zero when unset; for example 5 gives -5.
-					int input = GetInputValue(Inputs[0], _intValue, canvas);
+					int input = GetInputValue(Inputs[INPUT_VALUE_INDEX], _intValue, canvas);
 
 					// Negating int.MinValue overflows and stays int.MinValue.
 					calculatedValue = input * -1;
@@ -173,7 +173,7 @@ namespace RG.Lanterix.EventEditor
 				}
 				case EValueType.FLOAT:
 				{
-					float input = GetInputValue(Inputs[0], _floatValue, canvas);
+					float input = GetInputValue(Inputs[INPUT_VALUE_INDEX], _floatValue, canvas);
 					calculatedValue = input * -1;
 					break;
 				}

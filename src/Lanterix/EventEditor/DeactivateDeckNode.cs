@@ -92,7 +92,7 @@ namespace RG.Lanterix.EventEditor
             _deck.SetActive(false);
             
             CheckAreAllFlowOutputsConnected();
-            Outputs[0].GetCustomNodeAcrossConnection<LanterixNode>().ExecuteWithErrorHandling(canvas);
+            Outputs[OUTPUT_OUT_INDEX].GetCustomNodeAcrossConnection<LanterixNode>().ExecuteWithErrorHandling(canvas);
         }
     }
 }

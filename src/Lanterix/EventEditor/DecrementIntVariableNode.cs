@@ -107,7 +107,7 @@ namespace RG.Lanterix.EventEditor
 
             // Execution continues through the node linked to the first flow output after the
             // variable is written.
-            Outputs[0].GetCustomNodeAcrossConnection<LanterixNode>().ExecuteWithErrorHandling(canvas);
+            Outputs[OUTPUT_INDEX_FLOW].GetCustomNodeAcrossConnection<LanterixNode>().ExecuteWithErrorHandling(canvas);
         }
 
         // Only index 1 is accepted, and it returns the variable's current value, already lowered

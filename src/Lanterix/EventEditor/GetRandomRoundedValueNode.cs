@@ -161,9 +161,9 @@ namespace RG.Lanterix.EventEditor
 		{
 			//Get the value of the input nodes
 			//(If the conection is False the value is zero)
-			GetInputValue<float>(Inputs[0], ref _minFloat, canvas);
-			GetInputValue<float>(Inputs[1], ref _maxFloat, canvas);
-			GetInputValue<bool>(Inputs[2], ref _floor, canvas);
+			GetInputValue<float>(Inputs[INPUT_MIN_INDEX], ref _minFloat, canvas);
+			GetInputValue<float>(Inputs[INPUT_MAX_INDEX], ref _maxFloat, canvas);
+			GetInputValue<bool>(Inputs[INPUT_FLOOR_INDEX], ref _floor, canvas);
 
 			// The float Range includes both ends; when min is greater than max the bounds are in
 			// effect swapped.

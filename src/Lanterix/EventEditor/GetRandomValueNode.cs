@@ -176,16 +176,16 @@ namespace RG.Lanterix.EventEditor
 				case EValueType.INT:
 					// A connected input overwrites the stored min or max field, so the last value
 					// read stays on the node.
-					GetInputValue(Inputs[0], ref _minInt, canvas);
-					GetInputValue(Inputs[1], ref _maxInt, canvas);
+					GetInputValue(Inputs[INPUT_MIN_INDEX], ref _minInt, canvas);
+					GetInputValue(Inputs[INPUT_MAX_INDEX], ref _maxInt, canvas);
 					// The int Range excludes max: Range(1, 4) returns 1, 2 or 3, and equal bounds
 					// return min.
 					int intResult = UnityEngine.Random.Range(_minInt, _maxInt);
 					return CastValue<T>(intResult);
 
 				case EValueType.FLOAT:
-					GetInputValue(Inputs[0], ref _minFloat, canvas);
-					GetInputValue(Inputs[1], ref _maxFloat, canvas);
+					GetInputValue(Inputs[INPUT_MIN_INDEX], ref _minFloat, canvas);
+					GetInputValue(Inputs[INPUT_MAX_INDEX], ref _maxFloat, canvas);
 					// The float Range includes both ends.
 					float floatResult = UnityEngine.Random.Range(_minFloat, _maxFloat);
 					return CastValue<T>(floatResult);

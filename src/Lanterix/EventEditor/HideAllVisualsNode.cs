@@ -76,7 +76,7 @@ namespace RG.Lanterix.EventEditor
         {
             VisualsManager.Instance.HideAllVisuals();
             CheckAreAllFlowOutputsConnected();
-            Outputs[0].GetCustomNodeAcrossConnection<LanterixNode>().ExecuteWithErrorHandling(canvas);
+            Outputs[FLOW_OUTPUT_INDEX].GetCustomNodeAcrossConnection<LanterixNode>().ExecuteWithErrorHandling(canvas);
         }
     }
 }

@@ -99,7 +99,7 @@ namespace RG.Lanterix.EventEditor
             _visuals.RuntimeData.VisualToDisplay = null;
             
             CheckAreAllFlowOutputsConnected();
-            Outputs[0].GetCustomNodeAcrossConnection<LanterixNode>().ExecuteWithErrorHandling(canvas);
+            Outputs[FLOW_OUTPUT_INDEX].GetCustomNodeAcrossConnection<LanterixNode>().ExecuteWithErrorHandling(canvas);
         }
     }
 }

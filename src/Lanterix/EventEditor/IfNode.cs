@@ -75,16 +75,16 @@ namespace RG.Lanterix.EventEditor
 
 			// Inputs[1] is the Condition knob. The value is passed by ref, so _condition is
 			// overwritten with the input value each run.
-			this.GetInputValue<bool>(Inputs[1], ref _condition, canvas);
+			this.GetInputValue<bool>(Inputs[INPUT_CONDITION_INDEX], ref _condition, canvas);
 
 			if (_condition)
 			{
 				// Outputs[0] is True and Outputs[1] is False, following the order in Create.
-				Outputs[0].GetCustomNodeAcrossConnection<LanterixNode>().ExecuteWithErrorHandling(canvas);
+				Outputs[OUTPUT_TRUE_INDEX].GetCustomNodeAcrossConnection<LanterixNode>().ExecuteWithErrorHandling(canvas);
 			}
 			else
 			{
-				Outputs[1].GetCustomNodeAcrossConnection<LanterixNode>().ExecuteWithErrorHandling(canvas);
+				Outputs[OUTPUT_FALSE_INDEX].GetCustomNodeAcrossConnection<LanterixNode>().ExecuteWithErrorHandling(canvas);
 			}
 		}
 
@@ -93,7 +93,7 @@ namespace RG.Lanterix.EventEditor
 			// Index 2 is the Result output, the only one that returns a value.
 			if (output != 2) { throw new NotExistingOutputException(GetID, output); }
 
-			this.GetInputValue<bool>(Inputs[1], ref _condition, canvas);
+			this.GetInputValue<bool>(Inputs[INPUT_CONDITION_INDEX], ref _condition, canvas);
 
 			return CastValue<T>(_condition);
 		}

@@ -137,7 +137,7 @@ namespace RG.Lanterix.EventEditor
             // Execution continues through the node linked to the first flow output after the
             // visual is updated.
             CheckAreAllFlowOutputsConnected();
-            Outputs[0].GetCustomNodeAcrossConnection<LanterixNode>().ExecuteWithErrorHandling(canvas);
+            Outputs[FLOW_OUTPUT_INDEX].GetCustomNodeAcrossConnection<LanterixNode>().ExecuteWithErrorHandling(canvas);
         }
     }
 }
