@@ -96,16 +96,8 @@ namespace RG.Lanterix.Survival
             // return false.
             for (int j = 0; j < _craftingData.StaticData.RequiredResources.Length; j++)
             {
-                var found = false;
-                for (int i = 0; i < _playerResources.RuntimeResources.Count; i++)
-                {
-                    if (_playerResources.RuntimeResources[i].Resource.Equals(_craftingData.StaticData.RequiredResources[j].Resource))
-                    {
-                        found = true;
-                        break;
-                    }
-                }
-                if (!found)
+                Resource required = _craftingData.StaticData.RequiredResources[j].Resource;
+                if (required == null || _playerResources.GetGameResourceById(required.ID) == null)
                 {
                     return false;
                 }

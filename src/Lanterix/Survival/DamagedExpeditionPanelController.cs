@@ -134,16 +134,8 @@ namespace RG.Lanterix.Survival
             // A required resource the player has no entry for makes this return false.
             for (int j = 0; j < _expeditionData.StaticData.RequiredResources.Length; j++)
             {
-                var found = false;
-                for (int i = 0; i < _playerResources.RuntimeResources.Count; i++)
-                {
-                    if (_playerResources.RuntimeResources[i].Resource.Equals(_expeditionData.StaticData.RequiredResources[j].Resource))
-                    {
-                        found = true;
-                        break;
-                    }
-                }
-                if (!found)
+                Resource required = _expeditionData.StaticData.RequiredResources[j].Resource;
+                if (required == null || _playerResources.GetGameResourceById(required.ID) == null)
                 {
                     return false;
                 }
