@@ -147,10 +147,7 @@ namespace RG.Lanterix.Survival
                 }
             }
 
-            if (Event != null)
-            {
-                Event.Run();
-            }
+            Event.Run();
         }
     }
 }
