@@ -71,9 +71,6 @@ namespace RG.Lanterix.Survival
                 RationingBars[i].RefreshRationingBar();
             }
 
-            // This runs after RefreshInteractable and keeps the end-day button tied to the resolved
-            // event.
-            EndDayButton.interactable = Data.DailyEventResolved;
             CloseEndDayPanelButton.interactable = true;
 
             if (_expeditionData.RuntimeData.IsPlanned || _expeditionData.RuntimeData.IsOngoing)
