@@ -178,7 +178,7 @@ namespace RG.Core.SaveSystem
             {
                 try
                 {
-                    File.WriteAllBytes(Application.persistentDataPath + "//" + fileName, content);
+                    File.WriteAllBytes(LocalPath(fileName), content);
                     success();
                 }
                 catch (Exception ex)
@@ -187,6 +187,14 @@ namespace RG.Core.SaveSystem
                     failed();
                 }
             }
+        }
+
+        /// <summary>
+        /// Where a file saved without cloud sync is kept.
+        /// </summary>
+        private static string LocalPath(string fileName)
+        {
+            return Application.persistentDataPath + "//" + fileName;
         }
 
         private void LoadFromFileAsync(string fileName, System.Action<byte[]> result)
@@ -203,7 +211,7 @@ namespace RG.Core.SaveSystem
                 return;
             }
 
-            var localPath = Application.persistentDataPath + "//" + fileName;
+            var localPath = LocalPath(fileName);
             if (File.Exists(localPath) && (!SteamRemoteStorage.FileExists(fileName) ||
                 File.GetLastWriteTimeUtc(localPath) > new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(SteamRemoteStorage.GetFileTimestamp(fileName))))
             {
@@ -238,7 +246,7 @@ namespace RG.Core.SaveSystem
                 return;
             }
 
-            bool exists = SteamRemoteStorage.FileExists(fileName) || File.Exists(Application.persistentDataPath + "//" + fileName);
+            bool exists = SteamRemoteStorage.FileExists(fileName) || File.Exists(LocalPath(fileName));
             if (exists)
                 result(ESaveFileExists.Exists);
             else
