@@ -1,5 +1,5 @@
 // Stand-in for FMOD for Unity's StudioEventEmitter component and the [EventRef] marker of event path
-// fields: the emitter owns one instance of its Event, made when first needed.
+// fields: the emitter owns one instance of its Event, made when it first plays.
 using FMOD.Studio;
 using UnityEngine;
 
@@ -16,23 +16,18 @@ namespace FMODUnity
 
         EventInstance instance;
 
-        public EventInstance EventInstance
-        {
-            get
-            {
-                if (!instance.isValid() && !string.IsNullOrEmpty(Event)) instance = RuntimeManager.CreateInstance(Event);
-                return instance;
-            }
-        }
+        public EventInstance EventInstance => instance;
 
+        /// <summary>Before the first Play there is no instance, and the value is dropped.</summary>
         public void SetParameter(string name, float value)
         {
-            EventInstance.setParameterValue(name, value);
+            instance.setParameterValue(name, value);
         }
 
         public void Play()
         {
-            EventInstance.start();
+            if (!instance.isValid() && !string.IsNullOrEmpty(Event)) instance = RuntimeManager.CreateInstance(Event);
+            instance.start();
         }
 
         public bool IsPlaying()

@@ -311,5 +311,120 @@ namespace Lanterix.Tests.EventGraphs
             Assert.False(later.WasEventExecuted);
             Assert.True(manager.IsEventScheduled(later, false));
         }
+
+        [Fact]
+        public void ADuplicateKeepsItsOwnTagsAndTheSwitchsKnobs()
+        {
+            EventTag storm = Data<EventTag>(), calm = Data<EventTag>();
+            var tags = Set(Data<EventTagList>(), "_eventTags", new List<EventTag>());
+            var e = Canvas<ReportEvent>();
+            var add = N<AddEventTagListNode>(e, "_tagList", tags, "_tags", new List<EventTag> { storm });
+            LanterixPlayer.Serialized.Get<List<EventTag>>(add.Duplicate(Vector2.zero), "_tags").Add(calm);
+            Chain(N<OnReportNode>(e), add, End(e));
+
+            e.Run();
+
+            Assert.Equal(new[] { storm }, tags.EventTags);
+            foreach (Node original in new Node[] { N<SwitchNode>(e), N<SwitchNodeLegacy>(e) })
+            {
+                var s = Canvas<ReportEvent>();
+                Node copy = original.Duplicate(Vector2.zero);
+                s.nodes.Add(copy);
+                Wire(N<IntNode>(s), 0, copy, 1);
+                Chain(N<OnReportNode>(s), copy, Log(s, "case " + copy.GetID), End(s));
+                Wire(copy, 1, End(s));
+                s.Run();
+            }
+            Assert.Equal(new[] { "case PE_SwitchNode", "case PE_SwitchNodeLegacy" }, Logs.FindAll(l => l.StartsWith("case")));
+        }
+
+        [Fact]
+        public void ConnectedInputsOverwriteTheSettingsOfTheNodesThatReadThem()
+        {
+            var e = Canvas<ReportEvent>();
+            var soup = N<ConsumableNode>(e, "_consumable", Set(Data<ConsumableRemedium>(), "_runtimeData", new ConsumableRuntimeData { Amount = 5, PlannedConsumption = 2 }));
+            var available = N<GetAvailableConsumableNode>(e);
+            var planned = N<GetAvailableConsumableNodeV2>(e);
+            Wire(soup, 0, available);
+            Wire(soup, 0, planned);
+            var camp = Data<ExpeditionDestination>();
+            camp.SetEnabled(true);
+            var destination = N<BreakExpeditionDestinationNode>(e);
+            Wire(N<GetExpeditionDestinationNode>(e, "_destination", camp), 0, destination);
+
+            Assert.Equal((3f, 3f, 2f), (available.GetValueWithErrorHandling<float>(0, e), planned.GetValueWithErrorHandling<float>(0, e), planned.GetValueWithErrorHandling<float>(1, e)));
+            Assert.True(destination.GetValueWithErrorHandling<bool>(BreakExpeditionDestinationNode.OUTPUT_ENABLED_INDEX, e));
+            var window = Data<VisualsData>();
+            var lamp = Data<VisualId>();
+            window.RuntimeData.VisualToDisplay = lamp;
+            var f = Canvas<NodeFunction>("Shown");
+            Set(f, "_inputs", new[] { new NodeFunctionConnectionDefinition { ConnectionName = "Slot", ConnectionTypeId = "VisualsData" },
+                new NodeFunctionConnectionDefinition { ConnectionName = "Id", ConnectionTypeId = "VisualId" } });
+            var shown = N<IsVisualShownNode>(f);
+            for (int i = 0; i < 2; i++)
+            {
+                var input = N<GetInputValueNode>(f, "_inputDefinition", f.Inputs[i]);
+                input.CreateOutput("Value", f.Inputs[i].ConnectionTypeId);
+                Wire(input, 0, shown, i);
+            }
+            f.SetInputValue("Slot", window);
+            f.SetInputValue("Id", lamp);
+            Assert.True(shown.GetValueWithErrorHandling<bool>(0, f));
+        }
+
+        [Fact]
+        public void ARandomItemWithNothingToPickIsNoneAndNotFound()
+        {
+            var items = Data<ItemList>();
+            items.Items = new List<IItem>();
+            Scene<ItemManager>("_itemList", items);
+            var e = Canvas<ReportEvent>();
+
+            foreach (LanterixNode random in new LanterixNode[] { N<GetRandomItemNode>(e, "_itemsOnShip", true), N<GetRandomItemV2Node>(e) })
+            {
+                Assert.Null(random.GetValueWithErrorHandling<IItem>(0, e));
+                Assert.False(random.GetValueWithErrorHandling<bool>(1, e));
+            }
+        }
+
+        [Fact]
+        public void ANewGameStartsAListVariableFromItsInitialListAgain()
+        {
+            var save = Data<RG.Core.SaveSystem.SaveEvent>();
+            var found = Set(Data<GlobalListVariable>(), "_initialValue", new List<object> { "map" });
+            found.SaveEvent = save;
+            found.Register();
+            var e = Canvas<ReportEvent>();
+            var list = N<GetVariableNode>(e, "_variable", found);
+            list.CreateOutput("Data", "List");
+            var add = N<AddToListNode>(e);
+            Wire(list, 0, add, 1);
+            Wire(N<StringNode>(e, "_value", "key"), 0, add, 2);
+            Chain(N<OnReportNode>(e), add, End(e));
+
+            save.ResetGame();
+            e.Run();
+            Assert.Equal(new object[] { "map", "key" }, found.Value.Cast<object>());
+            save.ResetGame();
+            Assert.Equal(new object[] { "map" }, found.Value.Cast<object>());
+        }
+
+        [Fact]
+        public void AListElementConnectsWhereAnObjectFitsAndTheLegacyBreakCharacterHasAnIdOfItsOwn()
+        {
+            Character captain = Hero();
+            captain.RuntimeData.IsCaptain = true;
+            Scene<CharacterManager>("_characterList", Set(Data<CharacterList>(), "_characters", new List<Character> { captain }));
+            var e = Canvas<ReportEvent>();
+            var first = N<GetListElementNode>(e);
+            Wire(N<GetCrewNode>(e), 0, first);
+            var alive = N<IsAliveNode>(e);
+            Wire(first, 0, alive);
+
+            Assert.True(alive.GetValueWithErrorHandling<bool>(0, e));
+            N<BreakCharacterNodeV2>(e);
+            var legacy = N<BreakCharacterNodeLegacy>(e);
+            Assert.Contains("of index \"0\"", Assert.Throws<LanterixNodeExecutionException>(() => legacy.GetValueWithErrorHandling<bool>(2, e)).Message);
+        }
     }
 }

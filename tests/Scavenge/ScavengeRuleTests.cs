@@ -354,5 +354,19 @@ namespace Lanterix.Tests.Scavenge
             Assert.Same(levels[1].Profile, behaviour.profile);
             Assert.Same(levels[1].Profile, cinemachine.m_Profile);
         }
+
+        [Fact]
+        public void APriorityCrewMemberIsRecordedInThePresetRoomType()
+        {
+            var mate = CrewMember("mate");
+            Ship(0, Entry(mate));
+            var point = new GameObject("Priority").AddComponent<PriorityItemSpawnPoint>();
+            point.SpawnItem = mate;
+            point.SpawnRoomType = RoomType.ScienceRoom;
+
+            point.AssignItem();
+
+            Assert.Equal(new[] { RoomType.ScienceRoom }, Generator.roomsWithCharacters);
+        }
     }
 }

@@ -65,5 +65,22 @@ namespace Lanterix.Tests.Start
             FMODUnity.RuntimeManager.GetBus("bus:/Master/Music").getVolume(out float volume, out _);
             Assert.Equal(0.2f, volume);
         }
+
+        [Fact]
+        public void ASoundPlayedAtAPointKeepsItsPitchAndPan()
+        {
+            MenuManager menu = ToMenu();
+
+            RG.Lanterix.Common.AudioManager.PlaySoundAtPoint("event:/UI/Click", menu.transform, 0.5f, 2f, -1f);
+
+            FMOD.Studio.EventInstance sound = Object.FindObjectOfType<FMODUnity.StudioEventEmitter>().EventInstance;
+            float[] values = new[] { "Pitch", "Pan" }.Select(name =>
+            {
+                sound.getParameter(name, out FMOD.Studio.ParameterInstance parameter);
+                parameter.getValue(out float value);
+                return value;
+            }).ToArray();
+            Assert.Equal(new[] { 2f, -1f }, values);
+        }
     }
 }

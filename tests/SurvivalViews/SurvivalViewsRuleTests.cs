@@ -249,5 +249,76 @@ namespace Lanterix.Tests.SurvivalViews
             Assert.False(panel.Find("Separator2").gameObject.activeSelf || panel.Find("Member3").gameObject.activeSelf);
             Assert.Equal("Cid ", panel.Find("Member2/_nameField").GetComponent<TMPro.TextMeshProUGUI>().text);
         }
+
+        [Fact]
+        public void AResourceChoiceOfOneResourceIsShownAndRecordedWithTheOtherSlotsEmpty()
+        {
+            BuildEventScene();
+            var food = Set(Data<Resource>(), "_icon", new Sprite());
+
+            LanterixEventManager.DisplayChoiceContent(true, new GameResource(food, 2));
+
+            Assert.True(Card[0].Enabled && !Card[1].Enabled && !Card[2].Enabled);
+            var recorded = LanterixPlayer.Serialized.Get<List<DayEventContentList>>(Events, "_dayEventContentLists")[0].EventContentList;
+            Assert.Equal(EventContentData.EEventContentType.CHOICE, LanterixPlayer.Serialized.Get<EventContentData.EEventContentType>(Assert.Single(recorded), "_contentType"));
+        }
+
+        [Fact]
+        public void ABodyMatchingNoBaseShowsNoPartAndAPriorityStatusAdmitsOnlyTheBasesThatRequireIt()
+        {
+            CharacterStatus injured = Data<CharacterStatus>("{\"_guid\":\"injured\"}"), tired = Data<CharacterStatus>("{\"_guid\":\"tired\"}");
+            BodyPartType baseType = Data<BodyPartType>("{\"_id\":\"base\"}"), head = Data<BodyPartType>("{\"_id\":\"head\"}");
+            Character mate = Set(Data<Character>(), "_runtimeData", new RuntimeCharacterData());
+            CharacterBody body = null;
+            GameObject Part(string name, Transform parent, BodyPartType type, int modifier, params CharacterStatus[] required)
+            {
+                var part = Add<SpriteRenderer>(name, parent).gameObject;
+                Set(part.AddComponent<CharacterBodyPartInitializer>(), "_data",
+                    Set(Set(Set(new CharacterBodyPart(), "_bodyPartType", type), "_requiredStatuses", required), "_priorityModifier", modifier));
+                return part;
+            }
+            GameObject hurt = null, weary = null, face = null;
+            LoadScene("Survival", () =>
+            {
+                body = Add<CharacterBody>("Body");
+                Set(Set(Set(body, "_character", mate), "_baseBodyPartType", baseType), "_blinkingBodyPartType", Data<BodyPartType>("{\"_id\":\"eyes\"}"));
+                Set(Set(body, "_supportedBodyPartTypes", new[] { head }), "_priorityCharacterStatuses", new List<CharacterStatus> { injured });
+                hurt = Part("Hurt", body.transform, baseType, 0, injured);
+                weary = Part("Weary", body.transform, baseType, 5, tired);
+                face = Part("Face", hurt.transform, head, 0);
+            });
+
+            mate.RuntimeData.CurrentStatuses.AddRange(new[] { tired, injured });
+            body.UpdateDisplayedCharacter();
+            Assert.True(hurt.activeSelf && face.activeSelf && !weary.activeSelf);
+            mate.RuntimeData.CurrentStatuses.Clear();
+            body.UpdateDisplayedCharacter();
+            Assert.False(hurt.activeSelf || weary.activeSelf || face.activeSelf);
+        }
+
+        [Fact]
+        public void AScrollSliderAndItsScrollRectFollowEachOther()
+        {
+            ScrollRect scroll = null;
+            Slider slider = null;
+            SetScrollRectPosition link = null;
+            LoadScene("Survival", () =>
+            {
+                scroll = Add<ScrollRect>("Scroll");
+                scroll.viewport = Add<RectTransform>("Viewport", scroll.transform);
+                slider = Add<Slider>("Slider");
+                slider.direction = Slider.Direction.BottomToTop;
+                link = Set(Set(Add<SetScrollRectPosition>("Link"), "_scrollRect", scroll), "_slider", slider);
+                slider.onValueChanged.AddListener(_ => link.ChangeScrollRectPos());
+                scroll.onValueChanged.AddListener(link.SetSliderValueWithoutUpdatingScrollRect);
+            });
+
+            slider.value = 0.25f;
+            Assert.Equal(0.25f, scroll.verticalNormalizedPosition);
+            scroll.verticalNormalizedPosition = 0.75f;
+            Assert.Equal(0.75f, slider.value);
+            link.SetScrollRectPos(new Vector2(0, 0.5f));
+            Assert.Equal((0.5f, 0.5f), (scroll.verticalNormalizedPosition, slider.value));
+        }
     }
 }

@@ -470,11 +470,12 @@ namespace RG.Lanterix.Common
 
             emitter.Event = eventRef;
 
+            // The emitter makes its event instance in Play, so the settings follow it.
+            emitter.Play();
+
             emitter.SetParameter(PAN_PARAM_NAME, pan);
             emitter.SetParameter(PITCH_PARAM_NAME, pitch);
             emitter.EventInstance.setVolume(volume);
-
-            emitter.Play();
 
             // Needs an AudioManager instance to run the cleanup coroutine; Instance being null
             // here throws.

@@ -50,9 +50,7 @@ namespace RG.Lanterix.EventEditor
             var node = (AddEventTagListNode)Create(rect.position + new Vector2(20, 20));
 
             node._tagList = _tagList;
-            // The copy shares the same List instance, so editing the tags on one node also changes
-            // them on the other.
-            node._tags = _tags;
+            node._tags = new List<EventTag>(_tags);
 
             return node;
         }

@@ -8,8 +8,8 @@ using UnityEngine;
 namespace RG.Lanterix.EventEditor
 {
     /// <summary>
-    /// This is the oldest layout, with three outputs and no sex output. It shares its ID with
-    /// BreakCharacterNodeV2.
+    /// This is the oldest layout, with three outputs and no sex output. Its ID differs from
+    /// BreakCharacterNodeV2's, so a lookup by ID tells the two apart.
     /// </summary>
     [Node(true, "Legacy/Break Character Node", new Type[]
     {
@@ -18,9 +18,7 @@ namespace RG.Lanterix.EventEditor
     })]
     public class BreakCharacterNodeLegacy : CharacterNode
     {
-        // This ID matches BreakCharacterNodeV2.ID, so any lookup by ID cannot tell the two types
-        // apart.
-        public const string ID = "EE_breakCharacterNode";
+        public const string ID = "EE_breakCharacterNodeLegacy";
 
         private const string INPUT_NAME = "Character";
         private const int INPUT_INDEX = 0;

@@ -19,7 +19,6 @@ namespace RG.Lanterix.EventEditor
     })]
     public class BreakCharacterNodeV2 : CharacterNode
     {
-        // The same ID is used by BreakCharacterNodeLegacy.
         public const string ID = "EE_breakCharacterNode";
 
         private const string INPUT_NAME = "Character";

@@ -86,11 +86,13 @@ namespace RG.Lanterix.EventEditor
         }
 
         /// <summary>
-        /// Reads the serialized _destination and never pulls the Destination input here, so a null
-        /// destination throws on any output. An unknown index throws NotExistingOutputException.
+        /// A connected Destination input overwrites the serialized _destination. An unknown index
+        /// throws NotExistingOutputException.
         /// </summary>
         public override T GetValue<T>(int output, NodeCanvas canvas)
         {
+            GetInputValue(Inputs[INPUT_DESTINATION_INDEX], ref _destination, canvas);
+
             switch (output)
             {
                 case OUTPUT_NAME_INDEX:

@@ -76,10 +76,11 @@ namespace RG.Lanterix.EventEditor
 
         }
 
-        // Inputs are never read here, so the value always comes from the serialized consumable,
-        // even if a port is connected.
+        // A connected consumable input overwrites the serialized consumable.
         public override T GetValue<T>(int output, NodeCanvas canvas)
         {
+            GetInputValue(Inputs[INPUT_CONSUMABLE_INDEX], ref _consumableRemedium, canvas);
+
             if (output != OUTPUT_VALUE_INDEX)
             {
                 throw new NodeEditor.NotExistingOutputException(GetID,

@@ -82,10 +82,11 @@ namespace RG.Lanterix.EventEditor
 
         }
 
-        // Like the legacy node, this does not read the connected input; it uses the serialized
-        // consumable.
+        // A connected consumable input overwrites the serialized consumable.
         public override T GetValue<T>(int output, NodeCanvas canvas)
         {
+            GetInputValue(Inputs[INPUT_CONSUMABLE_INDEX], ref _consumableRemedium, canvas);
+
             switch(output)
             {
                 case OUTPUT_VALUE_INDEX:

@@ -147,11 +147,10 @@ namespace RG.Lanterix.EventEditor
 
             if (output == CHOOSEN_ITEM_INDEX)
             {
-                // The upper bound is exclusive; an empty candidate list makes the lookup throw, so
-                // callers should test the found output first.
+                // The upper bound is exclusive; an empty candidate list gives null.
                 int randomItem = UnityEngine.Random.Range(0, selectedItems.Count);
 
-                return CastValue<T>(selectedItems[randomItem]);
+                return CastValue<T>(selectedItems.Count > 0 ? selectedItems[randomItem] : null);
             }
             else if (output == OBJECT_FOUND_OUTPUT_INDEX)
             {

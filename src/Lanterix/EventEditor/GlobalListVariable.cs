@@ -2,6 +2,7 @@ using RG.Core.SaveSystem;
 using RG.Lanterix.NodeEditor;
 using System;
 using System.Collections;
+using System.Linq;
 using UnityEngine;
 
 namespace RG.Lanterix.EventEditor
@@ -73,9 +74,8 @@ namespace RG.Lanterix.EventEditor
 
         public void ResetData()
         {
-            // Value takes the same list instance as _initialValue, so later edits to the list
-            // change both.
-            Value = _initialValue;
+            // Value takes a copy, so later edits to the list leave _initialValue as it is.
+            Value = _initialValue?.Cast<object>().ToList();
         }
 
         public override string GuidPrefix

@@ -87,11 +87,14 @@ namespace RG.Lanterix.EventEditor
         {
         }
 
-        // Only the serialized fields are read; the connected inputs are not pulled here.
+        // Each connected input overwrites its serialized field.
         public override T GetValue<T>(int output, NodeCanvas canvas)
         {
             if(output != IS_SHOWN_OUTPUT_INDEX)
                 throw new NotExistingOutputException(GetID, output);
+
+            this.GetInputValue(Inputs[VISUALDATA_INPUT_INDEX], ref _visualsData, canvas);
+            this.GetInputValue(Inputs[VISUAL_ID_INPUT_INDEX], ref _visualId, canvas);
 
             // With no id set, the check asks whether the slot shows any visual at all.
             if (_visualId == null)

@@ -130,10 +130,13 @@ namespace RG.Lanterix.EventEditor
             node._typeConnection = _typeConnection;
             node._lastOutputsCount = _lastOutputsCount;
 
-            // Only the flow input is added here; the value input and outputs come from nowhere
-            // else in the code shown, so the index-based lookups rely on them being added
-            // elsewhere.
-            node.CreateInput(INPUT_IN_NAME, "Flow");
+            // The copy gets the same knobs as this node, so the index-based lookups find them.
+            node.CreateMutliInput(INPUT_IN_NAME, "Flow");
+            node.CreateInput(INPUT_VALUE_NAME, Inputs[INPUT_VALUE_INDEX].typeID);
+            foreach (NodeOutput output in Outputs)
+            {
+                node.CreateOutput(output.name, output.typeID);
+            }
 
             node.NodeEnable();
 

@@ -100,7 +100,11 @@ namespace RG.Lanterix.EventEditor {
             innerSwitchNode._typeConnection = _typeConnection;
             innerSwitchNode._lastOutputsCount = _lastOutputsCount;
 
-            innerSwitchNode.CreateInput(INPUT_IN_NAME, "Flow");
+            innerSwitchNode.CreateMutliInput(INPUT_IN_NAME, "Flow");
+            innerSwitchNode.CreateInput(INPUT_VALUE_NAME, Inputs[INPUT_VALUE_INDEX].typeID);
+            foreach (NodeOutput output in Outputs) {
+                innerSwitchNode.CreateOutput(output.name, output.typeID);
+            }
             innerSwitchNode.NodeEnable();
 
             return innerSwitchNode;

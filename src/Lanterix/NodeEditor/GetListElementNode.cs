@@ -48,7 +48,7 @@ namespace RG.Lanterix.NodeEditor
             // constants above.
             node.CreateInput(INPUT_LIST_NAME, ListConnection.ID);
             node.CreateInput(INPUT_ELEMENT_NAME, "Int");
-            node.CreateOutput(OUTPUT_ELEMENT_NAME, "Int");
+            node.CreateOutput(OUTPUT_ELEMENT_NAME, ObjectConnection.ID);
 
             return node;
         }

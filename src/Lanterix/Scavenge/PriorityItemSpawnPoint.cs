@@ -25,10 +25,10 @@ namespace RG.Lanterix.Scavenge
 
         public void AssignItem()
         {
-            AssignItem(SpawnItem);
-            // Room type is set after spawning, so a character item adds the previous room type to
+            // Room type is set before spawning, so a character item adds the preset room type to
             // the generator's list.
             SetRoomType(SpawnRoomType);
+            AssignItem(SpawnItem);
         }
     }
 }

@@ -201,8 +201,10 @@ namespace RG.Lanterix.Survival {
         }
 
         private bool IsBaseBodyPartAllowedByPriorityStatuses(int baseBodyPartIndex) {
+            // The count for no statuses is the part's priority modifier alone.
             return !CharacterHasPriorityStatus() ||
-                   _baseBodyParts[baseBodyPartIndex].GetIntersectionCount(_priorityCharacterStatuses) > 0;
+                   _baseBodyParts[baseBodyPartIndex].GetIntersectionCount(_priorityCharacterStatuses) >
+                   _baseBodyParts[baseBodyPartIndex].GetIntersectionCount(new List<CharacterStatus>());
         }
 
         private void UpdateActiveBaseBodyPartIfBetterMatchThanCurrent(int baseBodyPartIndex) {
@@ -229,9 +231,9 @@ namespace RG.Lanterix.Survival {
 
             if (_bodyParts.ContainsKey(type)) {
                 for (int i = 0; i < _bodyParts[type].Count; i++) {
-                    // Reads _activeBaseBodyPart without a null check, so a supported type with
-                    // registered parts fails here when no base part matched.
-                    if (_bodyParts[type][i].Handle.transform.parent == _activeBaseBodyPart.Handle.transform &&
+                    // With no matching base part, no part of the type is shown.
+                    if (_activeBaseBodyPart != null &&
+                        _bodyParts[type][i].Handle.transform.parent == _activeBaseBodyPart.Handle.transform &&
                         !_bodyParts[type][i].RequiresStatusNotInList(_character.RuntimeData.CurrentStatuses)) {
                         anyMatch = true;
 

@@ -110,11 +110,10 @@ namespace RG.Lanterix.Survival
             if (output == OUTPUT_INDEX)
             {
                 // Range(int, int) excludes the upper bound, so the index falls in 0..Count-1. With
-                // an empty list the index is 0 and the lookup throws, so graphs should check Was
-                // Item Found first.
+                // an empty list no item is found and the output is null.
                 int randomItem = UnityEngine.Random.Range(0, selectedItems.Count);
 
-                return CastValue<T>(selectedItems[randomItem]);
+                return CastValue<T>(selectedItems.Count > 0 ? selectedItems[randomItem] : null);
             }
             else
             {

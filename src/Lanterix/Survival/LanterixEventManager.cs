@@ -504,9 +504,9 @@ namespace RG.Lanterix.Survival
         {
             _instance._eventView.SetChoiceContent(useResource, resource1, resource2, resource3);
             
-            // The resources themselves must not be null. Only their Resource may be null. The
-            // fourth slot is the "no choice" option.
-            AddEventContentDataToDay(_instance._survivalData.CurrentDay, new EventContentData(EventContentData.EEventContentType.CHOICE, new List<Sprite>{resource1.Resource ? resource1.Resource.Icon : null, resource2.Resource ? resource2.Resource.Icon : null,resource3.Resource ? resource3.Resource.Icon : null, NoChoiceIcon}));
+            // A missing resource, or one with no Resource, leaves its slot null. The fourth slot is
+            // the "no choice" option.
+            AddEventContentDataToDay(_instance._survivalData.CurrentDay, new EventContentData(EventContentData.EEventContentType.CHOICE, new List<Sprite>{resource1?.Resource ? resource1.Resource.Icon : null, resource2?.Resource ? resource2.Resource.Icon : null,resource3?.Resource ? resource3.Resource.Icon : null, NoChoiceIcon}));
 
         }
 

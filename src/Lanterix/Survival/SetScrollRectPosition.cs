@@ -53,17 +53,17 @@ namespace RG.Lanterix.Survival
             int dirOffsetV = 0;
 
             // Reverses the axis for TopToBottom and LeftToRight: with the offset 1, slider 0.25
-            // gives a normalized position of 0.75; otherwise 1 - 0.25 would clamp to 0.
+            // gives a normalized position of 0.75; with the offset 0 it gives 0.25.
             if (_slider.direction == Slider.Direction.TopToBottom) dirOffsetV = 1;
             if (_slider.direction == Slider.Direction.LeftToRight) dirOffsetH = 1;
 
             if (_horizontalSlider)
             {
-                _scrollRect.horizontalNormalizedPosition = Mathf.Clamp( dirOffsetH-pos.x, 0, 1);
+                _scrollRect.horizontalNormalizedPosition = Mathf.Clamp( Mathf.Abs(dirOffsetH-pos.x), 0, 1);
             }
             else
             {
-                _scrollRect.verticalNormalizedPosition = Mathf.Clamp( dirOffsetV-pos.y, 0, 1);
+                _scrollRect.verticalNormalizedPosition = Mathf.Clamp( Mathf.Abs(dirOffsetV-pos.y), 0, 1);
             }
         }
 
@@ -79,11 +79,11 @@ namespace RG.Lanterix.Survival
 
                 if (_horizontalSlider)
                 {
-                    _scrollRect.horizontalNormalizedPosition = Mathf.Clamp( dirOffsetH-_slider.value, 0, 1);
+                    _scrollRect.horizontalNormalizedPosition = Mathf.Clamp( Mathf.Abs(dirOffsetH-_slider.value), 0, 1);
                 }
                 else
                 {
-                    _scrollRect.verticalNormalizedPosition = Mathf.Clamp( dirOffsetV-_slider.value, 0, 1);
+                    _scrollRect.verticalNormalizedPosition = Mathf.Clamp( Mathf.Abs(dirOffsetV-_slider.value), 0, 1);
                 }
             }
         }
@@ -113,7 +113,7 @@ namespace RG.Lanterix.Survival
                 if (_slider.direction == Slider.Direction.TopToBottom) dirOffsetV = 1;
                 if (_slider.direction == Slider.Direction.LeftToRight) dirOffsetH = 1;
 
-                _slider.value = _horizontalSlider ? Mathf.Clamp(dirOffsetH-value.x, 0, 1) : Mathf.Clamp( dirOffsetV-value.y, 0, 1);
+                _slider.value = _horizontalSlider ? Mathf.Clamp(Mathf.Abs(dirOffsetH-value.x), 0, 1) : Mathf.Clamp( Mathf.Abs(dirOffsetV-value.y), 0, 1);
             }
            
             _updateScrollRect = true;
