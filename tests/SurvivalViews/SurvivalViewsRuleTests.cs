@@ -112,12 +112,6 @@ namespace Lanterix.Tests.SurvivalViews
             BodyPartType baseType = Data<BodyPartType>("{\"_id\":\"base\"}"), head = Data<BodyPartType>("{\"_id\":\"head\"}");
             Character mate = Set(Data<Character>(), "_runtimeData", new RuntimeCharacterData());
             CharacterBody body = null;
-            GameObject Part(string name, Transform parent, BodyPartType type, params CharacterStatus[] required)
-            {
-                var part = Add<SpriteRenderer>(name, parent).gameObject;
-                Set(part.AddComponent<CharacterBodyPartInitializer>(), "_data", Set(Set(new CharacterBodyPart(), "_bodyPartType", type), "_requiredStatuses", required));
-                return part;
-            }
             GameObject plain = null, hurt = null, corpse = null, face = null, bandage = null, leftLid = null, rightLid = null;
             LoadScene("Survival", () =>
             {
@@ -125,13 +119,13 @@ namespace Lanterix.Tests.SurvivalViews
                 BodyPartType lids = Data<BodyPartType>("{\"_id\":\"eyes\",\"_multipleActiveAllowed\":true}");
                 Set(Set(Set(Set(body, "_character", mate), "_baseBodyPartType", baseType), "_blinkingBodyPartType", lids), "_supportedBodyPartTypes", new[] { head });
                 foreach (string timing in new[] { "_minBlinkDuration", "_maxBlinkDuration", "_minBlinkingInterval", "_maxBlinkingInterval" }) Set(body, timing, 1f);
-                plain = Part("Plain", body.transform, baseType);
-                leftLid = Part("LeftLid", plain.transform, lids);
-                rightLid = Part("RightLid", plain.transform, lids);
-                hurt = Part("Hurt", body.transform, baseType, injured);
-                corpse = Part("Corpse", body.transform, baseType, dead);
-                face = Part("Face", hurt.transform, head);
-                bandage = Part("Bandage", hurt.transform, head, injured);
+                plain = BodyPart("Plain", body.transform, baseType, 0);
+                leftLid = BodyPart("LeftLid", plain.transform, lids, 0);
+                rightLid = BodyPart("RightLid", plain.transform, lids, 0);
+                hurt = BodyPart("Hurt", body.transform, baseType, 0, injured);
+                corpse = BodyPart("Corpse", body.transform, baseType, 0, dead);
+                face = BodyPart("Face", hurt.transform, head, 0);
+                bandage = BodyPart("Bandage", hurt.transform, head, 0, injured);
             });
             Assert.True(plain.activeSelf && !hurt.activeSelf && !corpse.activeSelf);
             // A blink shows every eyelid of a type that allows several, and the next hides them all.
@@ -270,22 +264,15 @@ namespace Lanterix.Tests.SurvivalViews
             BodyPartType baseType = Data<BodyPartType>("{\"_id\":\"base\"}"), head = Data<BodyPartType>("{\"_id\":\"head\"}");
             Character mate = Set(Data<Character>(), "_runtimeData", new RuntimeCharacterData());
             CharacterBody body = null;
-            GameObject Part(string name, Transform parent, BodyPartType type, int modifier, params CharacterStatus[] required)
-            {
-                var part = Add<SpriteRenderer>(name, parent).gameObject;
-                Set(part.AddComponent<CharacterBodyPartInitializer>(), "_data",
-                    Set(Set(Set(new CharacterBodyPart(), "_bodyPartType", type), "_requiredStatuses", required), "_priorityModifier", modifier));
-                return part;
-            }
             GameObject hurt = null, weary = null, face = null;
             LoadScene("Survival", () =>
             {
                 body = Add<CharacterBody>("Body");
                 Set(Set(Set(body, "_character", mate), "_baseBodyPartType", baseType), "_blinkingBodyPartType", Data<BodyPartType>("{\"_id\":\"eyes\"}"));
                 Set(Set(body, "_supportedBodyPartTypes", new[] { head }), "_priorityCharacterStatuses", new List<CharacterStatus> { injured });
-                hurt = Part("Hurt", body.transform, baseType, 0, injured);
-                weary = Part("Weary", body.transform, baseType, 5, tired);
-                face = Part("Face", hurt.transform, head, 0);
+                hurt = BodyPart("Hurt", body.transform, baseType, 0, injured);
+                weary = BodyPart("Weary", body.transform, baseType, 5, tired);
+                face = BodyPart("Face", hurt.transform, head, 0);
             });
 
             mate.RuntimeData.CurrentStatuses.AddRange(new[] { tired, injured });

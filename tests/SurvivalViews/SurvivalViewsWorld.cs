@@ -75,6 +75,15 @@ namespace Lanterix.Tests.SurvivalViews
 
         protected static GameObject Child(string name, Transform parent = null) => Add<Transform>(name, parent).gameObject;
 
+        /// <summary>A body part under parent, which registers with the nearest CharacterBody when it wakes.</summary>
+        protected static GameObject BodyPart(string name, Transform parent, BodyPartType type, int priorityModifier, params CharacterStatus[] required)
+        {
+            var part = Add<SpriteRenderer>(name, parent).gameObject;
+            Set(part.AddComponent<CharacterBodyPartInitializer>(), "_data",
+                Set(Set(Set(new CharacterBodyPart(), "_bodyPartType", type), "_requiredStatuses", required), "_priorityModifier", priorityModifier));
+            return part;
+        }
+
         /// <summary>Loads the scene that build fills; its scripts wake after build returns.</summary>
         protected static void LoadScene(string name, Action build)
         {
